@@ -1,0 +1,34 @@
+namespace Facebook.Unity.Example
+{
+    using System.Collections.Generic;
+    using UnityEngine;
+
+    /// <summary>
+    /// Log App Event menu.
+    /// </summary>
+    internal class AppEvents : MenuBase
+    {
+        protected override void GetGui()
+        {
+            if (Button("Log FB App Event"))
+            {
+                this.Status = "Logged FB.AppEvent";
+                string logEvent = AppEventName.AchievementUnlocked;
+                // A null value logs the event with no number attached to it.
+                float? val = default(float?);
+                // Extra parameters go with the event as a name-to-value map.
+                var dict = new Dictionary<string, object>();
+                dict.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
+
+                FB.LogAppEvent(
+                      logEvent,
+                      val,
+                      dict
+                );
+
+                // Logging gives no callback, so the status text only says that the call was made.
+                LogView.AddLog("You may see results showing up at https://www.facebook.com/analytics/"+FB.AppId);
+            }
+        }
+    }
+}

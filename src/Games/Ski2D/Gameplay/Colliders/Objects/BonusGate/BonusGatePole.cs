@@ -1,0 +1,50 @@
+using UnityEngine;
+
+namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate
+{
+  /// <summary>
+  /// The animator driving the pole is looked up on this same object, so the pole and its Animator
+  /// must share a GameObject.
+  /// </summary>
+  [RequireComponent(typeof(Collider2D))]
+  public class BonusGatePole : MonoBehaviour
+  {
+    Animator parentAnimator;
+
+    void Awake()
+    {
+      parentAnimator = gameObject.GetComponent<Animator>();
+    }
+
+    public void SetAsFirstPole()
+    {
+      parentAnimator.SetBool("isFirstPole", true);
+    }
+
+    public void Activate()
+    {
+      parentAnimator.SetTrigger("activate");
+    }
+
+    public void Fail()
+    {
+      parentAnimator.SetBool("isFailed", true);
+    }
+
+    /// <summary>
+    /// Only the player toggles the colliding flag; other colliders entering the trigger leave the
+    /// animation state untouched.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D other)
+    {
+      if (CollidersUtility.IsCollidingPlayer(other))
+        parentAnimator.SetBool("isColliding", true);
+    }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+      if (CollidersUtility.IsCollidingPlayer(other))
+        parentAnimator.SetBool("isColliding", false);
+    }
+  }
+}
