@@ -1,0 +1,71 @@
+// Stand-in for Unity's engine: UnityEngine.Events (UnityAction, UnityEvent), with runtime and persistent listeners.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract partial class UnityEventBase
+    {
+        // Persistent listeners are the ones a scene wires: a target and a method name, copied by Instantiate.
+        internal List<(Object target, string method)> persistent = new List<(Object, string)>();
+        [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
+
+        internal void AddPersistent(Object target, string method) => persistent.Add((target, method));
+        public int GetPersistentEventCount() => persistent.Count;
+        public void RemoveAllListeners() => runtime.Clear();
+
+        internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (var (target, method) in persistent)
+                copy.persistent.Add((target != null && map.TryGetValue(target, out Object m) ? m : target, method));
+            return copy;
+        }
+
+        protected void InvokeAll(params object[] args)
+        {
+            foreach (var (target, method) in persistent.ToArray())
+            {
+                if (target == null) continue;
+                MethodInfo mi = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(x => x.Name == method && x.GetParameters().Length <= args.Length).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+                if (mi == null) { Debug.LogError("Persistent listener " + method + " not found on " + target.name); continue; }
+                mi.Invoke(target, args.Take(mi.GetParameters().Length).ToArray());
+            }
+            foreach (Delegate d in runtime.ToArray()) d.DynamicInvoke(args);
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => runtime.Add(call);
+        public void RemoveListener(UnityAction call) => runtime.Remove(call);
+        public void Invoke() => InvokeAll();
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => runtime.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
+        public void Invoke(T0 arg0) => InvokeAll(arg0);
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => runtime.Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => runtime.Remove(call);
+        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
+    }
+}

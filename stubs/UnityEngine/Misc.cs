@@ -1,0 +1,190 @@
+// Stand-in for Unity's engine: Debug, Application, Screen, SystemInfo, Input, attributes, WWW, TextAsset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static partial class Debug
+    {
+        public static bool isDebugBuild => true;
+        static void Write(string kind, object message) =>
+            Console.WriteLine(kind + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", " "));
+        public static void Log(object message) => Write("", message);
+        public static void Log(object message, Object context) => Write("", message);
+        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
+        public static void LogWarning(object message) => Write("Warning: ", message);
+        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
+        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
+        public static void LogError(object message) => Write("Error: ", message);
+        public static void LogError(object message, Object context) => Write("Error: ", message);
+        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
+        public static void LogException(Exception exception) => Write("Exception: ", exception);
+    }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
+
+    public static partial class Application
+    {
+        // The folder comes from the setting UNITY_PERSISTENT_DATA_PATH, so tests and tries keep their own.
+        public static string persistentDataPath
+        {
+            get
+            {
+                string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                if (string.IsNullOrEmpty(path))
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "HGame");
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+        public static string identifier => "com.h.ski2d";
+        public static string version => "1.0";
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static void OpenURL(string url) => Console.WriteLine("Application.OpenURL: " + url);
+        public static void Quit()
+        {
+            if (EngineHost.QuitRequested) return;
+            Console.WriteLine("Application.Quit");
+            EngineHost.BroadcastAll("OnApplicationQuit");
+            EngineHost.QuitRequested = true;
+        }
+    }
+
+    public static partial class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static float dpi { get; set; } = 420f;
+    }
+
+    public static partial class SystemInfo
+    {
+        public static string deviceUniqueIdentifier =>
+            Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? ("device-" + Environment.MachineName.GetHashCode().ToString("x8"));
+        public static string deviceModel => "Host";
+        public static string operatingSystem => Environment.OSVersion.ToString();
+    }
+
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public partial struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static partial class Input
+    {
+        static readonly HashSet<KeyCode> queuedKeys = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static bool mouseHeld, mouseDown, mouseUp;
+        static readonly List<Touch> touchList = new List<Touch>();
+
+        public static Vector3 mousePosition { get; set; } = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
+        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
+        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
+        public static int touchCount => touchList.Count;
+        public static Touch[] touches => touchList.ToArray();
+        public static Touch GetTouch(int index) => touchList[index];
+
+        internal static void QueueKey(KeyCode key) => queuedKeys.Add(key);
+        internal static void SetPointer(bool pressed)
+        {
+            if (pressed) { mouseDown = !mouseHeld; mouseHeld = true; }
+            else { mouseUp = mouseHeld; mouseHeld = false; }
+            touchList.Clear();
+            if (mouseDown || mouseHeld || mouseUp)
+                touchList.Add(new Touch { position = mousePosition, phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : TouchPhase.Stationary });
+        }
+
+        // A queued key is down for one frame and up the next.
+        internal static void BeginFrame()
+        {
+            foreach (KeyCode k in held) up.Add(k);
+            held.Clear();
+            foreach (KeyCode k in queuedKeys) { down.Add(k); held.Add(k); }
+            queuedKeys.Clear();
+            if (mouseHeld && touchList.Count == 0) touchList.Add(new Touch { position = mousePosition, phase = TouchPhase.Stationary });
+        }
+
+        internal static void EndFrame()
+        {
+            down.Clear();
+            up.Clear();
+            mouseDown = mouseUp = false;
+            touchList.Clear();
+        }
+
+        internal static void ResetAll()
+        {
+            queuedKeys.Clear(); down.Clear(); held.Clear(); up.Clear(); touchList.Clear();
+            mouseHeld = mouseDown = mouseUp = false;
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+    public abstract class PropertyAttribute : Attribute { }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
+    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    public sealed class DisallowMultipleComponent : Attribute { }
+    public sealed class ExecuteInEditMode : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+    }
+
+    public partial class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text ?? "");
+    }
+
+    // No network in this stand-in: a download finishes at once with an error.
+    public partial class WWW : CustomYieldInstruction, IDisposable
+    {
+        public WWW(string url) { this.url = url; }
+        public string url { get; }
+        public string error => "no network in this build: " + url;
+        public Texture2D texture => null;
+        public string text => "";
+        public bool isDone => true;
+        public override bool keepWaiting => false;
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+        public string oldName { get; }
+    }
+}

@@ -1,2 +1,0 @@
-// Stand-in for Unity's engine.
-namespace UnityEngine { }
