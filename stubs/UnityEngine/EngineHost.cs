@@ -4,7 +4,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
@@ -56,7 +58,33 @@ namespace UnityEngine
             Build(builder);
         }
 
-        public static void Build(Action builder)
+        // Unity runs task continuations on its main thread; frames, builds and calls made through
+        // OnMainThread run as tasks of this scheduler, so ContinueWith lands back on the loop.
+        sealed class MainThreadScheduler : TaskScheduler
+        {
+            readonly ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
+            internal int threadId;
+            protected override void QueueTask(Task task) => queue.Enqueue(task);
+            protected override bool TryExecuteTaskInline(Task task, bool queued) => Environment.CurrentManagedThreadId == threadId && TryExecuteTask(task);
+            protected override IEnumerable<Task> GetScheduledTasks() => queue.ToArray();
+            internal void Pump() { while (queue.TryDequeue(out Task t)) TryExecuteTask(t); }
+        }
+
+        static readonly MainThreadScheduler mainThread = new MainThreadScheduler();
+
+        public static void OnMainThread(Action action)
+        {
+            if (TaskScheduler.Current == mainThread) { action(); return; }
+            mainThread.threadId = Environment.CurrentManagedThreadId;
+            var task = new Task(action);
+            task.Start(mainThread);
+            mainThread.Pump();
+            task.GetAwaiter().GetResult();
+        }
+
+        public static void Build(Action builder) => OnMainThread(() => BuildNow(builder));
+
+        static void BuildNow(Action builder)
         {
             buildDepth++;
             try { builder(); }
@@ -87,7 +115,9 @@ namespace UnityEngine
         public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
 
         // ---------- the frame ----------
-        public static void Step(float dt = 1f / 30f)
+        public static void Step(float dt = 1f / 30f) => OnMainThread(() => StepNow(dt));
+
+        static void StepNow(float dt)
         {
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;

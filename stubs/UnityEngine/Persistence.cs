@@ -179,7 +179,8 @@ namespace UnityEngine
             string json = Path.Combine(Root, path + ".json");
             string other = Directory.Exists(Path.GetDirectoryName(Path.Combine(Root, path)))
                 ? Directory.GetFiles(Path.GetDirectoryName(Path.Combine(Root, path)), Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-            if (typeof(ScriptableObject).IsAssignableFrom(type) && File.Exists(json))
+            if (File.Exists(json) && ScriptType(File.ReadAllText(json)) is Type script && type.IsAssignableFrom(script)) type = script;
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && File.Exists(json))
             {
                 var so = ScriptableObject.CreateInstance(type);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(json), so);
@@ -196,5 +197,15 @@ namespace UnityEngine
         }
 
         internal static void ClearCache() => cache.Clear();
+
+        // As in Unity's asset files, "m_Script" names the asset's class (needed where a field's type is abstract).
+        static Type ScriptType(string json)
+        {
+            using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
+            {
+                if (doc.RootElement.ValueKind != JsonValueKind.Object || !doc.RootElement.TryGetProperty("m_Script", out JsonElement name)) return null;
+                return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name.GetString())).FirstOrDefault(t => t != null);
+            }
+        }
     }
 }
