@@ -3,7 +3,7 @@ using H.Framework.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using HFramework = H.Framework.Framework;
+using HFramework = H.Framework.HFramework;
 
 namespace H.Framework.Windows.UIHelpers
 {
