@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using AudioModule = H.Framework.Audio.AudioModule;
 using AnalyticsConst = H.Common.Analytics.AnalyticsConst;
+using AudioToggleMode = H.Framework.Audio.AudioToggleMode;
 using H.Framework.Auth;
 using H.Framework.PlayerSave;
 using H.Framework.Database;

@@ -2,6 +2,7 @@ using H.Common;
 using H.Common.Analytics;
 using H.Common.Utils;
 using H.Framework;
+using H.Framework.Config;
 using H.Framework.Utils;
 using H.Framework.Windows;
 using H.Internal.App;
@@ -140,6 +141,11 @@ namespace H.Internal
 
 				return config.GetRandomNickname();
 			}
+
+			public static GameHubConfig GetHubConfig()
+			{
+				return HFramework.Config.GetConfig<GameHubConfig>();
+			}
 		}
 
 		public static class Game
@@ -167,7 +173,7 @@ namespace H.Internal
 			public static SystemSettingsSave GetSystemSettings()
 			{
 				var path = SettingsSavePathBuilder.BuildSystemSettingsPath(HFramework.Auth.CurrentUser.UId);
-				return HFramework.PlayerSave.GetSaveLocal<SystemSettingsSave>(path);
+				return HFramework.PlayerSave.GetSaveLocal<SystemSettingsSave>(path, ScriptableObject.CreateInstance<SystemSettingsSave>());
 			}
 
 			public static void SaveSystemSettings(SystemSettingsSave saveData, bool locally = false)
@@ -188,7 +194,7 @@ namespace H.Internal
 			public static RemindersSettingsSave GetRemindersSettings()
 			{
 				var path = SettingsSavePathBuilder.BuildRemindersSettingsPath(HFramework.Auth.CurrentUser.UId);
-				return HFramework.PlayerSave.GetSave<RemindersSettingsSave>(path);
+				return HFramework.PlayerSave.GetSave<RemindersSettingsSave>(path, ScriptableObject.CreateInstance<RemindersSettingsSave>());
 			}
 
 			public static void SaveRemindersSettings(RemindersSettingsSave saveData, bool locally = false)
@@ -207,7 +213,7 @@ namespace H.Internal
 			public static HubTutorialSettingsSave GetHubTutorialSettings()
 			{
 				var path = SettingsSavePathBuilder.BuildHubTutorialSettingsPath(HFramework.Auth.CurrentUser.UId);
-				return HFramework.PlayerSave.GetSave<HubTutorialSettingsSave>(path);
+				return HFramework.PlayerSave.GetSave<HubTutorialSettingsSave>(path, ScriptableObject.CreateInstance<HubTutorialSettingsSave>());
 			}
 
 			public static void SaveHubTutorialSettings(HubTutorialSettingsSave saveData)

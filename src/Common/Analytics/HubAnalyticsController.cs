@@ -1,6 +1,6 @@
-using H.Common.Save;
 using H.Framework;
 using H.Framework.Config;
+using H.Framework.PlayerSave;
 using H.Internal;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Facebook.Unity;
 using Firebase.Auth;
 using H.Common;
 using H.Common.Analytics;
-using H.Common.DB;
 using H.Framework.PlayerSave;
 using H.Framework.Utils;
 using System;

@@ -1,4 +1,3 @@
-using H.Framework.DB;
 using UnityEngine;
 
 namespace H.Framework.Config

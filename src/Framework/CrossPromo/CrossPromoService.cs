@@ -114,7 +114,7 @@ namespace H.Framework.CrossPromo
             CachedSpritesController.GetInstance().GetSprite(interstitial.imageLink, delegate ( Sprite image)
             {
                 StartCoroutine(ShowInterstitialWindow(image, interstitial.deepLink, closeButtonDelay));
-            });
+            }, true);
         }
 
         private IEnumerator ShowInterstitialWindow(Sprite sprite, string deepLink, float closeButtonDelay)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using H.Common;
-using H.Common.Fetchers;
-using H.Common.Utils.StateChecker;
 using H.Framework.PlayerSave;
 
 namespace H.Framework.Database

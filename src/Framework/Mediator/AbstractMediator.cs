@@ -1,6 +1,5 @@
 using UnityEngine;
 using H.Common;
-using H.Specific.QuizGame.Prefs;
 
 
 namespace H.Framework.Mediator {

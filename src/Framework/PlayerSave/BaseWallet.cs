@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using H.Framework.Iap;
 using UnityEngine;
 using UnityEngine.Events;
 

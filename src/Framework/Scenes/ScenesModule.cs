@@ -1,5 +1,4 @@
 using H.Framework.Analytics;
-using H.Framework.DevelopmentModules;
 using H.Framework.Scenes;
 using H.Framework.Utils;
 using UnityEngine;

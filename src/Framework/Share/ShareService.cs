@@ -3,7 +3,7 @@ using System.IO;
 using H.Common;
 using H.Framework.Utils;
 using UnityEngine;
-using HFramework = H.Framework.Framework;
+using HFramework = H.Framework.HFramework;
 
 namespace H.Framework.Share
 {

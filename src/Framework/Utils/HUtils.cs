@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
-using HFramework = H.Framework.Framework;
+using HFramework = H.Framework.HFramework;
 
 namespace H.Framework.Utils
 {

@@ -1,5 +1,4 @@
 using H.Common;
-using H.Common.Ads;
 using H.Framework.PlayerSave;
 using UnityEngine;
 using UnityEngine.UI;

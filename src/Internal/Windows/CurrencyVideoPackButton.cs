@@ -1,5 +1,4 @@
 using H.Framework.Config;
-using H.Internal.Config;
 using UnityEngine;
 using UnityEngine.UI;
 

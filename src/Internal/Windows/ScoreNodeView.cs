@@ -82,18 +82,18 @@ namespace H.Internal.Windows
 			// cache.
 			if (string.IsNullOrEmpty(url))
 			{
-				avatar.SetSprite(HInternal.Avatars.GetDefaultSprite());
+				avatar.SetSprite(HInternal.Avatars.GetDefaultSprite(), true);
 				return;
 			}
 			else if (url.All(char.IsDigit))
 			{
 				int id = int.Parse(url);
-				avatar.SetSprite(HInternal.Avatars.GetLocalSprite(id));
+				avatar.SetSprite(HInternal.Avatars.GetLocalSprite(id, false), true);
 				return;
 			}
 
 			CachedSpritesController spritesController = Singleton<CachedSpritesController>.GetInstance();
-			spritesController.GetSprite(url, OnFinishLoadingWebAvatar);
+			spritesController.GetSprite(url, OnFinishLoadingWebAvatar, true);
 		}
 
 		private void OnFinishLoadingWebAvatar(Sprite sprite)
@@ -101,7 +101,7 @@ namespace H.Internal.Windows
 			// The load finishes asynchronously and the row may be destroyed by then; Unity's null
 			// check covers a destroyed avatar.
 			if (avatar != null)
-				avatar.SetSprite(sprite);
+				avatar.SetSprite(sprite, false);
 		}
 	}
 }

@@ -205,8 +205,7 @@ namespace H.Internal.Windows
 		/// </summary>
 		public void OnClickItemButton(string category, string itemId)
 		{
-			var hInternalPacks = HInternal.Windows;
-			hInternalPacks.SendOnVanityItemButtonClickEvent(category, itemId);
+			HInternal.Windows.SendOnVanityItemButtonClickEvent(category, itemId);
 			RefreshSelectStates();
 		}
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using HCommon = H.Common.HCommon;
 using GameConfig = H.Framework.Config.GameConfig;
 using GameSaveData = H.Common.GameSaveData;
-using Leaderboards = H.Common.Leaderboards;
+using SFXType = H.Common.SFXType;
 
 using AnalyticsEventConst = H.Common.Analytics.AnalyticsEventConst;
 using AnalyticsConst = H.Common.Analytics.AnalyticsConst;
@@ -18,7 +18,6 @@ using H.Framework.Windows;
 using H.Framework.Windows.Extensions;
 using H.Framework.Windows.UIHelpers;
 using H.Internal.Animations;
-using H.Framework.HAccount;
 using H.Framework;
 
 namespace H.Internal.Windows

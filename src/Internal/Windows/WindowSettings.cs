@@ -36,8 +36,7 @@ namespace H.Internal.Windows
 		public void OpenAbout()
 		{
 			HCommon.Analytics.LogCustomEvent(AnalyticsEventConst.ABOUT_CLICK, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
-			var hInternalPacks = HInternal.Windows;
-			hInternalPacks.OpenAbout();
+			HInternal.Windows.OpenAbout();
 		}
 	}
 }
