@@ -1354,7 +1354,7 @@ namespace H.Framework
                 var UID = Auth.CurrentUser.UId;
                 // The player wallet is stored under the user's base save path, so it is shared
                 // across games.
-                var norPath = SavePathBuilder.BuildPath(UID);
+                var norPath = SavePathBuilder.BuildWalletSavePath(UID);
                 PlayerSave.SetSave(norPath, playerWallet);
             }
 
