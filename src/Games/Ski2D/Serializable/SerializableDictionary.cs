@@ -38,6 +38,53 @@ namespace H.Games.Ski2D.Serializable
 	}
 
 	/// <summary>
+	/// Dictionary view over a serialized list of pairs: lookups scan the list by key equality.
+	/// </summary>
+	public abstract class SerializedDictionary<TKeyValuePair, TKey, TValue>
+		where TKeyValuePair : SerializedKeyValuePair<TKey, TValue>
+		where TKey : IEquatable<TKey>
+	{
+		protected abstract List<TKeyValuePair> KeyValuePairs { get; }
+
+		public abstract void Add(TKey key, TValue value);
+
+		public bool ContainsKey(TKey key)
+		{
+			return KeyValuePairs.Exists(pair => pair.Key.Equals(key));
+		}
+
+		/// <summary>
+		/// Reading a missing key throws KeyNotFoundException; writing replaces the value or adds
+		/// the pair.
+		/// </summary>
+		public TValue this[TKey key]
+		{
+			get
+			{
+				var pair = KeyValuePairs.Find(p => p.Key.Equals(key));
+				if (pair == null)
+				{
+					throw new KeyNotFoundException("The given key was not present in the dictionary");
+				}
+
+				return pair.Value;
+			}
+			set
+			{
+				var pair = KeyValuePairs.Find(p => p.Key.Equals(key));
+				if (pair == null)
+				{
+					Add(key, value);
+				}
+				else
+				{
+					pair.Value = value;
+				}
+			}
+		}
+	}
+
+	/// <summary>
 	/// Player parts are kept as a serialized list of pairs rather than a Dictionary, so Unity can
 	/// store them.
 	/// </summary>
