@@ -2,7 +2,7 @@ using UnityEngine;
 using H.Games.Ski2D.Auxiliaries;
 using H.Games.Ski2D.UserInterface;
 using H.Games.Ski2D.Gameplay.Sounds;
-using static H.Games.Ski2D.Gameplay.GameplayInput;
+using H.Games.Ski2D.Gameplay.GameplayInput;
 
 namespace H.Games.Ski2D.Gameplay.Characters.Player
 {

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections;
-using H.Persistency;
 using H.Games.Ski2D.UserInterface.Buttons;
 
 namespace H.Games.Ski2D.UserInterface.Windows.Starting
@@ -65,7 +64,7 @@ namespace H.Games.Ski2D.UserInterface.Windows.Starting
 
                 this.cameraDistanceAfterStart = gameplayCamera.YDistance;
                 
-                gameplayCamera.ChangePlayerVerticalDistance(this.cameraDistanceBeforeStart);
+                gameplayCamera.ChangePlayerVerticalDistance(this.cameraDistanceBeforeStart, BASE_ANIMATION_TIME);
                 gameplayCamera.StopMoving();
             }
 
