@@ -10,7 +10,7 @@ namespace H.Games.Ski2D.UserInterface
     {
         /// <summary>
         /// Canceled means no finger down; Began lasts only until the next frame, then becomes
-        /// Stationary while held.
+        /// Stationary while held; Ended marks the frame of the release.
         /// </summary>
         private TouchPhase currentPhase = TouchPhase.Canceled;
         
@@ -34,7 +34,19 @@ namespace H.Games.Ski2D.UserInterface
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            this.currentPhase = TouchPhase.Canceled;
+            this.currentPhase = TouchPhase.Ended;
+            StartCoroutine(FinishEndingTouch());
+        }
+
+        private IEnumerator FinishEndingTouch()
+        {
+            // Ended, like Began, lasts one frame, so a release is seen once by the readers.
+            yield return null;
+
+            if (this.currentPhase == TouchPhase.Ended)
+            {
+                this.currentPhase = TouchPhase.Canceled;
+            }
         }
 
         public TouchPhase GetTouchPhase()
