@@ -118,7 +118,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
       Sequence sequence = DOTween.Sequence();
       // The target is converted to local space after reparenting, because DOLocalMove works in the
       // parent's (camera's) space.
-      sequence.Append(transform.DOLocalMove(transform.InverseTransformPoint(worldPos), 1f).SetEase(Ease.InSine));
+      sequence.Append(transform.DOLocalMove(mainCamera.transform.InverseTransformPoint(worldPos), 1f).SetEase(Ease.InSine));
       // Six yoyo loops of 0.2 s squash the sprite's width to 0.15 and back three times, a
       // coin-spin effect spanning 1.2 s.
       sequence.Join(sprite.transform.DOScale(new Vector3(0.15f, 1f, 1f), 0.2f).SetEase(Ease.InSine).SetLoops(6, LoopType.Yoyo));
