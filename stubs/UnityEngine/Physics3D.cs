@@ -87,12 +87,12 @@ namespace UnityEngine
 
     internal static class ContactMessages
     {
-        // Like Unity, physics messages reach disabled MonoBehaviours too (not destroyed ones).
-        internal static void Send(GameObject target, string message, object arg)
+        // Like Unity, physics (and visibility) messages reach disabled MonoBehaviours too (not destroyed ones).
+        internal static void Send(GameObject target, string message, params object[] args)
         {
             if (target == null || target.destroyed) return;
             foreach (Component c in target.components.ToArray())
-                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) EngineHost.SendMessage(mb, message, arg);
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) EngineHost.SendMessage(mb, message, args);
         }
     }
 }
