@@ -1,0 +1,35 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, ready once initialized, and every ad shown reports Finished.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        static Advertisement() { EngineHost.Resetting += () => { isInitialized = false; isShowing = false; }; }
+
+        public static bool isSupported { get { return true; } }
+        public static bool isInitialized { get; private set; }
+        public static bool isShowing { get; private set; }
+
+        public static void Initialize(string gameId, bool testMode = false)
+        {
+            isInitialized = true;
+            Debug.Log("[UnityAds] Initialize " + gameId + (testMode ? " (test mode)" : ""));
+        }
+
+        public static bool IsReady(string placementId = null) { return isInitialized; }
+
+        public static void Show(string placementId = null, ShowOptions showOptions = null)
+        {
+            Debug.Log("[UnityAds] Show " + placementId + ": Finished");
+            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+        }
+    }
+}
