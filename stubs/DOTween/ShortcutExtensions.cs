@@ -1,7 +1,6 @@
-// Stand-in for DOTween (DG.Tweening): the shortcut extension methods (DOMove, DOScale, DOFade, ...) on engine components.
+// Stand-in for DOTween (DG.Tweening): the shortcut extension methods (DOMove, DOScale, DOAnchorPos, DOKill, ...) on Transform, RectTransform and components.
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
@@ -82,21 +81,6 @@ namespace DG.Tweening
         public static Tweener DOAnchorPos(this RectTransform t, Vector2 endValue, float duration, bool snapping = false)
         {
             return To(t, duration, () => { Vector2 s = t.anchoredPosition; return e => t.anchoredPosition = s + (endValue - s) * e; });
-        }
-
-        public static Tweener DOFade(this AudioSource t, float endValue, float duration)
-        {
-            return To(t, duration, () => { float s = t.volume; return e => t.volume = s + (endValue - s) * e; });
-        }
-
-        public static Tweener DOFade(this CanvasGroup t, float endValue, float duration)
-        {
-            return To(t, duration, () => { float s = t.alpha; return e => t.alpha = s + (endValue - s) * e; });
-        }
-
-        public static Tweener DOFillAmount(this Image t, float endValue, float duration)
-        {
-            return To(t, duration, () => { float s = t.fillAmount; return e => t.fillAmount = s + (endValue - s) * e; });
         }
     }
 }

@@ -31,7 +31,7 @@ namespace DG.Tweening
         public void Kill(bool complete = false)
         {
             if (!active) return;
-            if (complete && !this.complete) Goto(FullDuration());
+            if (complete && !this.complete && !TargetDead()) Goto(FullDuration());
             active = false;
             TweenManager.Remove(this);
         }
