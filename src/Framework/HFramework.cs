@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using AudioModule = H.Framework.Audio.AudioModule;
 using AnalyticsConst = H.Common.Analytics.AnalyticsConst;
+using AudioToggleMode = H.Framework.Audio.AudioToggleMode;
 using H.Framework.Auth;
 using H.Framework.PlayerSave;
 using H.Framework.Database;
@@ -1353,7 +1354,7 @@ namespace H.Framework
                 var UID = Auth.CurrentUser.UId;
                 // The player wallet is stored under the user's base save path, so it is shared
                 // across games.
-                var norPath = SavePathBuilder.BuildPath(UID);
+                var norPath = SavePathBuilder.BuildWalletSavePath(UID);
                 PlayerSave.SetSave(norPath, playerWallet);
             }
 
