@@ -5,6 +5,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
+    // Scaling a Vector4, as the UI's material code does (the rest of Vector4 is in the core's Math.cs).
+    public partial struct Vector4
+    {
+        public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+        public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+    }
+
     // One vertex of a UI mesh, as OnPopulateMesh fills it.
     [Serializable]
     public partial struct UIVertex
