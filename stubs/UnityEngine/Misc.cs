@@ -176,6 +176,8 @@ namespace UnityEngine
         public bool isDone => true;
         public override bool keepWaiting => false;
         public void Dispose() { }
+        // Form encoding, as Unity's: spaces become '+'.
+        public static string EscapeURL(string s) => System.Net.WebUtility.UrlEncode(s);
     }
 }
 
