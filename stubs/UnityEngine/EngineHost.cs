@@ -367,8 +367,15 @@ namespace UnityEngine
 
         static void CopySerialized(object src, object dst, Dictionary<Object, Object> map)
         {
+            bool engine = src.GetType().Assembly == typeof(Object).Assembly;
             foreach (FieldInfo f in SerializedFields(src.GetType()))
-                f.SetValue(dst, CopyValue(f.GetValue(src), map));
+            {
+                object value = f.GetValue(src);
+                // Unity serializes no field of a plain class that isn't [Serializable]: the copy keeps its own.
+                if (!engine && value != null && !(value is Object) && !(value is string) && !(value is IList) && !value.GetType().IsValueType
+                    && !value.GetType().IsDefined(typeof(SerializableAttribute), false)) continue;
+                f.SetValue(dst, CopyValue(value, map));
+            }
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map)
