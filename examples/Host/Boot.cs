@@ -1,11 +1,14 @@
 using System.Collections.Generic;
 using H.Common;
 using H.Common.Analytics;
+using H.Framework.Audio;
 using H.Framework.Config;
+using H.Internal.Avatars;
 using H.Framework.Scenes;
 using H.Framework.Utils;
 using H.Framework.Windows;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.SceneKit;
@@ -63,6 +66,45 @@ namespace Host
 
             // The hub's analytics controller lives in the boot scene only; each game scene has its own.
             Obj("HubAnalytics", null, typeof(HubAnalyticsController));
+
+            BuildAudio(app.transform);
+
+            // The built-in avatars (ids "0".."7") and the default one.
+            var avatars = new List<Sprite>();
+            for (int i = 0; i < 8; i++) avatars.Add(new Sprite { name = "Avatar" + i });
+            Add<AvatarsController>(Obj("AvatarsController", app.transform), "defaultAvatar", new Sprite { name = "DefaultAvatar" },
+                "localAvatars", avatars, "singleMaterial", new Material { name = "AvatarMaterial" });
+        }
+
+        /// <summary>
+        /// The audio objects: the framework's AudioService with its mixer groups, snapshots and
+        /// source prefabs, and the AudioController with its sounds (blank clips).
+        /// </summary>
+        static void BuildAudio(Transform app)
+        {
+            var mixer = new AudioMixer { name = "MainMixer" };
+            GameObject musicSource = EngineHost.Prefab("MusicSource");
+            musicSource.AddComponent<AudioSource>().loop = true;
+            GameObject sfxSource = EngineHost.Prefab("SfxSource");
+            sfxSource.AddComponent<AudioSource>();
+            GameObject audio = Obj("Audio", app);
+            // The service's class is internal to the framework; the scene refers to it by its script.
+            var service = audio.AddComponent(typeof(AudioModule).Assembly.GetType("H.Framework.Audio.AudioService"));
+            Set(service, "sfxMixer", new AudioMixerGroup(mixer, "SFX"), "musicMixer", new AudioMixerGroup(mixer, "Music"),
+                "both", new AudioMixerSnapshot(mixer, "Both"), "sfx", new AudioMixerSnapshot(mixer, "SfxOnly"),
+                "music", new AudioMixerSnapshot(mixer, "MusicOnly"), "none", new AudioMixerSnapshot(mixer, "None"),
+                "musicSourcePrefab", musicSource.GetComponent<AudioSource>(), "sfxSourcePrefab", sfxSource.GetComponent<AudioSource>());
+            audio.AddComponent<AudioModule>();
+
+            var sounds = new List<AudioController.SFXInfo>();
+            foreach (SFXType type in System.Enum.GetValues(typeof(SFXType)))
+                sounds.Add(new AudioController.SFXInfo { type = type, clip = new AudioClip { name = type.ToString() }, volume = 1f });
+            var tap = new AudioController.TapSounds
+            {
+                downSound = new AudioController.SFXInfo { type = SFXType.Tap, clip = new AudioClip { name = "TapDown" }, volume = 1f },
+                upSound = new AudioController.SFXInfo { type = SFXType.Tap, clip = new AudioClip { name = "TapUp" }, volume = 1f }
+            };
+            Add<AudioController>(Obj("AudioController", app), "sfxClips", sounds, "tapSounds", new List<AudioController.TapSounds> { tap });
         }
     }
 }

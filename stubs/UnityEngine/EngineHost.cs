@@ -106,6 +106,8 @@ namespace UnityEngine
         }
 
         public static void AddPersistentListener(Events.UnityEventBase ev, Object target, string methodName) => ev.AddPersistent(target, methodName);
+        // A listener with the static argument that the inspector would hold (e.g. a bool for NormalHide(bool)).
+        public static void AddPersistentListener(Events.UnityEventBase ev, Object target, string methodName, object argument) => ev.AddPersistent(target, methodName, argument);
 
         public static void PressKey(KeyCode key) => Input.QueueKey(key);
         public static void PointerDown(GameObject target) => pointerQueue.Add((target, true));

@@ -15,31 +15,34 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract partial class UnityEventBase
     {
-        // Persistent listeners are the ones a scene wires: a target and a method name, copied by Instantiate.
-        internal List<(Object target, string method)> persistent = new List<(Object, string)>();
+        // Persistent listeners are the ones a scene wires: a target, a method name and an optional static argument
+        // (the inspector's bool/int/float/string/Object field), copied by Instantiate.
+        internal List<(Object target, string method, object arg)> persistent = new List<(Object, string, object)>();
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
-        internal void AddPersistent(Object target, string method) => persistent.Add((target, method));
+        internal void AddPersistent(Object target, string method, object arg = null) => persistent.Add((target, method, arg));
         public int GetPersistentEventCount() => persistent.Count;
         public void RemoveAllListeners() => runtime.Clear();
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (var (target, method) in persistent)
-                copy.persistent.Add((target != null && map.TryGetValue(target, out Object m) ? m : target, method));
+            foreach (var (target, method, arg) in persistent)
+                copy.persistent.Add((target != null && map.TryGetValue(target, out Object m) ? m : target, method,
+                    arg is Object o && map.TryGetValue(o, out Object mo) ? mo : arg));
             return copy;
         }
 
         protected void InvokeAll(params object[] args)
         {
-            foreach (var (target, method) in persistent.ToArray())
+            foreach (var (target, method, arg) in persistent.ToArray())
             {
                 if (target == null) continue;
+                object[] given = arg != null ? new[] { arg } : args;
                 MethodInfo mi = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(x => x.Name == method && x.GetParameters().Length <= args.Length).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+                    .Where(x => x.Name == method && x.GetParameters().Length <= given.Length).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
                 if (mi == null) { Debug.LogError("Persistent listener " + method + " not found on " + target.name); continue; }
-                mi.Invoke(target, args.Take(mi.GetParameters().Length).ToArray());
+                mi.Invoke(target, given.Take(mi.GetParameters().Length).ToArray());
             }
             foreach (Delegate d in runtime.ToArray()) d.DynamicInvoke(args);
         }
