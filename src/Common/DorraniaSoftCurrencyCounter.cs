@@ -13,6 +13,6 @@ namespace H.Common {
         [SerializeField] private Text field;
 
         public Image Icon => icon;
-        public Text Field => field;
+        public Text Field => @field;
     }
 }

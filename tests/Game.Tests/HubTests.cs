@@ -1,0 +1,178 @@
+using System.Collections.Generic;
+using System.Linq;
+using H.Common;
+using H.Framework;
+using H.Framework.Windows;
+using H.Internal;
+using H.Internal.Windows;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The hub's jobs, taken as a player takes them, on the one booted world.</summary>
+    [Collection("World")]
+    public class HubTests
+    {
+        readonly World world;
+        public HubTests(World world) { this.world = world; }
+
+        List<string> Windows() => Host.Program.OpenWindows().Select(w => w.name.Replace("(Clone)", "")).ToList();
+
+        void CloseAll()
+        {
+            HFramework.Windows.HideAll();
+            world.Do("wait 1");
+            Assert.Empty(Windows());
+        }
+
+        [Fact]
+        public void WindowsStackAndTellWhichIsInFront()
+        {
+            world.Do("tap SettingsButton");
+            Window settings = HFramework.Windows.GetTopWindow();
+            var events = new List<string>();
+            settings.OnMovingToBackground += () => events.Add("background");
+            settings.OnMovingToForeground += () => events.Add("foreground");
+
+            world.Do("tap AboutButton");
+            Assert.Equal(new[] { "WindowSettings", "WindowAbout" }, Windows());
+            Assert.IsType<WindowAbout>(HFramework.Windows.GetTopWindow());
+
+            world.Do("key Escape");
+            world.Do("wait 1");
+            Assert.Equal(new[] { "WindowSettings" }, Windows());
+            Assert.Equal(new[] { "background", "foreground" }, events);
+            CloseAll();
+        }
+
+        [Fact]
+        public void BackKeyWithNoWindowAsksToQuitAndNoKeepsTheGame()
+        {
+            Assert.Empty(Windows());
+            world.Do("key Escape");
+            world.Do("wait 2");
+            Assert.Equal(new[] { "WindowInfo" }, Windows());
+            Assert.Equal("QUIT", world.Find("InfoTitle").GetComponent<Text>().text);
+
+            world.Do("tap NoButton");
+            world.Do("wait 1");
+            Assert.Empty(Windows());
+            Assert.False(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void MusicToggleTurnsMusicOffAndSavesIt()
+        {
+            world.Do("tap SettingsButton");
+            world.Do("wait 1");
+            bool before = HCommon.Audio.GetMusicEnabled();
+
+            world.Do("tap MusicToggle");
+            Assert.Equal(!before, HCommon.Audio.GetMusicEnabled());
+            Assert.Equal(!before, HInternal.Save.GetSystemSettings().isMusicEnable);
+
+            world.Do("tap MusicToggle");
+            Assert.Equal(before, HInternal.Save.GetSystemSettings().isMusicEnable);
+            CloseAll();
+        }
+
+        [Fact]
+        public void NicknameDropsInvalidCharactersAndIsSavedInUpperCase()
+        {
+            world.Do("tap SettingsButton");
+            world.Do("wait 1");
+            world.Do("type NicknameField ice$ fox!");
+            Assert.Equal("ICE FOX", HCommon.Save.GetProfile().displayName);
+
+            world.Do("type NicknameField    ");
+            Assert.Equal("ICE FOX", HCommon.Save.GetProfile().displayName);
+            CloseAll();
+        }
+
+        [Fact]
+        public void RemovingMoreSoftCurrencyThanHeldFails()
+        {
+            long balance = HCommon.Shop.GetSoftCurrency();
+            Assert.False(HCommon.Shop.TryRemoveSoftCurrency(balance + 1));
+            Assert.Equal(balance, HCommon.Shop.GetSoftCurrency());
+        }
+
+        [Fact]
+        public void LeaderboardKeepsTheHigherScoreAndTheWindowShowsIt()
+        {
+            string game = HCommon.Config.GetGameConfig().GameName;
+            long best = -1;
+            UnityEngine.Events.UnityAction<long> onBest = s => best = s;
+            HCommon.Leaderboards.OnBestScoreFetched += onBest;
+            HCommon.Leaderboards.SetScore(900, game);
+            world.Do("wait 1");
+            HCommon.Leaderboards.SetScore(300, game);
+            world.Do("wait 1");
+            HCommon.Leaderboards.FetchBestScore();
+            world.Do("wait 1");
+            HCommon.Leaderboards.OnBestScoreFetched -= onBest;
+            Assert.Equal(900, best);
+
+            world.Do("tap LeaderboardsButton");
+            world.Do("wait 3");
+            Assert.Equal("1st", world.Find("Place").GetComponent<Text>().text);
+            Assert.Equal("900", world.Find("Score").GetComponent<Text>().text);
+            Assert.False(world.Find("OfflineImage") != null);
+            CloseAll();
+        }
+
+        [Fact]
+        public void CustomizationRefusesALockedItemWithoutCurrencyAndBuysItWithEnough()
+        {
+            HCommon.Game.GameStart();   // as the game scene does when it starts
+            world.Do("tap CustomizationButton");
+            world.Do("wait 1");
+            // The last item made: the dearest suit.
+            GameObject item = world.Find("VanityItem(Clone)");
+            long price = long.Parse(item.transform.Find("Locked/Price").GetComponent<Text>().text);
+            HCommon.Shop.TryRemoveSoftCurrency(HCommon.Shop.GetSoftCurrency());
+
+            world.Do("tap VanityItem(Clone)");
+            Assert.DoesNotContain("2", HCommon.Save.GetGameWallet().GetVanityItems("suits"));
+
+            HCommon.Shop.TryAddSoftCurrency(price + 5);
+            world.Do("tap VanityItem(Clone)");
+            Assert.Contains("2", HCommon.Save.GetGameWallet().GetVanityItems("suits"));
+            Assert.Equal(5, HCommon.Shop.GetSoftCurrency());
+            CloseAll();
+        }
+
+        [Fact]
+        public void PickingAnAvatarSavesItInTheProfile()
+        {
+            world.Do("tap SettingsButton");
+            world.Do("tap AvatarEditButton");
+            world.Do("wait 2");
+            GameObject last = world.Find("AvatarCell(Clone)");
+            Assert.NotNull(last);
+            world.Do("tap AvatarCell(Clone)");
+            Assert.Equal((HInternal.Avatars.GetAvatarsCount() - 1).ToString(), HInternal.Avatars.GetCurrentAvatarUrl());
+            CloseAll();
+        }
+
+        [Fact]
+        public void FacebookConnectGivesTheBonusAndDisconnects()
+        {
+            long before = HCommon.Shop.GetSoftCurrency();
+            world.Do("tap SettingsButton");
+            world.Do("wait 1");
+            world.Do("tap FacebookButton");
+            world.Do("wait 1");
+            Assert.True(HCommon.Social.IsFBLoggedIn());
+            Assert.Equal(before + HCommon.Config.GetGameConfig().EconomyConfig.FacebookLoginCurrencyBonus, HCommon.Shop.GetSoftCurrency());
+            Assert.Equal("CONNECTED", world.Find("FacebookStatus").GetComponent<Text>().text);
+
+            world.Do("tap FacebookButton");
+            world.Do("wait 1");
+            Assert.False(HCommon.Social.IsFBLoggedIn());
+            CloseAll();
+        }
+    }
+}
