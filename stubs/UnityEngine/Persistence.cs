@@ -122,7 +122,9 @@ namespace UnityEngine
                 return list;
             }
             if (v.ValueKind != JsonValueKind.Object) return existing ?? (t.IsValueType ? Activator.CreateInstance(t) : null);
-            object obj = existing ?? Activator.CreateInstance(t, true);
+            // Unity's JsonUtility makes serializable classes without running a constructor when they have no parameterless one.
+            object obj = existing ?? (t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
             ReadInto(v, obj);
             return obj;
         }
