@@ -55,7 +55,7 @@ namespace Host
                     if (float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) EngineHost.Run(seconds);
                     else Console.WriteLine("wait takes seconds");
                     break;
-                case "load": SceneManager.LoadScene(rest); EngineHost.Step(); break;
+                case "load": SceneManager.LoadScene(rest); EngineHost.Step(); EngineHost.Step(); break;
                 case "quit": Application.Quit(); EngineHost.Step(); break;
                 default: Console.WriteLine("Actions: tap NAME, down NAME, up NAME, key NAME, gui LABEL, type NAME TEXT, wait SECONDS, load SCENE, quit"); break;
             }
