@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+
+namespace UnityEngine.UI.Extensions.Examples
+{
+    public class Example02ScrollView : FancyScrollView<Example02CellDto, Example02ScrollViewContext>
+    {
+        [SerializeField] ScrollPositionController scrollPositionController = default;
+
+        Example02ScrollViewContext context = new Example02ScrollViewContext();
+
+        /// <summary>
+        /// new hides the base Awake, so base.Awake has to be called explicitly.
+        /// </summary>
+        new void Awake()
+        {
+            base.Awake();
+
+            this.scrollPositionController.OnUpdatePosition.AddListener(UpdatePosition);
+
+            // Cells report presses through the context they share with the view.
+            context.OnPressedCell = OnPressedCell;
+            SetContext(context);
+        }
+
+        public void UpdateData(List<Example02CellDto> data)
+        {
+            cellData = data;
+            // Count is passed before UpdateContents so positions cover the new list.
+            scrollPositionController.SetDataCount(cellData.Count);
+            UpdateContents();
+        }
+
+        /// <summary>
+        /// The pressed cell becomes the selected one; every cell is refreshed to show it.
+        /// </summary>
+        void OnPressedCell(Example02ScrollViewCell cell)
+        {
+            context.SelectedIndex = cell.DataIndex;
+            UpdateContents();
+        }
+    }
+}
