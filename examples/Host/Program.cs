@@ -89,6 +89,11 @@ namespace Host
                 : UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.GetComponentInParent<Window>() == null);
             string shown = string.Join(" | ", texts.Where(t => !string.IsNullOrEmpty(t.text)).Select(t => t.name + ": " + t.text.Replace("\n", " ")));
             if (shown.Length > 0) Console.WriteLine("[texts] " + shown);
+            if (windows.Count > 0)
+            {
+                string toggles = string.Join(" | ", windows.Last().GetComponentsInChildren<Toggle>().Select(t => t.name + ": " + (t.isOn ? "on" : "off")));
+                if (toggles.Length > 0) Console.WriteLine("[toggles] " + toggles);
+            }
         }
     }
 }
