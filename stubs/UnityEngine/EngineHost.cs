@@ -401,7 +401,9 @@ namespace UnityEngine
             }
             Type type = v.GetType();
             if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return v;
-            object clone = Activator.CreateInstance(type, true);
+            // Like Unity's serializer, a class without a parameterless constructor is made without one.
+            object clone = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             CopySerialized(v, clone, map);
             return clone;
         }
