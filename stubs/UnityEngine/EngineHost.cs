@@ -367,6 +367,11 @@ namespace UnityEngine
                         yield return f;
         }
 
+        // Like Unity's serializer, a class without a parameterless constructor is made without one.
+        internal static object NewSerializable(Type type) =>
+            type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+
         static void CopySerialized(object src, object dst, Dictionary<Object, Object> map)
         {
             bool engine = src.GetType().Assembly == typeof(Object).Assembly;
@@ -403,9 +408,7 @@ namespace UnityEngine
             }
             Type type = v.GetType();
             if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false)) return v;
-            // Like Unity's serializer, a class without a parameterless constructor is made without one.
-            object clone = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            object clone = NewSerializable(type);
             CopySerialized(v, clone, map);
             return clone;
         }

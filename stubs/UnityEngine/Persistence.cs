@@ -89,7 +89,13 @@ namespace UnityEngine
                 if (!el.TryGetProperty(f.Name, out JsonElement v))
                 {
                     var former = f.GetCustomAttributes<Serialization.FormerlySerializedAsAttribute>().FirstOrDefault(a => el.TryGetProperty(a.oldName, out _));
-                    if (former == null) continue;
+                    if (former == null)
+                    {
+                        // Unity's serializer never leaves a field of a serializable class, array or list null.
+                        if (f.GetValue(target) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string))
+                            f.SetValue(target, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : EngineHost.NewSerializable(f.FieldType));
+                        continue;
+                    }
                     el.TryGetProperty(former.oldName, out v);
                 }
                 f.SetValue(target, ReadValue(v, f.FieldType, f.GetValue(target)));
@@ -122,9 +128,7 @@ namespace UnityEngine
                 return list;
             }
             if (v.ValueKind != JsonValueKind.Object) return existing ?? (t.IsValueType ? Activator.CreateInstance(t) : null);
-            // Unity's JsonUtility makes serializable classes without running a constructor when they have no parameterless one.
-            object obj = existing ?? (t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+            object obj = existing ?? EngineHost.NewSerializable(t);
             ReadInto(v, obj);
             return obj;
         }
