@@ -19,6 +19,18 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
             Host.Boot.Start();
             EngineHost.Run(3f);
+            Rest();
+        }
+
+        /// <summary>
+        /// The state every test starts from and leaves behind: the game scene loaded fresh, no window
+        /// open (its starting pause put away), the run not started.
+        /// </summary>
+        public void Rest()
+        {
+            Do("load Ski2D");
+            EngineHost.OnMainThread(H.Framework.HFramework.Windows.HideAll);
+            Do("wait 1");
         }
 
         public void Do(string action) => Host.Program.Perform(action);

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, ready once initialized, and every ad shown reports Finished.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, ready once initialized, and every ad shown plays for a second, then reports Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -26,10 +26,24 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId = null) { return isInitialized; }
 
+        const float AdLength = 1f;
+
+        // The ad covers the game while it plays; its result comes when it ends, as the SDK's does.
         public static void Show(string placementId = null, ShowOptions showOptions = null)
         {
-            Debug.Log("[UnityAds] Show " + placementId + ": Finished");
-            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+            Debug.Log("[UnityAds] Show " + placementId);
+            isShowing = true;
+            float left = AdLength;
+            Action<float, float> playing = null;
+            playing = (dt, unscaledDt) =>
+            {
+                if ((left -= unscaledDt) > 0f) return;
+                EngineHost.Updated -= playing;
+                isShowing = false;
+                Debug.Log("[UnityAds] " + placementId + ": Finished");
+                if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+            };
+            EngineHost.Updated += playing;
         }
     }
 }
