@@ -126,9 +126,8 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CustomizationRefusesALockedItemWithoutCurrencyAndBuysItWithEnough()
+        public void CustomizationRefusesALockedItemWithoutCurrencyAndBuysItWithEnoughAndTheNextRunWearsIt()
         {
-            EngineHost.OnMainThread(HCommon.Game.GameStart);   // as the game scene does when it starts
             world.Do("tap CustomizationButton");
             world.Do("wait 1");
             // The last item made: the dearest suit.
@@ -144,6 +143,11 @@ namespace Game.Tests
             Assert.Contains("2", HCommon.Save.GetGameWallet().GetVanityItems("suits"));
             Assert.Equal(5, HCommon.Shop.GetSoftCurrency());
             CloseAll();
+
+            // The next run's skier wears the suit bought.
+            world.Rest();
+            var body = H.Games.Ski2D.Gameplay.Characters.Player.PlayerBehaviour.GetInstance().transform.Find("View/Body");
+            Assert.Equal("Suit2", body.GetComponent<MeshRenderer>().sharedMaterial.mainTexture.name);
         }
 
         [Fact]
