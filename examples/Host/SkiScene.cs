@@ -156,6 +156,8 @@ namespace Host
             GameObject soundsObject = Obj("Sounds", parent);
             AudioSource music = Obj("GameplayMusic", soundsObject.transform).AddComponent<AudioSource>();
             AudioSource menuMusic = Obj("MenuMusic", soundsObject.transform).AddComponent<AudioSource>();
+            music.clip = new AudioClip { name = "GameplayMusic" };
+            menuMusic.clip = new AudioClip { name = "MenuMusic" };
             music.loop = menuMusic.loop = true;
             Add<SoundsController>(soundsObject, "sounds", sounds, "musicSource", music, "menuMusicSource", menuMusic,
                 "tweenDuration", 0.5f, "gameplayMusicVolume", 0.5f, "menuMusicVolume", 1f);
