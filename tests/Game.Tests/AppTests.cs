@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using H.Common;
+using H.Framework;
+using H.Internal;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Configs, nicknames, saves, analytics and sharing, through the facades on the booted world.</summary>
+    [Collection("World")]
+    public class AppTests
+    {
+        readonly World world;
+        public AppTests(World world) { this.world = world; }
+
+        [Fact]
+        public void SettingUpTheGameConfigResumesGameTime()
+        {
+            Time.timeScale = 0f;
+            Assert.True(HCommon.Config.SetupGameConfig("Ski2D"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal("Ski2D", HCommon.Config.GetGameConfig().GameName);
+            Assert.Equal("ski2d", HCommon.Config.GetAnalyticsConfig().HbiConfig.ProjectName);
+        }
+
+        [Fact]
+        public void RandomNicknameIsAListedNameWithANumber()
+        {
+            string[] parts = HInternal.Config.GetRandomNickname().Split(' ');
+            Assert.Contains(parts[0], new[] { "FOX", "OWL", "LYNX", "BEAR", "HAWK" });
+            Assert.InRange(int.Parse(parts[1]), 10, 99);
+        }
+
+        [Fact]
+        public void CloudSaveKeepsTheHigherValuesOfBothDevices()
+        {
+            string path = "tests/" + Guid.NewGuid().ToString("N");
+            EngineHost.OnMainThread(() =>
+            {
+                GameSaveData first = HFramework.PlayerSave.GetSave(path, ScriptableObject.CreateInstance<GameSaveData>());
+                first.SetBestScore(500);
+                HFramework.PlayerSave.SetSave(path, first);
+            });
+            world.Do("wait 1");
+            Assert.Contains(path, File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json")));
+
+            // Another device: nothing kept locally, twelve games played there.
+            GameSaveData second = null;
+            EngineHost.OnMainThread(() =>
+            {
+                HFramework.PlayerSave.ClearSaveModule();
+                PlayerPrefs.DeleteKey(path);
+                second = HFramework.PlayerSave.GetSaveLocal(path, ScriptableObject.CreateInstance<GameSaveData>());
+                second.SetGamesPlayed(12);
+                HFramework.PlayerSave.SetSave(path, second);
+            });
+            world.Do("wait 1");
+            Assert.Equal((500L, 12L), (second.GetBestScore(), second.GetGamesPlayed()));
+        }
+
+        [Fact]
+        public void CustomEventReachesTheServicesWithCommonParameters()
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try { EngineHost.OnMainThread(() => HCommon.Analytics.LogCustomEvent("test_event", "menu")); }
+            finally { Console.SetOut(console); }
+
+            string printed = output.ToString();
+            Assert.Contains("test_event", printed);
+            Assert.Contains("sku=ski2d", printed);
+        }
+    }
+}
