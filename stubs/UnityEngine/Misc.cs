@@ -170,8 +170,11 @@ namespace UnityEngine
     {
         public WWW(string url) { this.url = url; }
         public string url { get; }
-        public string error => "no network in this build: " + url;
-        public Texture2D texture => null;
+        // No network: only local links answer (a file that exists, or the local host), each picture a blank placeholder.
+        bool Answered => url.StartsWith("file://") ? System.IO.File.Exists(url.Substring(7))
+            : Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsLoopback;
+        public string error => Answered ? null : "no network in this build: " + url;
+        public Texture2D texture => Answered ? new Texture2D(1, 1) { name = url } : null;
         public string text => "";
         public bool isDone => true;
         public override bool keepWaiting => false;
