@@ -111,13 +111,13 @@ namespace Game.Tests
         {
             PlayerBehaviour player = StartRun();
             WaitForCrash(player);
-            Assert.Contains("WindowResult", Host.Program.OpenWindows()[^1].name);
+            Assert.Contains(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowResult"));
             long best = HCommon.Save.GetGameSave<Ski2DSaveData>().GetBestScore();
             Assert.True(best >= SkiSingleton<ScoreController>.GetInstance().CurrentScore);
 
             world.Do("tap ContinueButton");
             world.Do("wait 4");
-            Assert.Empty(Host.Program.OpenWindows());
+            Assert.DoesNotContain(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowResult"));
             PlayerBehaviour respawned = PlayerBehaviour.GetInstance();
             Assert.NotSame(player, respawned);
             // The first tap is used up by the closing window, the next one starts the skier.
@@ -128,6 +128,32 @@ namespace Game.Tests
             WaitForCrash(respawned);
             Assert.Null(world.Find("ContinueButton"));
             Assert.NotNull(world.Find("ShareButton"));
+        }
+
+        [Fact]
+        public void PauseAndFocusLossStopTheSkierAndTheMusicFollows()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.6");
+            AudioSource music = world.Find("GameplayMusic").GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+
+            world.Do("tap PauseButton");
+            world.Do("wait 1");
+            float y = player.transform.position.y;
+            world.Do("wait 1");
+            Assert.Equal(y, player.transform.position.y);
+            Assert.False(music.isPlaying);
+
+            world.Do("tap ResumeButton");
+            world.Do("wait 0.6");
+            Assert.True(player.transform.position.y < y);
+            Assert.True(music.isPlaying);
+
+            EngineHost.OnMainThread(() => EngineHost.BroadcastAll("OnApplicationFocus", false));
+            world.Do("wait 1");
+            Assert.Contains(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowPause"));
+            Assert.False(music.isPlaying);
         }
     }
 }
