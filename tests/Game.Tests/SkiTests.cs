@@ -23,6 +23,7 @@ namespace Game.Tests
         // A fresh run, started as a player starts it: the starting pause's full-screen resume.
         PlayerBehaviour StartRun()
         {
+            UnityEngine.Random.InitState(7);   // the same slope every run, so a test never meets a luckier or harder one
             world.Do("load Ski2D");
             world.Do("wait 0.5");
             world.Do("tap ResumeButton");
