@@ -73,5 +73,23 @@ namespace Game.Tests
             Assert.Contains("test_event", printed);
             Assert.Contains("sku=ski2d", printed);
         }
+
+        [Fact]
+        public void CrossPromoInterstitialOpensOverTheStartingPauseAndLeadsToThePromotedPage()
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            // It shows over the game's starting pause.
+            world.Do("load Ski2D");
+            EngineHost.OnMainThread(HCommon.CrossPromo.ShowInterstitial);
+            world.Do("wait 1");
+            Assert.Equal(new[] { "WindowPause(Clone)", "WindowInterstitial(Clone)" }, Host.Program.OpenWindows().ConvertAll(w => w.name));
+
+            Console.SetOut(output);
+            try { world.Do("tap InterstitialButton"); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("Application.OpenURL: https://localhost/promo", output.ToString());
+            world.Rest();
+        }
     }
 }

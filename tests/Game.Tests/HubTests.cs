@@ -164,7 +164,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FacebookConnectGivesTheBonus()
+        public void FacebookConnectGivesTheBonusAndReconnectingMergesIntoTheLinkedAccount()
         {
             long before = HCommon.Shop.GetSoftCurrency();
             world.Do("tap SettingsButton");
@@ -174,7 +174,22 @@ namespace Game.Tests
             Assert.True(HCommon.Social.IsFBLoggedIn());
             Assert.Equal(before + HCommon.Config.GetGameConfig().EconomyConfig.FacebookLoginCurrencyBonus, HCommon.Shop.GetSoftCurrency());
             Assert.Equal("CONNECTED", world.Find("FacebookStatus").GetComponent<Text>().text);
-            // Disconnecting signs the account out (a new anonymous user follows), so the shared world stays connected.
+            string linked = HFramework.Auth.CurrentUser.UId;
+
+            // Disconnecting leaves an offline player; connecting again signs in to the linked
+            // account, merges the offline progress into it and gives no second bonus.
+            world.Do("tap FacebookButton");
+            Assert.False(HCommon.Social.IsFBLoggedIn());
+            Assert.NotEqual(linked, HFramework.Auth.CurrentUser.UId);
+            CloseAll();
+            long offline = HCommon.Shop.GetSoftCurrency();
+            world.Do("tap SettingsButton");
+            world.Do("wait 1");
+            world.Do("tap FacebookButton");
+            world.Do("wait 1");
+            Assert.True(HCommon.Social.IsFBLoggedIn());
+            Assert.Equal(linked, HFramework.Auth.CurrentUser.UId);
+            Assert.Equal(offline, HCommon.Shop.GetSoftCurrency());
             CloseAll();
         }
     }
