@@ -79,7 +79,9 @@ namespace Game.Tests
         {
             var output = new StringWriter();
             TextWriter console = Console.Out;
-            // It shows over the game's starting pause.
+            // It waits for gameplay to end (as a run's result window ends it), then shows over the
+            // game's starting pause.
+            EngineHost.OnMainThread(HCommon.Game.GameplayEnded);
             world.Do("load Ski2D");
             EngineHost.OnMainThread(HCommon.CrossPromo.ShowInterstitial);
             world.Do("wait 1");
