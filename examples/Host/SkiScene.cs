@@ -221,6 +221,8 @@ namespace Host
             Movement(movement);
             Set(movement, "horizontalSpeedIncreasingFactor", 0.5f, "velocityIncreaseFactorMaxValue", 1.5f, "velocityIncreaseFactorStepValue", 0.05f);
             player.AddComponent<PlayerCollisionController>();
+            // A skier to the rivals, as they are to it: a rival that the player runs into crashes as well.
+            Add<BasicCollider>(player, "collisionType", CollisionType.Character, "getOverlapedCollidersOnStart", false);
 
             CharacterView view = Model(player, out MeshRenderer body, true);
             GameObject snow = Obj("Snow", player.transform);

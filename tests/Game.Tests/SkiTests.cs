@@ -1,13 +1,22 @@
 using System;
+using System.IO;
+using System.Linq;
 using H.Common;
 using H.Games.Ski2D.Auxiliaries;
 using H.Games.Ski2D.Gameconfig;
+using H.Games.Ski2D.Gameplay.Characters;
+using H.Games.Ski2D.Gameplay.Characters.Enemy;
 using H.Games.Ski2D.Gameplay.Characters.Player;
+using H.Games.Ski2D.Gameplay.Colliders;
+using H.Games.Ski2D.Gameplay.Colliders.Groups;
+using H.Games.Ski2D.Gameplay.Colliders.Objects;
+using H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate;
 using H.Games.Ski2D.Gameplay.Score;
 using H.Games.Ski2D.Prefabs;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Host.SceneKit;
 
 namespace Game.Tests
 {
@@ -29,6 +38,45 @@ namespace Game.Tests
             world.Do("tap ResumeButton");
             return PlayerBehaviour.GetInstance();
         }
+
+        // The slope's obstacle of that name, as the collider groups hold it.
+        static GameObject SlopePrefab(string name)
+        {
+            var prefabs = SkiSingleton<GameplayPrefabs>.GetInstance();
+            return Get<GameObject[]>(prefabs, "colliders").SelectMany(g => Get<GameObject[]>(g.GetComponent<GeneratedColliderGroup>(), "objectPrefabs"))
+                .First(o => o.name == name);
+        }
+
+        // Placed as a group places its objects: from the pool, under the band the skier is in (the first band: trees only).
+        static GameObject PlaceOnSlope(GameObject prefab, Vector3 position)
+        {
+            var prefabs = SkiSingleton<GameplayPrefabs>.GetInstance();
+            GameObject placed = null;
+            EngineHost.OnMainThread(() => placed = prefabs.SpawnObject(prefab, prefabs.CurrentMiddleGroup.transform, position));
+            return placed;
+        }
+
+        // Where the skier will be in that many seconds, going on as it goes now.
+        static Vector3 Ahead(PlayerBehaviour player, float seconds) =>
+            player.transform.position + (Vector3)(player.GetComponent<Rigidbody2D>().velocity * seconds);
+
+        // A rival put beside the skier, as the enemies controller puts one in, held almost still by its speed limits.
+        static EnemyBehaviour PlaceRival(Vector3 position)
+        {
+            var prefabs = SkiSingleton<GameplayPrefabs>.GetInstance();
+            GameObject prefab = Get<GameObject[]>(SkiSingleton<EnemiesController>.GetInstance(), "enemiesPrefabs")[0];
+            EnemyBehaviour rival = null;
+            EngineHost.OnMainThread(() =>
+            {
+                GameObject rivalObject = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+                rivalObject.transform.SetParent(prefabs.CurrentMiddleGroup.transform);
+                rival = rivalObject.GetComponent<EnemyBehaviour>();
+                rival.SetVelocityLimits(new MinMaxRange(0.1f, 0.1f), 0.1f);
+            });
+            return rival;
+        }
+
+        static bool ResultsOpen() => Host.Program.OpenWindows().Any(w => w.name.StartsWith("WindowResult"));
 
         // Lets the skier go unsteered until it crashes (a wall stops it within seconds).
         void WaitForCrash(PlayerBehaviour player)
@@ -155,6 +203,153 @@ namespace Game.Tests
             world.Do("wait 1");
             Assert.Contains(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowPause"));
             Assert.False(music.isPlaying);
+        }
+
+        [Fact]
+        public void OnAnIceAreaTheSkierSteersHalfAsHardAndLeavesATrailOnTheSlope()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            PlaceOnSlope(SlopePrefab("IceArea"), player.transform.position + new Vector3(0f, -2.5f, 0f));
+            Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+            float vx = body.velocity.x;
+            world.Do("wait 0.0333");
+            float gainOffIce = body.velocity.x - vx;
+            for (int i = 0; i < 30 && !player.movement.IsMovingOnIce; i++) world.Do("wait 0.0333");
+            Assert.True(player.movement.IsMovingOnIce, "the skier reaches the ice");
+            GameObject trail = GameObject.FindGameObjectsWithTag("Tag5").Single();
+            Assert.True(trail.transform.IsChildOf(player.transform));
+
+            vx = body.velocity.x;
+            world.Do("wait 0.0333");
+            Assert.True(body.velocity.x - vx < gainOffIce * 0.6f, "steering bites less on ice");
+
+            for (int i = 0; i < 60 && player.movement.IsMovingOnIce; i++) world.Do("wait 0.0333");
+            Assert.False(player.movement.IsMovingOnIce);
+            Assert.False(player.IsDead);
+            Assert.Same(SkiSingleton<GameplayPrefabs>.GetInstance().CurrentMiddleGroup.transform, trail.transform.parent);
+        }
+
+        [Fact]
+        public void LeavingARivalsSideGivesTheNearMissBonusAndCoinsAhead()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            var prefabs = SkiSingleton<GameplayPrefabs>.GetInstance();
+            int coins = prefabs.CurrentMiddleGroup.GetComponentsInChildren<CoinBehaviour>().Length;
+            // Just behind the skier on its left: inside the rival's near-miss area, clear of its body.
+            EnemyBehaviour rival = PlaceRival(player.transform.position + new Vector3(-1.2f, 0.2f, 0f));
+            world.Do("wait 1");
+            Assert.False(player.IsDead);
+            Assert.False(rival.IsDead);
+            GameObject bonus = world.Find("BonusInfo");
+            Assert.NotNull(bonus);
+            Assert.Equal("NEAR MISS", bonus.GetComponent<Text>().text);
+            Assert.Equal(coins + 3, prefabs.CurrentMiddleGroup.GetComponentsInChildren<CoinBehaviour>().Length);
+        }
+
+        [Fact]
+        public void PassingEveryFlagOfABonusGateScoresPerfectAndDropsCoinsInLineWithTheLastFlag()
+        {
+            PlayerBehaviour player = StartRun();
+            var score = SkiSingleton<ScoreController>.GetInstance();
+            GameObject gate = PlaceOnSlope(score.bonusGatePrefabs[0], player.transform.position + new Vector3(0.3f, -2.5f, 0f));
+            world.Do("wait 1.5");
+            BonusGatePoint[] flags = gate.GetComponentsInChildren<BonusGatePoint>();
+            Assert.All(flags, flag => Assert.True(flag.IsScored));
+            Assert.Equal("PERFECT", world.Find("BonusInfo").GetComponent<Text>().text);
+            // One coin for the first flag, more for the last two; those that land on a tree are cleared.
+            float lastFlagX = flags.Last().transform.position.x;
+            CoinBehaviour[] dropped = SkiSingleton<GameplayPrefabs>.GetInstance().CurrentMiddleGroup.GetComponentsInChildren<CoinBehaviour>()
+                .Where(c => Mathf.Abs(c.transform.position.x - lastFlagX) < 0.01f && c.transform.position.y < gate.transform.position.y).ToArray();
+            Assert.True(dropped.Length > 1, "the last flags drop coins as well");
+        }
+
+        [Fact]
+        public void AStoneLetsTheCrashedSkierSlideToAStopACrackHoldsIt()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            PlaceOnSlope(SlopePrefab("Stone"), Ahead(player, 0.5f));
+            world.Do("wait 0.7");
+            Assert.True(player.IsDead);
+            Assert.True(ResultsOpen());
+            Rigidbody2D body = player.GetComponent<Rigidbody2D>();
+            Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
+            float y = player.transform.position.y;
+            world.Do("wait 0.3");
+            Assert.True(player.transform.position.y < y, "it slides on");
+            Assert.Equal(1f, body.drag);
+
+            world.Rest();
+            player = StartRun();
+            world.Do("wait 0.3");
+            PlaceOnSlope(SlopePrefab("Crack"), Ahead(player, 0.5f));
+            world.Do("wait 0.7");
+            Assert.True(player.IsDead);
+            Assert.True(ResultsOpen());
+            Assert.Equal(RigidbodyType2D.Static, player.GetComponent<Rigidbody2D>().bodyType);
+            y = player.transform.position.y;
+            world.Do("wait 0.3");
+            Assert.Equal(y, player.transform.position.y);
+        }
+
+        [Fact]
+        public void RunningIntoARivalEndsBothInOneFight()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            EnemyBehaviour rival = PlaceRival(Ahead(player, 0.6f));
+            TextWriter console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try { world.Do("wait 1"); }
+            finally { Console.SetOut(console); }
+
+            Assert.True(player.IsDead);
+            Assert.True(rival.IsDead);
+            Assert.True(ResultsOpen());
+            Assert.Same(player.transform.parent, rival.transform.parent);
+            Assert.Null(player.GetComponent<Rigidbody2D>());
+            Assert.Null(rival.GetComponent<Rigidbody2D>());
+            Assert.DoesNotContain("Exception", log.ToString());
+        }
+
+        [Fact]
+        public void ASkierOutOfTheMapCrashes()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            EngineHost.OnMainThread(() => player.transform.position += new Vector3(30f, 0f, 0f));
+            world.Do("wait 0.5");
+            Assert.True(player.IsDead);
+            Assert.True(ResultsOpen());
+        }
+
+        [Fact]
+        public void AnObjectPutBackInThePoolIsReusedAndStartsAgainWhereItIsPut()
+        {
+            PlayerBehaviour player = StartRun();
+            world.Do("wait 0.3");
+            GameObject tree = SlopePrefab("Tree");
+            GameObject first = PlaceOnSlope(tree, new Vector3(50f, 50f, 0f));
+            world.Do("wait 0.1");
+            Assert.Equal("Tree(Clone)", first.name);
+            EngineHost.OnMainThread(() => CollidersUtility.DestroyOrStoreInPool(first));
+            Assert.False(first.activeSelf);
+            Assert.Null(first.transform.parent);
+
+            // Stored trees come back first come, first served; this one comes back before any new one is made.
+            GameObject spawned = null;
+            for (int i = 0; i < 20 && spawned != first; i++) spawned = PlaceOnSlope(tree, new Vector3(50f + 10f * i, 50f, 0f));
+            Assert.Same(first, spawned);
+            Assert.True(first.activeSelf);
+            Assert.Same(SkiSingleton<GameplayPrefabs>.GetInstance().CurrentMiddleGroup.transform, first.transform.parent);
+
+            // Brought back onto another tree, it checks its place again and goes back to the pool.
+            GameObject other = PlaceOnSlope(tree, first.transform.position);
+            world.Do("wait 0.1");
+            Assert.False(first.activeSelf && other.activeSelf);
         }
     }
 }
