@@ -346,10 +346,12 @@ namespace Game.Tests
             Assert.True(first.activeSelf);
             Assert.Same(SkiSingleton<GameplayPrefabs>.GetInstance().CurrentMiddleGroup.transform, first.transform.parent);
 
-            // Brought back onto another tree, it checks its place again and goes back to the pool.
+            // A tree put onto another one checks its place when it starts and goes back to the pool.
+            world.Do("wait 0.1");
             GameObject other = PlaceOnSlope(tree, first.transform.position);
             world.Do("wait 0.1");
-            Assert.False(first.activeSelf && other.activeSelf);
+            Assert.True(first.activeSelf);
+            Assert.False(other.activeSelf);
         }
     }
 }
