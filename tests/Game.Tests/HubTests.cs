@@ -151,6 +151,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SoftCurrencyShopListsThePacksAndAnUnpaidPackAddsNothing()
+        {
+            long before = HCommon.Shop.GetSoftCurrency();
+            world.Do("tap ShopButton");
+            world.Do("wait 1");
+            Assert.IsType<WindowSoftCurrencyShop>(HFramework.Windows.GetTopWindow());
+            string[] names = HFramework.Windows.GetTopWindow().GetComponentsInChildren<Text>().Where(t => t.name == "PackName").Select(t => t.text).ToArray();
+            Assert.Equal(HCommon.Config.GetGameConfig().EconomyConfig.SoftCurrencyShopIntems.Select(p => p.Name), names);
+
+            // No store answers here, so a pack is never paid for.
+            world.Do("tap CurrencyPack(Clone)");
+            Assert.Equal(before, HCommon.Shop.GetSoftCurrency());
+            CloseAll();
+        }
+
+        [Fact]
         public void PickingAnAvatarSavesItInTheProfile()
         {
             world.Do("tap SettingsButton");

@@ -180,6 +180,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterACrashShareSendsTheScoreWithAScreenshotAndRestartReloadsTheRun()
+        {
+            PlayerBehaviour player = StartRun();
+            WaitForCrash(player);
+            world.Do("wait 4");   // the continue offer runs out, then sharing is offered
+            long score = SkiSingleton<ScoreController>.GetInstance().CurrentScore;
+
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try { world.Do("tap ShareButton"); world.Do("wait 2"); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("[NativeShare] text=", output.ToString());
+            Assert.Contains(score.ToString(), output.ToString().Split("[NativeShare]")[1]);
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "share_screenshot.png")));
+
+            world.Do("tap RestartGameButton");
+            world.Do("wait 1");
+            Assert.NotSame(player, PlayerBehaviour.GetInstance());
+            Assert.False(PlayerBehaviour.GetInstance().AlreadyStarted);
+            Assert.Contains(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowPause"));
+        }
+
+        [Fact]
         public void PauseAndFocusLossStopTheSkierAndTheMusicFollows()
         {
             PlayerBehaviour player = StartRun();
