@@ -260,7 +260,7 @@ namespace UnityEngine
         static void RunDestroys()
         {
             foreach (var entry in destroyQueue.ToArray())
-                if (Time.time >= entry.at - 1e-5f || entry.at <= Time.time)
+                if (Time.time >= entry.at - 1e-5f)
                 {
                     destroyQueue.Remove(entry);
                     if (!entry.obj.destroyed) DestroyNow(entry.obj);
