@@ -10,6 +10,7 @@ using H.Framework.Windows;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static Host.SceneKit;
 
@@ -30,11 +31,17 @@ namespace Host
             "Configs/GameHubConfig", "Configs/InterstitialConfig", "Configs/HubEconomyConfig"
         };
 
-        public static void Start()
+        // The project's audio mixer asset, with the groups that the scenes' sources play through.
+        public static readonly AudioMixer Mixer = new AudioMixer { name = "MainMixer" };
+        public static readonly AudioMixerGroup MusicGroup = new AudioMixerGroup(Mixer, "Music"), SfxGroup = new AudioMixerGroup(Mixer, "SFX");
+
+        /// <summary>Boots the game; with a scene's name, opens that scene alone instead (an example scene, as Unity opens one).</summary>
+        public static void Start(string scene = null)
         {
             EngineHost.RegisterScene(StartupScene, BuildStartupScene);
             ExampleScenes.Register();
-            EngineHost.Boot(BootScene, BuildBootScene);
+            if (scene == null) EngineHost.Boot(BootScene, BuildBootScene);
+            else SceneManager.LoadScene(scene);
         }
 
         static void BuildStartupScene()
@@ -82,18 +89,18 @@ namespace Host
         /// </summary>
         static void BuildAudio(Transform app)
         {
-            var mixer = new AudioMixer { name = "MainMixer" };
-            GameObject musicSource = EngineHost.Prefab("MusicSource");
-            musicSource.AddComponent<AudioSource>().loop = true;
-            GameObject sfxSource = EngineHost.Prefab("SfxSource");
-            sfxSource.AddComponent<AudioSource>();
+            AudioSource musicSource = EngineHost.Prefab("MusicSource").AddComponent<AudioSource>();
+            musicSource.loop = true;
+            musicSource.outputAudioMixerGroup = MusicGroup;
+            AudioSource sfxSource = EngineHost.Prefab("SfxSource").AddComponent<AudioSource>();
+            sfxSource.outputAudioMixerGroup = SfxGroup;
             GameObject audio = Obj("Audio", app);
             // The service's class is internal to the framework; the scene refers to it by its script.
             var service = audio.AddComponent(typeof(AudioModule).Assembly.GetType("H.Framework.Audio.AudioService"));
-            Set(service, "sfxMixer", new AudioMixerGroup(mixer, "SFX"), "musicMixer", new AudioMixerGroup(mixer, "Music"),
-                "both", new AudioMixerSnapshot(mixer, "Both"), "sfx", new AudioMixerSnapshot(mixer, "SfxOnly"),
-                "music", new AudioMixerSnapshot(mixer, "MusicOnly"), "none", new AudioMixerSnapshot(mixer, "None"),
-                "musicSourcePrefab", musicSource.GetComponent<AudioSource>(), "sfxSourcePrefab", sfxSource.GetComponent<AudioSource>());
+            Set(service, "sfxMixer", SfxGroup, "musicMixer", MusicGroup,
+                "both", new AudioMixerSnapshot(Mixer, "Both"), "sfx", new AudioMixerSnapshot(Mixer, "SfxOnly"),
+                "music", new AudioMixerSnapshot(Mixer, "MusicOnly"), "none", new AudioMixerSnapshot(Mixer, "None"),
+                "musicSourcePrefab", musicSource, "sfxSourcePrefab", sfxSource);
             audio.AddComponent<AudioModule>();
 
             var sounds = new List<AudioController.SFXInfo>();

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,6 +53,15 @@ namespace Host
             TView scrollView = Add<TView>(view, "scrollPositionController", controller, "cellBase", cell, "cellContainer", content.transform);
 
             Add<TScene>(Obj("Scene"), "scrollView", scrollView);
+
+            // What a player sees of the view: the tinted (selected) cell and where each cell stands.
+            Label("ViewState", canvas.transform).gameObject.AddComponent<ExampleReadout>().read = () =>
+            {
+                TCell[] cells = content.GetComponentsInChildren<TCell>();
+                TCell selected = cells.FirstOrDefault(c => c.TryGetComponent(out Image i) && i.color.r == 0f);
+                return (selected != null ? "selected " + selected.GetComponentInChildren<Text>().text + "; " : "")
+                    + "y " + string.Join(" ", cells.Select(c => (c.transform.localPosition.y + 0f).ToString("0", CultureInfo.InvariantCulture)));
+            };
         }
 
         // A cooldown button with a soft mask whose cut-off the effect drives from the elapsed time.

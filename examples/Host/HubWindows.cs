@@ -149,9 +149,11 @@ namespace Host
                 "listContent", list.content, "playerScoreField", Label("PlayerScore", t), "offlineInfoImage", offline);
             Button("PlayButton", t, window, "StartGame");
             EngineHost.AddPersistentListener(Button("CloseButton", t).onClick, window, "NormalHide", true);
-            EngineHost.AddPersistentListener(Button("NextButton", t).onClick, Add<NextLeaderboardButton>(t.Find("NextButton").gameObject), "OnClick");
-            EngineHost.AddPersistentListener(Button("PreviousButton", t).onClick, Add<PreviousLeaderboardButton>(t.Find("PreviousButton").gameObject), "OnClick");
-            Add<LeaderboardSwipeListener>(UI("SwipeArea", t), "minWidthPercentToSwipe", 0.3f, "minWidthPercentToMove", 0.05f);
+            // The swipe area holds the next and previous buttons, which a swipe presses.
+            Transform swipe = UI("SwipeArea", t).transform;
+            EngineHost.AddPersistentListener(Button("NextButton", swipe).onClick, Add<NextLeaderboardButton>(swipe.Find("NextButton").gameObject), "OnClick");
+            EngineHost.AddPersistentListener(Button("PreviousButton", swipe).onClick, Add<PreviousLeaderboardButton>(swipe.Find("PreviousButton").gameObject), "OnClick");
+            Add<LeaderboardSwipeListener>(swipe.gameObject, "minWidthPercentToSwipe", 0.3f, "minWidthPercentToMove", 0.05f);
             return window;
         }
 
@@ -167,7 +169,7 @@ namespace Host
             cell.AddComponent<Image>();
             cell.AddComponent<Animator>();
             Add<AvatarView>(cell, "avatarImage", Img("CellImage", cell.transform));
-            Button cellButton = cell.AddComponent<Button>();
+            Button cellButton = TapButton(cell);
             GameObject frame = UI("SelectedFrame", cell.transform, typeof(Image));
             EngineHost.AddPersistentListener(cellButton.onClick, Add<AvatarButton>(cell, "buttonFrame", frame), "SetCurrentAvatar");
 
@@ -196,7 +198,7 @@ namespace Host
             item.AddComponent<RectTransform>();
             item.AddComponent<Image>();
             item.AddComponent<Animator>();
-            Button itemButton = item.AddComponent<Button>();
+            Button itemButton = TapButton(item);
             GameObject locked = UI("Locked", item.transform);
             var vanity = Add<VanityItemButton>(item, "itemIcon", Img("ItemIcon", item.transform), "lockedContainer", locked,
                 "priceField", Label("Price", locked.transform), "currencyIcon", Img("PriceIcon", locked.transform));
@@ -218,7 +220,7 @@ namespace Host
             GameObject pack = EngineHost.Prefab("CurrencyPack");
             pack.AddComponent<RectTransform>();
             pack.AddComponent<Image>();
-            Button buy = pack.AddComponent<Button>();
+            Button buy = TapButton(pack);
             var packButton = Add<SoftCurrencyPackButton>(pack, "imageField", Img("PackImage", pack.transform),
                 "nameField", Label("PackName", pack.transform), "valueField", Label("PackAmount", pack.transform),
                 "priceField", Label("PackPrice", pack.transform), "softCurrencyIcon", Img("SoftIcon", pack.transform),

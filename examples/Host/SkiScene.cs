@@ -159,6 +159,7 @@ namespace Host
             music.clip = new AudioClip { name = "GameplayMusic" };
             menuMusic.clip = new AudioClip { name = "MenuMusic" };
             music.loop = menuMusic.loop = true;
+            music.outputAudioMixerGroup = menuMusic.outputAudioMixerGroup = Boot.MusicGroup;
             Add<SoundsController>(soundsObject, "sounds", sounds, "musicSource", music, "menuMusicSource", menuMusic,
                 "tweenDuration", 0.5f, "gameplayMusicVolume", 0.5f, "menuMusicVolume", 1f);
         }

@@ -44,11 +44,14 @@ namespace UnityEngine
     public sealed partial class AudioSource : Behaviour
     {
         static readonly List<AudioSource> playing = new List<AudioSource>();
+        // What started since the host last took the list: each clip with its mixer group.
+        internal static readonly List<string> started = new List<string>();
 
         static AudioSource()
         {
             EngineHost.Updated += Advance;
             EngineHost.Resetting += playing.Clear;
+            EngineHost.Resetting += started.Clear;
         }
 
         [SerializeField] AudioClip m_Clip;
@@ -79,6 +82,7 @@ namespace UnityEngine
             paused = false;
             clipTime = 0f;
             delayLeft = Math.Max(0f, delay);
+            if (clipPlaying) Started(m_Clip);
             Track();
         }
 
@@ -87,8 +91,11 @@ namespace UnityEngine
         {
             if (clip == null || !CanPlay()) return;
             oneShotsLeft.Add(clip.length);
+            Started(clip);
             Track();
         }
+
+        void Started(AudioClip played) => started.Add(played.name + " (" + (m_Output != null ? m_Output.name : "no group") + ")");
 
         public void Stop() { clipPlaying = false; paused = false; clipTime = 0f; oneShotsLeft.Clear(); }
         public void Pause() => paused = true;
@@ -129,6 +136,20 @@ namespace UnityEngine
                 }
                 if (!s.clipPlaying && s.oneShotsLeft.Count == 0) playing.Remove(s);
             }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        // The sounds started since the last call, as "clip (group)".
+        public static string[] TakeSoundsStarted()
+        {
+            string[] sounds = AudioSource.started.ToArray();
+            AudioSource.started.Clear();
+            return sounds;
         }
     }
 }

@@ -114,6 +114,44 @@ namespace UnityEngine
         public static void PointerUp(GameObject target) => pointerQueue.Add((target, false));
         public static void Tap(GameObject target) { PointerDown(target); Step(); PointerUp(target); Step(); }
         public static void ClickGui(string label) => GUILayout.Click(label);
+        // Text typed into the OnGUI text field drawn after that label; false when no such field was drawn.
+        public static bool TypeGui(string label, string text) { GUILayout.Type(label, text); Step(); return GUILayout.Typed; }
+
+        // A press on target that moves by (dx, dy) screen pixels over a few frames, then lets go: the mouse
+        // is held and moves, and the target gets begin drag, drag and end drag (no click, as in Unity).
+        public static void Drag(GameObject target, float dx, float dy, int frames = 5)
+        {
+            Vector3 start = Input.mousePosition;
+            var data = new PointerEventData(EventSystem.current) { position = start, pressPosition = start, pointerPress = target };
+            PointerDown(target);
+            Step();
+            OnMainThread(() => { pressed.Remove(target); Execute<IBeginDragHandler>(target, h => h.OnBeginDrag(data)); });
+            for (int i = 1; i <= frames; i++)
+            {
+                Vector2 at = (Vector2)start + new Vector2(dx, dy) * i / frames;
+                data.delta = at - data.position;
+                data.position = at;
+                Input.mousePosition = at;
+                OnMainThread(() => Execute<IDragHandler>(target, h => h.OnDrag(data)));
+                Step();
+            }
+            OnMainThread(() => Execute<IEndDragHandler>(target, h => h.OnEndDrag(data)));
+            PointerUp(target);
+            Step();
+            Input.mousePosition = start;
+        }
+
+        // The app goes to the background (focus lost, then paused) or comes back (resumed, then focused).
+        public static void Focus(bool focused)
+        {
+            OnMainThread(() =>
+            {
+                if (!focused) BroadcastAll("OnApplicationFocus", false);
+                BroadcastAll("OnApplicationPause", !focused);
+                if (focused) BroadcastAll("OnApplicationFocus", true);
+            });
+            Step();
+        }
         public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
 
         // ---------- the frame ----------

@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: immediate-mode GUI (OnGUI). Nothing is drawn; a button is true once for the
-// label that the host clicked, and labels and text fields keep what they are given.
+// label that the host clicked, and a text field drawn after the label that the host typed into returns the typed text once.
 using System;
 
 namespace UnityEngine
@@ -8,17 +8,25 @@ namespace UnityEngine
 
     public static partial class GUILayout
     {
-        static string clicked;
+        static string clicked, lastLabel, typedLabel, typedText;
+        internal static bool Typed { get; private set; }
 
         internal static void Click(string label) => clicked = label;
-        internal static void EndFrame() => clicked = null;
+        internal static void Type(string label, string text) { typedLabel = label; typedText = text; Typed = false; }
+        internal static void EndFrame() => clicked = typedLabel = null;
 
         public static bool Button(string text, params GUILayoutOption[] options)
         {
             return clicked != null && clicked == text;
         }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
+        public static void Label(string text, params GUILayoutOption[] options) => lastLabel = text;
+        public static string TextField(string text, params GUILayoutOption[] options)
+        {
+            if (typedLabel == null || lastLabel == null || lastLabel.Trim() != typedLabel) return text;
+            typedLabel = null;
+            Typed = true;
+            return typedText;
+        }
         public static void Space(float pixels) { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }

@@ -66,7 +66,8 @@ namespace UnityEngine
     public static partial class SystemInfo
     {
         public static string deviceUniqueIdentifier =>
-            Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? ("device-" + Environment.MachineName.GetHashCode().ToString("x8"));
+            Environment.GetEnvironmentVariable("UNITY_DEVICE_ID")
+            ?? ("device-" + Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).ToLowerInvariant());
         public static string deviceModel => "Host";
         public static string operatingSystem => Environment.OSVersion.ToString();
     }

@@ -32,6 +32,25 @@ namespace Game.Tests
             finally { world.Do("load Ski2D"); }
         }
 
+        // Job 31: a pressed cell becomes the selected one; a drag moves every cell by the same distance.
+        [Fact]
+        public void PressedCellIsSelectedAndADragScrollsEveryCell()
+        {
+            try
+            {
+                world.Do("load Example02");
+                world.Do("wait 0.1");
+                world.Do("tap Cell(Clone) 5");
+                Assert.Equal("selected Cell 4; y 0 -100 -200", world.Find("ViewState").GetComponent<Text>().text.Substring(0, 30));
+
+                world.Do("drag ScrollView 0 250");
+                Assert.StartsWith("selected Cell 4; y 250 150 50 -50", world.Find("ViewState").GetComponent<Text>().text);
+                world.Do("drag ScrollView 0 -5000");
+                Assert.StartsWith("selected Cell 4; y 0 -100", world.Find("ViewState").GetComponent<Text>().text);
+            }
+            finally { world.Do("load Ski2D"); }
+        }
+
         // Job 30: the app events menu's button logs its event through the SDK and sets its status.
         [Fact]
         public void AppEventsButtonLogsItsEvent()
@@ -45,6 +64,11 @@ namespace Game.Tests
                 world.Do("gui Log FB App Event");
                 Assert.Contains("[FB] LogAppEvent fb_mobile_achievement_unlocked", output.ToString());
                 Assert.Equal("Logged FB.AppEvent", world.Find("AppEvents status").GetComponent<Text>().text);
+
+                // Job 30: the product typed into the Pay menu's field goes to the SDK.
+                world.Do("type Product: coins_100");
+                world.Do("gui Call Pay");
+                Assert.Contains("[FB] Canvas.Pay coins_100", output.ToString());
             }
             finally
             {

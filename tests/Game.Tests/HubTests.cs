@@ -69,9 +69,19 @@ namespace Game.Tests
             world.Do("wait 1");
             bool before = HCommon.Audio.GetMusicEnabled();
 
+            EngineHost.TakeSoundsStarted();
             world.Do("tap MusicToggle");
+            world.Do("wait 0.1");
             Assert.Equal(!before, HCommon.Audio.GetMusicEnabled());
             Assert.Equal(!before, HInternal.Save.GetSystemSettings().isMusicEnable);
+            // The mixer goes to the snapshot that silences the Music group (or back to both).
+            Assert.Equal(before ? "SfxOnly" : "Both", Host.Boot.Mixer.currentSnapshot.name);
+
+            // A button's tap sounds play through the SFX group.
+            world.Do("tap AboutButton");
+            Assert.Contains("TapDown (SFX)", EngineHost.TakeSoundsStarted());
+            world.Do("key Escape");
+            world.Do("wait 1");
 
             world.Do("tap MusicToggle");
             Assert.Equal(before, HInternal.Save.GetSystemSettings().isMusicEnable);
@@ -122,6 +132,13 @@ namespace Game.Tests
             Assert.Equal("1st", world.Find("Place").GetComponent<Text>().text);
             Assert.Equal("900", world.Find("Score").GetComponent<Text>().text);
             Assert.False(world.Find("OfflineImage") != null);
+
+            // A swipe to the right moves to the next game's leaderboards: a new window.
+            Window shown = HFramework.Windows.GetTopWindow();
+            world.Do("drag SwipeArea 400 0");
+            world.Do("wait 1");
+            Assert.IsType<WindowLeaderboards>(HFramework.Windows.GetTopWindow());
+            Assert.NotSame(shown, HFramework.Windows.GetTopWindow());
             CloseAll();
         }
 
@@ -172,10 +189,12 @@ namespace Game.Tests
             world.Do("tap SettingsButton");
             world.Do("tap AvatarEditButton");
             world.Do("wait 2");
-            GameObject last = world.Find("AvatarCell(Clone)");
-            Assert.NotNull(last);
-            world.Do("tap AvatarCell(Clone)");
-            Assert.Equal((HInternal.Avatars.GetAvatarsCount() - 1).ToString(), HInternal.Avatars.GetCurrentAvatarUrl());
+            // Two avatars in turn, each cell named by its place in the list.
+            foreach (string cell in new[] { "AvatarCell(Clone) 2", "AvatarCell(Clone) 3" })
+            {
+                world.Do("tap " + cell);
+                Assert.Equal(Host.SceneKit.Get<string>(world.Find(cell).GetComponent<AvatarButton>(), "url"), HInternal.Avatars.GetCurrentAvatarUrl());
+            }
             CloseAll();
         }
 

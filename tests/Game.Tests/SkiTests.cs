@@ -223,10 +223,11 @@ namespace Game.Tests
             Assert.True(player.transform.position.y < y);
             Assert.True(music.isPlaying);
 
-            EngineHost.OnMainThread(() => EngineHost.BroadcastAll("OnApplicationFocus", false));
+            world.Do("focus off");
             world.Do("wait 1");
             Assert.Contains(Host.Program.OpenWindows(), w => w.name.StartsWith("WindowPause"));
             Assert.False(music.isPlaying);
+            world.Do("focus on");
         }
 
         [Fact]
