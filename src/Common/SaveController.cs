@@ -36,10 +36,11 @@ namespace H.Common
 
         public void ClearCachedSaves()
         {
-            // Both saves are fetched again right after sign-in, once the cleared caches reload
+            // The saves are fetched again right after sign-in, once the cleared caches reload
             // them.
             HCommon.Save.GetProfile();
             HCommon.Save.GetPlayerWallet();
+            HCommon.Save.SetupGameWallet();
         }
 
         private void FillDefaultProfileValues(PlayerProfileSave playerProfile)

@@ -191,21 +191,28 @@ namespace Game.Tests
             Assert.Equal(before + HCommon.Config.GetGameConfig().EconomyConfig.FacebookLoginCurrencyBonus, HCommon.Shop.GetSoftCurrency());
             Assert.Equal("CONNECTED", world.Find("FacebookStatus").GetComponent<Text>().text);
             string linked = HFramework.Auth.CurrentUser.UId;
+            long linkedBalance = HCommon.Shop.GetSoftCurrency();
+            // A game start saves the wallet.
+            CloseAll();
+            world.Rest();
 
-            // Disconnecting leaves an offline player; connecting again signs in to the linked
-            // account, merges the offline progress into it and gives no second bonus.
+            // Disconnecting leaves an offline player with a wallet of its own; connecting again
+            // signs in to the linked account, merges the offline progress into it and gives no
+            // second bonus.
+            world.Do("tap SettingsButton");
+            world.Do("wait 1");
             world.Do("tap FacebookButton");
             Assert.False(HCommon.Social.IsFBLoggedIn());
             Assert.NotEqual(linked, HFramework.Auth.CurrentUser.UId);
+            Assert.Equal(0, HCommon.Shop.GetSoftCurrency());
             CloseAll();
-            long offline = HCommon.Shop.GetSoftCurrency();
             world.Do("tap SettingsButton");
             world.Do("wait 1");
             world.Do("tap FacebookButton");
             world.Do("wait 1");
             Assert.True(HCommon.Social.IsFBLoggedIn());
             Assert.Equal(linked, HFramework.Auth.CurrentUser.UId);
-            Assert.Equal(offline, HCommon.Shop.GetSoftCurrency());
+            Assert.Equal(linkedBalance, HCommon.Shop.GetSoftCurrency());
             CloseAll();
         }
     }
