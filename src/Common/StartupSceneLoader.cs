@@ -11,7 +11,13 @@ namespace H.Common {
         private void OnAppInit() {
             HCommon.App.OnAppInit -= OnAppInit;
             GameConfig conf = HCommon.Config.GetGameConfig();
+            HFramework.Scenes.OnSceneLoaded += OnStartupSceneLoaded;
             HFramework.Scenes.LoadScene(conf.StartupSceneName);
+        }
+
+        private void OnStartupSceneLoaded(string sceneName) {
+            HFramework.Scenes.OnSceneLoaded -= OnStartupSceneLoaded;
+            HCommon.App.AppStart();
             Destroy(this);
         }
     }

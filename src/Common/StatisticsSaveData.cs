@@ -25,7 +25,7 @@ namespace H.Common {
     /// with at most one entry per name.
     /// </summary>
     public class StatisticsSaveData : AbstractSaveData {
-        private int sessions;
+        [SerializeField] private int sessions;
 
         private string idType = String.Empty;
 
@@ -111,7 +111,10 @@ namespace H.Common {
             return parametersDictionary;
         }
 
-        public bool IsGame => isGame;
+        public bool IsGame {
+            get => isGame;
+            set => isGame = value;
+        }
 
         /// <summary>
         /// The higher session count is kept. Once the id type is Facebook it stays Facebook.

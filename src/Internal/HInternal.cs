@@ -267,6 +267,7 @@ namespace H.Internal
 			{
 				// A fresh instance per call; the game name comes from the current game config.
 				var statisticsSaveData = ScriptableObject.CreateInstance<StatisticsSaveData>();
+				statisticsSaveData.IsGame = true;
 				if (HFramework.Auth.CurrentUser == null)
 				{
 					return statisticsSaveData;
@@ -279,6 +280,7 @@ namespace H.Internal
 			public static StatisticsSaveData GetGameStatisticsSave(string gameName)
 			{
 				var statisticsSaveData = ScriptableObject.CreateInstance<StatisticsSaveData>();
+				statisticsSaveData.IsGame = true;
 				if (HFramework.Auth.CurrentUser == null)
 				{
 					return statisticsSaveData;

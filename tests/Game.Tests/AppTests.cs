@@ -61,6 +61,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLaunchCountsOneSessionAndSavesIt()
+        {
+            string path = H.Framework.PlayerSave.SavePathBuilder.BuildStatisticsProfilePath(world.LaunchUser);
+            Assert.Contains("\"sessions\":1,", PlayerPrefs.GetString(path));
+        }
+
+        [Fact]
         public void CustomEventReachesTheServicesWithCommonParameters()
         {
             var output = new StringWriter();

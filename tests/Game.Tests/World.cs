@@ -19,8 +19,12 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
             Host.Boot.Start();
             EngineHost.Run(3f);
+            LaunchUser = H.Framework.HFramework.Auth.CurrentUser.UId;
             Rest();
         }
+
+        /// <summary>The user signed in at the launch.</summary>
+        public string LaunchUser { get; }
 
         /// <summary>
         /// The state every test starts from and leaves behind: the game scene loaded fresh, no window

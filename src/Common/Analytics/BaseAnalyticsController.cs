@@ -195,6 +195,7 @@ namespace H.Common.Analytics
         {
             var profileSave = HInternal.Save.GetProfileStatisticsSave();
             profileSave.Sessions++;
+            profileSave.SaveLocally();
         }
 
         /// <summary>
