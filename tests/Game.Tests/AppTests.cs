@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using Firebase.RemoteConfig;
 using H.Common;
 using H.Framework;
+using H.Framework.CrossPromo;
 using H.Internal;
 using UnityEngine;
 using Xunit;
@@ -23,6 +25,23 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal("Ski2D", HCommon.Config.GetGameConfig().GameName);
             Assert.Equal("ski2d", HCommon.Config.GetAnalyticsConfig().HbiConfig.ProjectName);
+        }
+
+        [Fact]
+        public void AValueSetOnTheServerOverwritesTheInterstitialConfig()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "remote_config.json");
+            InterstitialConfig config = HFramework.Config.GetConfig<InterstitialConfig>();
+            float delay = config.ShowCloseButtonDelay;
+            File.WriteAllText(file, "{\"Interstitial\": {\"showCloseButtonDelay\": 7}}");
+            // The periodic fetch and activation, then a read of the config once a refresh is due.
+            EngineHost.OnMainThread(() => { FirebaseRemoteConfig.FetchAsync(); FirebaseRemoteConfig.ActivateFetched(); });
+            config.remoteRefreshTimestamp -= 1201f;
+            Assert.Equal(7f, HFramework.Config.GetConfig<InterstitialConfig>().ShowCloseButtonDelay);
+
+            File.Delete(file);
+            EngineHost.OnMainThread(() => { FirebaseRemoteConfig.FetchAsync(); FirebaseRemoteConfig.ActivateFetched(); });
+            config.ShowCloseButtonDelay = delay;
         }
 
         [Fact]
