@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity.FB): init and login succeed at once as one local test user whose token, id, name and picture URL are settings (environment variables).
+// Stand-in for the Facebook SDK (Facebook.Unity.FB): init succeeds and login answers at once, as one local test user whose token, id, name and picture URL are settings (environment variables), or cancelled or failed when FB_TEST_LOGIN says so.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,8 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-    // The test user: FB_TEST_TOKEN, FB_TEST_USER_ID, FB_TEST_USER_NAME, FB_TEST_PICTURE_URL, and FB_APP_ID.
+    // The test user: FB_TEST_TOKEN, FB_TEST_USER_ID, FB_TEST_USER_NAME, FB_TEST_PICTURE_URL, and FB_APP_ID;
+    // FB_TEST_LOGIN=cancel or error makes a login report cancelled (the player closed the dialog) or failed.
     internal static class TestUser
     {
         static string Setting(string name, string plain) { string v = Environment.GetEnvironmentVariable(name); return string.IsNullOrEmpty(v) ? plain : v; }
@@ -16,6 +17,7 @@ namespace Facebook.Unity
         internal static string Name { get { return Setting("FB_TEST_USER_NAME", "Test User"); } }
         internal static string PictureUrl { get { return Setting("FB_TEST_PICTURE_URL", "https://example.com/test-user.png"); } }
         internal static string AppId { get { return Setting("FB_APP_ID", "1234567890"); } }
+        internal static string Login { get { return Setting("FB_TEST_LOGIN", "success"); } }
     }
 
     public static class FB
@@ -38,6 +40,12 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             var perms = permissions == null ? new List<string>() : permissions.ToList();
+            if (TestUser.Login == "cancel" || TestUser.Login == "error")
+            {
+                Debug.Log("[FB] LogInWithReadPermissions(" + string.Join(", ", perms) + "): " + (TestUser.Login == "cancel" ? "cancelled" : "failed"));
+                callback?.Invoke(TestUser.Login == "cancel" ? new Result("{\"cancelled\":true}", null, null, true) : new Result(null, "Login failed (FB_TEST_LOGIN=error)"));
+                return;
+            }
             AccessToken.CurrentAccessToken = new AccessToken(TestUser.Token, TestUser.Id, perms);
             Debug.Log("[FB] LogInWithReadPermissions(" + string.Join(", ", perms) + "): logged in as " + TestUser.Name);
             callback?.Invoke(new Result(TokenJson(), null, AccessToken.CurrentAccessToken));

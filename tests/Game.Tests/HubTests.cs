@@ -180,6 +180,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACancelledFacebookLoginOpensNoDialogAndKeepsThePlayer()
+        {
+            string player = HFramework.Auth.CurrentUser.UId;
+            System.Environment.SetEnvironmentVariable("FB_TEST_LOGIN", "cancel");
+            try { EngineHost.OnMainThread(HCommon.Social.LogInFacebook); }
+            finally { System.Environment.SetEnvironmentVariable("FB_TEST_LOGIN", null); }
+            world.Do("wait 1");
+            Assert.Empty(Windows());
+            Assert.Equal(player, HFramework.Auth.CurrentUser.UId);
+        }
+
+        [Fact]
         public void FacebookConnectGivesTheBonusAndReconnectingMergesIntoTheLinkedAccount()
         {
             long before = HCommon.Shop.GetSoftCurrency();
