@@ -204,6 +204,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlayInTheRankingOverTheResultsStartsANewRun()
+        {
+            WaitForCrash(StartRun());
+            world.Do("tap LeaderboardsButton");
+            world.Do("wait 1");
+            world.Do("tap PlayButton");
+            world.Do("wait 3");
+            Assert.False(ResultsOpen());
+            world.Do("tap ResumeButton");
+            Assert.True(PlayerBehaviour.GetInstance().AlreadyStarted);
+        }
+
+        [Fact]
         public void PauseAndFocusLossStopTheSkierAndTheMusicFollows()
         {
             PlayerBehaviour player = StartRun();

@@ -112,6 +112,7 @@ namespace H.Internal.Windows
 		{
 			yield return new WaitForSecondsRealtime(delay);
 			HCommon.Audio.PlaySFX(SFXType.OpenGame);
+			HFramework.Windows.HideAll();
 			HInternal.Scenes.OpenGameScene();
 		}
 
