@@ -29,11 +29,7 @@ namespace DG.Tweening
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
 
-        static TweenManager()
-        {
-            EngineHost.Updated += Step;
-            EngineHost.Resetting += () => tweens.Clear();
-        }
+        static TweenManager() => EngineHost.Updated += Step;
 
         internal static void Touch() { }
         internal static void Add(Tween t) { tweens.Add(t); }

@@ -20,8 +20,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        static FB() { EngineHost.Resetting += () => { IsInitialized = false; AccessToken.CurrentAccessToken = null; }; }
-
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
         public static string AppId { get { return TestUser.AppId; } }

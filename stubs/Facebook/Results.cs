@@ -13,15 +13,14 @@ namespace Facebook.Unity
     public interface IResult
     {
         string Error { get; }
-        IDictionary<string, object> ResultDictionary { get; }
         string RawResult { get; }
         bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
     public interface IGraphResult : IResult { }
-    public interface IAppLinkResult : IResult { string Url { get; } }
-    public interface IAccessTokenRefreshResult : IResult { AccessToken AccessToken { get; } }
+    public interface IAppLinkResult : IResult { }
+    public interface IAccessTokenRefreshResult : IResult { }
     public interface IPayResult : IResult { }
 
     internal class Result : ILoginResult, IGraphResult, IAppLinkResult, IAccessTokenRefreshResult, IPayResult
@@ -30,8 +29,6 @@ namespace Facebook.Unity
         public string RawResult { get; }
         public bool Cancelled { get; }
         public AccessToken AccessToken { get; }
-        public string Url { get { return ResultDictionary != null && ResultDictionary.TryGetValue("url", out object u) ? u as string : null; } }
-        public IDictionary<string, object> ResultDictionary { get { return MiniJSON.Json.Deserialize(RawResult) as IDictionary<string, object>; } }
 
         internal Result(string rawResult, string error = null, AccessToken token = null, bool cancelled = false)
         {

@@ -12,8 +12,6 @@ namespace Firebase.Auth
     {
         string DisplayName { get; }
         string ProviderId { get; }
-        string UserId { get; }
-        Uri PhotoUrl { get; }
     }
 
     public class Credential
@@ -80,8 +78,6 @@ namespace Firebase.Auth
 
         static FirebaseAuth instance;
         static readonly object gate = new object();
-        static FirebaseAuth() { EngineHost.Resetting += () => { lock (gate) instance = null; }; }
-
         public static FirebaseAuth DefaultInstance
         {
             get { lock (gate) return instance ?? (instance = new FirebaseAuth()); }

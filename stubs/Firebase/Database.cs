@@ -18,8 +18,6 @@ namespace Firebase.Database
     {
         static FirebaseDatabase instance;
         internal static readonly object gate = new object();
-        static FirebaseDatabase() { EngineHost.Resetting += () => { lock (gate) instance = null; }; }
-
         public static FirebaseDatabase DefaultInstance
         {
             get { lock (gate) return instance ?? (instance = new FirebaseDatabase()); }
@@ -194,8 +192,6 @@ namespace Firebase.Database
         internal DatabaseReference(FirebaseDatabase db, string[] path) : base(db, path) { }
 
         internal static string[] Split(string path) { return (path ?? "").Split('/', StringSplitOptions.RemoveEmptyEntries); }
-
-        public string Key { get { return path.Length == 0 ? null : path[path.Length - 1]; } }
 
         public DatabaseReference Child(string pathString) { return new DatabaseReference(db, path.Concat(Split(pathString)).ToArray()); }
 

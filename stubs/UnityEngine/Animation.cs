@@ -11,35 +11,30 @@ namespace UnityEngine
 
     // Nothing moves: the Animator keeps its parameters and a current state. Each frame, after Update (as Unity's
     // animator update), while its object is active and it is enabled, a pending Play enters that state, then each
-    // set trigger is consumed: it enters the state that the host tied to it with AddTransition, or else the state
-    // of the same name. Entering a state drops the events still pending from the state before; then the events
-    // the host declared with AddEvent for that state and that trigger start counting down (scaled time times
-    // speed) and send their message to the MonoBehaviours on the object, as a clip's animation events would.
+    // set trigger is consumed: it enters the state of the same name. Entering a state drops the events still
+    // pending from the state before; then the events the host declared with AddEvent for that state and that
+    // trigger start counting down (scaled time times speed) and send their message to the MonoBehaviours on the
+    // object, as a clip's animation events would.
     // Deactivating the object resets the Animator (parameters cleared, back to the default state), as in Unity.
     public sealed partial class Animator : Behaviour
     {
         [Serializable] internal sealed class HostEvent { public string key; public float delay; public string message; }
-        [Serializable] internal sealed class HostTransition { public string trigger; public string state; }
 
         static readonly List<Animator> all = new List<Animator>();
 
         static Animator()
         {
             EngineHost.Updated += (scaled, unscaled) => { foreach (Animator a in all.ToArray()) a.Tick(scaled); };
-            EngineHost.Resetting += all.Clear;
         }
 
         public Animator() { all.Add(this); }
 
         // What the scene's controller and clips hold (set by the host, copied by Instantiate).
         [SerializeField] List<HostEvent> m_Events = new List<HostEvent>();
-        [SerializeField] List<HostTransition> m_Transitions = new List<HostTransition>();
         [SerializeField] string m_DefaultState = "";
         [SerializeField] float m_Speed = 1f;
 
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        [NonSerialized] readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         [NonSerialized] readonly List<string> triggers = new List<string>();
         [NonSerialized] readonly List<(string message, float left)> pending = new List<(string, float)>();
         [NonSerialized] string state, pendingPlay;
@@ -51,11 +46,6 @@ namespace UnityEngine
         // MonoBehaviours on this object `delay` seconds later (an animation event on the clip).
         public void AddEvent(string triggerOrState, float delay, string message) =>
             m_Events.Add(new HostEvent { key = triggerOrState, delay = delay, message = message });
-
-        // For the host: the trigger `trigger` leads to the state `state` (by default a trigger leads to the state
-        // of its own name).
-        public void AddTransition(string trigger, string state) =>
-            m_Transitions.Add(new HostTransition { trigger = trigger, state = state });
 
         // For the host: the state the Animator is in when its object becomes active.
         public void SetDefaultState(string state) => m_DefaultState = state ?? "";
@@ -80,13 +70,7 @@ namespace UnityEngine
 
         // As in Unity, parameters of an Animator whose object is inactive are not kept.
         public void SetTrigger(string name) { if (Ready() && !triggers.Contains(name)) triggers.Add(name); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) { if (Ready()) bools[name] = value; }
-        public void SetFloat(string name, float value) { if (Ready()) floats[name] = value; }
-        public void SetInteger(string name, int value) { if (Ready()) ints[name] = value; }
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-        public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
         public void Play(string stateName) { if (Ready()) pendingPlay = stateName; }
 
         // ---------- the loop ----------
@@ -109,8 +93,7 @@ namespace UnityEngine
             foreach (string trigger in triggers.ToArray())
             {
                 triggers.Remove(trigger);
-                HostTransition t = m_Transitions.Find(x => x.trigger == trigger);
-                Enter(t != null ? t.state : trigger, trigger);
+                Enter(trigger, trigger);
             }
 
             for (int i = 0; i < pending.Count; i++)
@@ -150,7 +133,7 @@ namespace UnityEngine
         {
             wasActive = false;
             state = null; pendingPlay = null;
-            bools.Clear(); floats.Clear(); ints.Clear(); triggers.Clear(); pending.Clear();
+            bools.Clear(); triggers.Clear(); pending.Clear();
         }
     }
 }

@@ -15,9 +15,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public byte[] EncodeToPNG() => new byte[] { 0x89, 0x50, 0x4E, 0x47 };
         public byte[] EncodeToJPG() => new byte[] { 0xFF, 0xD8, 0xFF };
-        public byte[] EncodeToJPG(int quality) => EncodeToJPG();
-        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-        public void Apply() { }
     }
 
     public partial class Sprite : Object
@@ -37,20 +34,11 @@ namespace UnityEngine
 
     public partial class Font : Object { }
 
-    public partial class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public partial class Material : Object
     {
         public Material() { }
-        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; }
-        public Material(Shader shader) { name = shader?.name ?? ""; }
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
         readonly System.Collections.Generic.Dictionary<string, Vector4> vectors = new System.Collections.Generic.Dictionary<string, Vector4>();
         public void SetVector(string name, Vector4 value) => vectors[name] = value;
-        public Vector4 GetVector(string name) => vectors.TryGetValue(name, out Vector4 v) ? v : Vector4.zero;
     }
 }

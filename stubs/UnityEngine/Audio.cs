@@ -10,7 +10,6 @@ namespace UnityEngine.Audio
         [NonSerialized] internal AudioMixerSnapshot current;
 
         public AudioMixer() { }
-        public AudioMixer(string name) { this.name = name; }
 
         // The snapshot that the last TransitionTo went to (for the host and tests; Unity keeps it inside).
         public AudioMixerSnapshot currentSnapshot => current;
@@ -47,17 +46,12 @@ namespace UnityEngine
         // What started since the host last took the list: each clip with its mixer group.
         internal static readonly List<string> started = new List<string>();
 
-        static AudioSource()
-        {
-            EngineHost.Updated += Advance;
-            EngineHost.Resetting += playing.Clear;
-            EngineHost.Resetting += started.Clear;
-        }
+        static AudioSource() => EngineHost.Updated += Advance;
 
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;
-        [SerializeField] bool m_Mute, m_Loop;
+        [SerializeField] bool m_Loop;
         [SerializeField] Audio.AudioMixerGroup m_Output;
 
         [NonSerialized] bool clipPlaying, paused;
@@ -66,8 +60,6 @@ namespace UnityEngine
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get => m_Output; set => m_Output = value; }
 
@@ -99,7 +91,6 @@ namespace UnityEngine
 
         public void Stop() { clipPlaying = false; paused = false; clipTime = 0f; oneShotsLeft.Clear(); }
         public void Pause() => paused = true;
-        public void UnPause() => paused = false;
 
         bool CanPlay()
         {

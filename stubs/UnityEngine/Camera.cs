@@ -9,19 +9,8 @@ namespace UnityEngine
     {
         public Camera() { Visibility.Add(this); }
 
-        // The first enabled camera tagged MainCamera, or else the first enabled camera.
-        public static Camera main
-        {
-            get
-            {
-                Camera[] live = Visibility.cameras.Where(c => c.Live).ToArray();
-                return live.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? live.FirstOrDefault();
-            }
-        }
-
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public float aspect => Screen.height == 0 ? 1f : Screen.width / (float)Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -68,11 +57,7 @@ namespace UnityEngine
         internal static readonly List<Camera> cameras = new List<Camera>();
         static readonly List<Renderer> renderers = new List<Renderer>();
 
-        static Visibility()
-        {
-            EngineHost.LateUpdated += Update;
-            EngineHost.Resetting += () => { cameras.Clear(); renderers.Clear(); };
-        }
+        static Visibility() => EngineHost.LateUpdated += Update;
 
         internal static void Add(Camera c) => cameras.Add(c);
         internal static void Add(Renderer r) => renderers.Add(r);

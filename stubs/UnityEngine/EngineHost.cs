@@ -30,24 +30,8 @@ namespace UnityEngine
         internal static event Action<float, float> Updated;
         internal static event Action<float> FixedStepped;
         internal static event Action LateUpdated;
-        internal static event Action Resetting;
 
         // ---------- host API ----------
-        public static void Reset()
-        {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-            pointerQueue.Clear(); pressed.Clear(); buildDepth = 0; fixedAccumulator = 0;
-            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.fixedTime = 0;
-            Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
-            QuitRequested = false;
-            SceneManager.ResetAll();
-            Input.ResetAll();
-            PlayerPrefs.Reload();
-            Resources.ClearCache();
-            Resetting?.Invoke();
-        }
-
         public static void RegisterScene(string name, Action builder) => SceneManager.Register(name, builder);
 
         // The scene the player opens first: registered, made active and built at once.
@@ -530,8 +514,6 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay, float repeat) => invokes.Add((owner, method, Time.time + delay, repeat));
-        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == (object)owner && i.method == method);
 
         static void RunInvokes()
         {

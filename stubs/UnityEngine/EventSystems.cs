@@ -24,14 +24,12 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get => currentSystem != null ? currentSystem : null; set => currentSystem = value; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => false;
         void OnEnable() { currentSystem = this; }
     }
 
     public partial class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
     }
 
     public enum InputButton { Left, Right, Middle }
@@ -42,8 +40,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; } = 1;
         public GameObject pointerPress { get; set; }
         public GameObject pointerEnter { get; set; }
         public InputButton button { get; set; }

@@ -9,8 +9,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract partial class UnityEventBase
@@ -21,8 +19,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
         internal void AddPersistent(Object target, string method, object arg = null) => persistent.Add((target, method, arg));
-        public int GetPersistentEventCount() => persistent.Count;
-        public void RemoveAllListeners() => runtime.Clear();
 
         internal UnityEventBase CloneFor(Dictionary<Object, Object> map)
         {
@@ -52,7 +48,6 @@ namespace UnityEngine.Events
     public partial class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void Invoke() => InvokeAll();
     }
 
@@ -60,15 +55,6 @@ namespace UnityEngine.Events
     public partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void Invoke(T0 arg0) => InvokeAll(arg0);
-    }
-
-    [Serializable]
-    public partial class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => runtime.Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
     }
 }

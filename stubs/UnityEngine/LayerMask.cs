@@ -14,30 +14,10 @@ namespace UnityEngine
             { 8, "Layer1" }, { 9, "Layer2" }, { 10, "Layer3" }, { 11, "Layer4" }, { 12, "Layer5" },
         };
 
-        public int m_Mask;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
             foreach (var pair in names) if (pair.Value == layerName) return pair.Key;
             return -1;
-        }
-
-        public static string LayerToName(int layer) => names.TryGetValue(layer, out string n) ? n : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

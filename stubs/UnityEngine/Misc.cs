@@ -11,13 +11,10 @@ namespace UnityEngine
         static void Write(string kind, object message) =>
             Console.WriteLine(kind + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", " "));
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarning(object message, Object context) => Write("Warning: ", message);
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
-        public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception exception) => Write("Exception: ", exception);
     }
@@ -40,10 +37,7 @@ namespace UnityEngine
             }
         }
         public static string identifier => "com.h.ski2d";
-        public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static void OpenURL(string url) => Console.WriteLine("Application.OpenURL: " + url);
@@ -68,8 +62,6 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier =>
             Environment.GetEnvironmentVariable("UNITY_DEVICE_ID")
             ?? ("device-" + Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName)), 0, 4).ToLowerInvariant());
-        public static string deviceModel => "Host";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
@@ -77,9 +69,7 @@ namespace UnityEngine
 
     public partial struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -90,15 +80,11 @@ namespace UnityEngine
         static readonly List<Touch> touchList = new List<Touch>();
 
         public static Vector3 mousePosition { get; set; } = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
-        public static Touch GetTouch(int index) => touchList[index];
 
         internal static void QueueKey(KeyCode key) => queuedKeys.Add(key);
         internal static void SetPointer(bool pressed)
@@ -127,27 +113,17 @@ namespace UnityEngine
             mouseDown = mouseUp = false;
             touchList.Clear();
         }
-
-        internal static void ResetAll()
-        {
-            queuedKeys.Clear(); down.Clear(); held.Clear(); up.Clear(); touchList.Clear();
-            mouseHeld = mouseDown = mouseUp = false;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
     public abstract class PropertyAttribute : Attribute { }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } }
     public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines, int maxLines) { } }
     public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } }
     public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    public sealed class DisallowMultipleComponent : Attribute { }
-    public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
@@ -155,7 +131,6 @@ namespace UnityEngine
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
     public partial class TextAsset : Object
@@ -163,7 +138,6 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text ?? "");
     }
 
     // No network in this stand-in: a download finishes at once with an error.
@@ -176,8 +150,6 @@ namespace UnityEngine
             : Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && uri.IsLoopback;
         public string error => Answered ? null : "no network in this build: " + url;
         public Texture2D texture => Answered ? new Texture2D(1, 1) { name = url } : null;
-        public string text => "";
-        public bool isDone => true;
         public override bool keepWaiting => false;
         public void Dispose() { }
         // Form encoding, as Unity's: spaces become '+'.
@@ -190,7 +162,6 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
         public string oldName { get; }
     }
 }

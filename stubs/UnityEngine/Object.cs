@@ -35,14 +35,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)EngineHost.Clone(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineHost.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => EngineHost.FindObjects(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => EngineHost.FindObjects(typeof(T)).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => EngineHost.FindObjects(type).ToArray();
     }
 
     public sealed partial class GameObject : Object
@@ -102,12 +99,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Collect(type, includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Collect(typeof(T), includeInactive).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren<T>(false, results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
         public T[] GetComponentsInParent<T>(bool includeInactive = false)
         {
@@ -126,9 +119,6 @@ namespace UnityEngine
             foreach (Transform child in transform.children.ToArray())
                 foreach (Component c in child.gameObject.Collect(type, includeInactive)) yield return c;
         }
-
-        public static GameObject Find(string name) => EngineHost.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
@@ -139,19 +129,12 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(List<T> results) => go.GetComponentsInChildren(results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
     }
 
     public partial class Behaviour : Component
@@ -170,17 +153,9 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, enabledFired, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)EngineHost.FindMessage(GetType(), methodName)?.Invoke(this, null));
         public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutine(this, routine);
-        public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutine(this, routine);
-        public void StopCoroutine(string methodName) => EngineHost.StopCoroutine(this, methodName);
         public void StopAllCoroutines() => EngineHost.StopAllCoroutines(this);
         public void Invoke(string methodName, float time) => EngineHost.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public partial class ScriptableObject : Object

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-
     public partial class ParticleSystem : Component
     {
         // Unity's defaults for a new system.
@@ -30,16 +28,11 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
             public float duration { get => system.durationValue; set => system.durationValue = value; }
             public bool loop { get => system.loopValue; set => system.loopValue = value; }
-            public bool playOnAwake { get => system.playOnAwakeValue; set => system.playOnAwakeValue = value; }
             public float startLifetimeMultiplier { get => system.lifetimeValue; set => system.lifetimeValue = value; }
         }
 
         float Now => Time.time;
         float EmissionEnd => Math.Min(stopTime, loopValue ? float.PositiveInfinity : startTime + durationValue);
-
-        public bool isEmitting { get { Poll(); return started && Now < EmissionEnd; } }
-        public bool isPlaying { get { Poll(); return started && float.IsPositiveInfinity(stopTime) && AliveSelf(); } }
-        public bool isStopped => !isPlaying && !IsAlive(false);
 
         bool AliveSelf()
         {
@@ -48,8 +41,6 @@ namespace UnityEngine
             float lastBirth = EmissionEnd;
             return lastBirth > clearTime && Now < lastBirth + lifetimeValue;
         }
-
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Family(withChildren)) { ps.Poll(); if (ps.AliveSelf()) return true; }
@@ -64,18 +55,6 @@ namespace UnityEngine
                 ps.Poll();
                 if (ps.started && float.IsPositiveInfinity(ps.stopTime) && ps.Now < ps.EmissionEnd) continue;
                 ps.started = true; ps.startTime = ps.Now; ps.stopTime = float.PositiveInfinity;
-            }
-        }
-
-        public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
-        {
-            foreach (ParticleSystem ps in Family(withChildren))
-            {
-                ps.Poll();
-                if (ps.started) ps.stopTime = Math.Min(ps.stopTime, ps.Now);
-                if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) ps.clearTime = ps.Now;
             }
         }
 
@@ -107,7 +86,6 @@ namespace UnityEngine
                     all.RemoveAll(p => p.destroyed);
                     foreach (ParticleSystem p in all.ToArray()) p.Poll();
                 };
-                EngineHost.Resetting += () => all.Clear();
             }
 
             internal static void Add(ParticleSystem p) => all.Add(p);

@@ -28,8 +28,6 @@ namespace UnityEngine
                 return values;
             }
         }
-
-        internal static void Reload() => values = null;
         static void Set(string key, string value) { Values[key] = value; Save(); }
         static string Get(string key, char kind) => Values.TryGetValue(key, out string v) && v.Length > 1 && v[0] == kind ? v.Substring(2) : null;
 
@@ -41,7 +39,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
     }
 
@@ -201,8 +198,6 @@ namespace UnityEngine
             cache[(path, type)] = result;
             return result;
         }
-
-        internal static void ClearCache() => cache.Clear();
 
         // As in Unity's asset files, "m_Script" names the asset's class (needed where a field's type is abstract).
         static Type ScriptType(string json)

@@ -37,12 +37,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isKinematic
-        {
-            get => type == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
-
         // Like Box2D: a static body never moves; a non-zero velocity wakes a sleeping body.
         public Vector2 velocity
         {
@@ -79,15 +73,6 @@ namespace UnityEngine
         public void AddRelativeForce(Vector2 relativeForce) => AddRelativeForce(relativeForce, ForceMode2D.Force);
         public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode) => AddForce((Vector2)(transform.rotation * (Vector3)relativeForce), mode);
 
-        public void AddTorque(float torque) => AddTorque(torque, ForceMode2D.Force);
-        public void AddTorque(float torque, ForceMode2D mode)
-        {
-            if (type != RigidbodyType2D.Dynamic) return;
-            sleeping = false;
-            if (mode == ForceMode2D.Impulse) angular += torque / Mass;
-            else pendingTorque += torque;
-        }
-
         // Like Box2D: going to sleep clears the velocities and pending forces.
         public void Sleep()
         {
@@ -96,7 +81,6 @@ namespace UnityEngine
         }
         public void WakeUp() { if (type != RigidbodyType2D.Static) sleeping = false; }
         public bool IsSleeping() => sleeping || type == RigidbodyType2D.Static;
-        public bool IsAwake() => !IsSleeping();
 
         float Mass => mass > 0 ? mass : 1f;
 
@@ -171,8 +155,6 @@ namespace UnityEngine
         }
 
         internal bool Live => !destroyed && go != null && !go.isAsset && !go.destroyed && enabled && go.activeInHierarchy;
-
-        public bool OverlapPoint(Vector2 point) => Physics2D.ShapeOverlapsCircle(this, point, 0f);
     }
 
     public partial class BoxCollider2D : Collider2D
@@ -195,9 +177,7 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; internal set; }
         public Rigidbody2D otherRigidbody { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled => true;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
-        public Transform transform => gameObject?.transform;
     }
 
     public static partial class Physics2D
@@ -220,24 +200,12 @@ namespace UnityEngine
             public bool trigger;
         }
 
-        static Physics2D()
-        {
-            EngineHost.FixedStepped += Simulate;
-            EngineHost.Resetting += ResetAll;
-        }
+        static Physics2D() => EngineHost.FixedStepped += Simulate;
 
         internal static void Register(Rigidbody2D body) => bodies.Add(body);
         internal static void Register(Collider2D collider) => colliders.Add(collider);
 
-        static void ResetAll()
-        {
-            bodies.Clear(); colliders.Clear(); contacts.Clear(); ignoredLayers.Clear();
-            gravity = new Vector2(0, -9.81f);
-            queriesHitTriggers = true;
-        }
-
         // The layer collision matrix (all layers collide until the host says otherwise).
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
             var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
@@ -246,7 +214,6 @@ namespace UnityEngine
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         // ---------- queries ----------
-        public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results) => OverlapCircleNonAlloc(point, radius, results, DefaultRaycastLayers);
         public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
         {
             int count = 0;

@@ -48,11 +48,7 @@ namespace UnityEngine
         static readonly List<Collider> colliders = new List<Collider>();
         static Dictionary<(int, int), (Collider a, Collider b)> touching = new Dictionary<(int, int), (Collider, Collider)>();
 
-        static Colliders3D()
-        {
-            EngineHost.FixedStepped += Simulate;
-            EngineHost.Resetting += () => { colliders.Clear(); touching.Clear(); };
-        }
+        static Colliders3D() => EngineHost.FixedStepped += Simulate;
 
         internal static void Register(Collider c) => colliders.Add(c);
 

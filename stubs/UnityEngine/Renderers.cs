@@ -8,29 +8,17 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         Material shared;
-        [NonSerialized] bool instanced;
 
         public Renderer() { Visibility.Add(this); }
 
         public bool enabled { get; set; } = true;
         [field: NonSerialized] public bool isVisible { get; internal set; }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
-        // A blank material is made on first use when the scene gave none; material is this renderer's own copy.
+        // A blank material is made on first use when the scene gave none.
         public Material sharedMaterial
         {
             get { if (shared == null) shared = new Material(); return shared; }
-            set { shared = value; instanced = false; }
-        }
-        public Material material
-        {
-            get
-            {
-                if (!instanced) { shared = shared == null ? new Material() : new Material(shared); instanced = true; }
-                return shared;
-            }
-            set { shared = value; instanced = true; }
+            set => shared = value;
         }
 
         // A quad of one unit through the transform (position, rotation and lossy scale), flat in z.
@@ -43,8 +31,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         // The sprite's size in units when it has one, else one unit.
         internal override Vector2 LocalSize
@@ -76,7 +62,6 @@ namespace UnityEngine
         }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
-        public void SetPositions(Vector3[] positions) { positionCount = positions.Length; Array.Copy(positions, points, positions.Length); }
 
         // A copy goes in and out, as in Unity: editing the returned gradient changes nothing until it is set back.
         public Gradient colorGradient
@@ -127,7 +112,6 @@ namespace UnityEngine
         // The key arrays are copies, as in Unity.
         public GradientColorKey[] colorKeys { get => (GradientColorKey[])colors.Clone(); set => colors = (GradientColorKey[])(value ?? new GradientColorKey[0]).Clone(); }
         public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])alphas.Clone(); set => alphas = (GradientAlphaKey[])(value ?? new GradientAlphaKey[0]).Clone(); }
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 
         internal Gradient Copy() => new Gradient { colors = colorKeys, alphas = alphaKeys };
     }

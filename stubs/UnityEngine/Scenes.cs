@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
-        public bool IsValid() => name != null;
     }
 
     public static partial class SceneManager
@@ -23,11 +21,9 @@ namespace UnityEngine.SceneManagement
         static Scene active = new Scene { name = "", buildIndex = -1 };
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode);
-        public static void LoadScene(int buildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NameOf(buildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(int buildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(NameOf(buildIndex), mode);
 
@@ -70,12 +66,6 @@ namespace UnityEngine.SceneManagement
                 load.op.Complete();
                 sceneLoaded?.Invoke(new Scene { name = load.name, buildIndex = index }, load.mode);
             }
-        }
-
-        internal static void ResetAll()
-        {
-            scenes.Clear(); pending.Clear(); sceneLoaded = null;
-            active = new Scene { name = "", buildIndex = -1 };
         }
 
         internal static void SetActive(string name) => active = new Scene { name = name, buildIndex = scenes.FindIndex(s => s.name == name) };

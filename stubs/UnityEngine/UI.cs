@@ -8,7 +8,6 @@ namespace UnityEngine
     // Scaling a Vector4, as the UI's material code does (the rest of Vector4 is in the core's Math.cs).
     public partial struct Vector4
     {
-        public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
         public static Vector4 operator *(float d, Vector4 a) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
     }
 
@@ -21,8 +20,6 @@ namespace UnityEngine
         public Color32 color;
         public Vector2 uv0;
         public Vector2 uv1;
-
-        public static UIVertex simpleVert => new UIVertex { position = Vector3.zero, normal = Vector3.back, color = new Color32(255, 255, 255, 255), uv0 = Vector2.zero, uv1 = Vector2.zero };
     }
 
     // Nothing is drawn: a canvas keeps its sorting values.
@@ -78,10 +75,7 @@ namespace UnityEngine.UI
         readonly List<int> indices = new List<int>();
 
         public VertexHelper() { }
-        public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
-        public void AddVert(UIVertex v) => verts.Add(v);
         public void AddVert(Vector3 position, Color32 color, Vector2 uv0) =>
             verts.Add(new UIVertex { position = position, color = color, uv0 = uv0, normal = Vector3.back });
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
@@ -104,11 +98,7 @@ namespace UnityEngine.UI
         static readonly HashSet<Graphic> dirty = new HashSet<Graphic>();
         static Material defaultMaterial;
 
-        static Graphic()
-        {
-            EngineHost.LateUpdated += RebuildDirty;
-            EngineHost.Resetting += () => { dirty.Clear(); defaultMaterial = null; };
-        }
+        static Graphic() => EngineHost.LateUpdated += RebuildDirty;
 
         [SerializeField] protected Material m_Material;
         [SerializeField] Color m_Color = Color.white;
@@ -125,9 +115,6 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public virtual Material material { get => m_Material != null ? m_Material : defaultGraphicMaterial; set { m_Material = value; SetVerticesDirty(); } }
         public RectTransform rectTransform => transform as RectTransform;
-
-        // The alpha that CrossFadeAlpha drives (Unity keeps it on the CanvasRenderer).
-        internal float canvasRendererAlpha => rendererAlpha;
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
@@ -245,16 +232,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public partial class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
-        [SerializeField] Vector2 m_CellSize = new Vector2(100, 100);
-        [SerializeField] Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] Constraint m_Constraint = Constraint.Flexible;
         [SerializeField] int m_ConstraintCount = 2;
-
-        public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
-        public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-        public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
         public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Mathf.Max(1, value); }
     }
 }

@@ -51,17 +51,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set
-            {
-                if (m_Group != null) m_Group.Unregister(this);
-                m_Group = value;
-                if (m_Group != null && IsActive()) { m_Group.Register(this); if (m_IsOn) m_Group.NotifyToggleOn(this); }
-            }
-        }
-
         // Setting isOn sends onValueChanged when the value changes (a group may keep it on).
         public bool isOn { get => m_IsOn; set => Set(value); }
 
@@ -120,8 +109,6 @@ namespace UnityEngine.UI
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public RectTransform fillRect { get => m_FillRect; set { m_FillRect = value; UpdateFill(); } }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         // Clamped to [minValue, maxValue]; a change sends onValueChanged and moves the fill.
@@ -165,7 +152,6 @@ namespace UnityEngine.UI
 
         public OnValidateInput onValidateInput { get; set; }
         public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public bool isFocused => focused;
 
         // 0 means no limit; setting a limit cuts the text to it.

@@ -12,8 +12,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static Advertisement() { EngineHost.Resetting += () => { isInitialized = false; isShowing = false; }; }
-
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
         public static bool isShowing { get; private set; }
