@@ -28,8 +28,8 @@ namespace Host
         public void OnPointerDown(PointerEventData eventData) => EngineHost.MousePosition = point;
     }
 
-    /// <summary>An object a VR cursor points at: it says whether the cursor is over it and counts presses.</summary>
-    public class ExampleVRTarget : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerClickHandler
+    /// <summary>An object a VR cursor points at: it says whether the cursor is over it and counts the cursor's presses (submits).</summary>
+    public class ExampleVRTarget : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, ISubmitHandler
     {
         public Text label;
         int presses;
@@ -37,6 +37,6 @@ namespace Host
         void Start() => label.text = "cursor away";
         public void OnPointerEnter(PointerEventData eventData) => label.text = "cursor over";
         public void OnPointerExit(PointerEventData eventData) => label.text = "cursor away";
-        public void OnPointerClick(PointerEventData eventData) => label.text = "pressed " + (++presses);
+        public void OnSubmit(BaseEventData eventData) => label.text = "pressed " + (++presses);
     }
 }

@@ -19,11 +19,10 @@ namespace UnityEngine.UI.Extensions
             foreach (IPointerExitHandler h in Handlers<IPointerExitHandler>(obj)) h.OnPointerExit(data);
         }
 
-        // A submit presses the object as a click would.
         public static void PointerSubmit(GameObject obj)
         {
             var data = Data(obj);
-            foreach (IPointerClickHandler h in Handlers<IPointerClickHandler>(obj)) h.OnPointerClick(data);
+            foreach (ISubmitHandler h in Handlers<ISubmitHandler>(obj)) h.OnSubmit(data);
         }
 
         static PointerEventData Data(GameObject obj) =>

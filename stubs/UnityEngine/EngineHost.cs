@@ -136,7 +136,7 @@ namespace UnityEngine
             });
             Step();
         }
-        public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
+        public static Vector3 MousePosition { get => Input.mousePosition; set => Input.MoveMouse(value); }
 
         // ---------- the frame ----------
         public static void Step(float dt = 1f / 30f) => OnMainThread(() => StepNow(dt));

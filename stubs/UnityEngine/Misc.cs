@@ -96,6 +96,13 @@ namespace UnityEngine
                 touchList.Add(new Touch { position = mousePosition, phase = mouseDown ? TouchPhase.Began : mouseUp ? TouchPhase.Ended : TouchPhase.Stationary });
         }
 
+        // A mouse that moves presses nothing in that frame: a real one gets there before it presses.
+        internal static void MoveMouse(Vector3 to)
+        {
+            if (to != mousePosition) { mouseDown = mouseHeld = false; touchList.Clear(); }
+            mousePosition = to;
+        }
+
         // A queued key is down for one frame and up the next.
         internal static void BeginFrame()
         {

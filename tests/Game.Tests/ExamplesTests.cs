@@ -51,6 +51,21 @@ namespace Game.Tests
             finally { world.Do("load Ski2D"); }
         }
 
+        // Job 31: a pad that moves the mouse presses nothing; a press with the VR cursor over the target presses it once.
+        [Fact]
+        public void TheVRCursorPressesWhatItIsOverOncePerPress()
+        {
+            try
+            {
+                world.Do("load VRCursor");
+                foreach (string pad in new[] { "OnTarget", "Away", "OnTarget", "OnTarget" }) world.Do("tap Mouse " + pad);
+                Assert.Equal("pressed 1", world.Find("Target").GetComponent<Text>().text);
+                world.Do("tap VRTarget");
+                Assert.Equal("pressed 2", world.Find("Target").GetComponent<Text>().text);
+            }
+            finally { world.Do("load Ski2D"); }
+        }
+
         // Job 30: the app events menu's button logs its event through the SDK and sets its status.
         [Fact]
         public void AppEventsButtonLogsItsEvent()

@@ -199,15 +199,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACancelledFacebookLoginOpensNoDialogAndKeepsThePlayer()
+        public void ACancelledFacebookLoginOpensTheErrorDialogAndKeepsThePlayer()
         {
             string player = HFramework.Auth.CurrentUser.UId;
             System.Environment.SetEnvironmentVariable("FB_TEST_LOGIN", "cancel");
             try { EngineHost.OnMainThread(HCommon.Social.LogInFacebook); }
             finally { System.Environment.SetEnvironmentVariable("FB_TEST_LOGIN", null); }
             world.Do("wait 1");
-            Assert.Empty(Windows());
+            Assert.StartsWith("Facebook Error", world.Find("InfoTitle").GetComponent<Text>().text);
             Assert.Equal(player, HFramework.Auth.CurrentUser.UId);
+            CloseAll();
         }
 
         [Fact]
@@ -244,6 +245,10 @@ namespace Game.Tests
             Assert.True(HCommon.Social.IsFBLoggedIn());
             Assert.Equal(linked, HFramework.Auth.CurrentUser.UId);
             Assert.Equal(linkedBalance, HCommon.Shop.GetSoftCurrency());
+            // The offline player's sign-in retry, due 15 s after the disconnect, keeps the linked account.
+            world.Do("wait 20");
+            Assert.Equal(linked, HFramework.Auth.CurrentUser.UId);
+            Assert.Equal("CONNECTED", world.Find("FacebookStatus").GetComponent<Text>().text);
             CloseAll();
         }
     }

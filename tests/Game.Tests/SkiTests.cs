@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using H.Common;
+using H.Framework;
 using H.Games.Ski2D.Auxiliaries;
 using H.Games.Ski2D.Gameconfig;
 using H.Games.Ski2D.Gameplay.Characters;
@@ -153,6 +154,16 @@ namespace Game.Tests
             world.Do("wait 1");
             Assert.Equal(before + 1, HCommon.Shop.GetSoftCurrency());
             Assert.Equal((before + 1).ToString(), world.Find("SoftCurrency").GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void TheCoinCounterFollowsTheWalletThatASignInSetsUp()
+        {
+            StartRun();
+            EngineHost.OnMainThread(HFramework.Auth.SignIn);
+            world.Do("wait 0.2");
+            HCommon.Shop.TryAddSoftCurrency(1);
+            Assert.Equal(HCommon.Shop.GetSoftCurrency().ToString(), world.Find("SoftCurrency").GetComponent<Text>().text);
         }
 
         [Fact]

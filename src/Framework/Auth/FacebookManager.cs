@@ -85,7 +85,7 @@ namespace H.Framework.Auth
         }
 
         /// <summary>
-        /// Cancel and error both notify the error handler; an error also opens an error dialog.
+        /// Cancel and error both notify the error handler and open an error dialog.
         /// </summary>
         private void HandleLogInResult(ILoginResult result)
         {
@@ -93,6 +93,12 @@ namespace H.Framework.Auth
             {
                 Debug.LogErrorFormat("Facebook log in canceled. Exception: {0}", result.Error);
                 HUtils.DispatchHandler(onFBSignInErrorHandler, result.Error);
+                H.Common.HCommon.Windows.OpenError(
+                            "Facebook Error",
+                            FirebaseAuthService.FB_SIGNIN_ERROR,
+                            null,
+                            () => { }
+                        );
             }
             else if (IsFBLogInError(result))
             {

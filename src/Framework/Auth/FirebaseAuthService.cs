@@ -248,7 +248,8 @@ namespace H.Framework.Auth
             // Uses scaled time, so a timeScale of zero delays the retry indefinitely.
             yield return new WaitForSeconds(authRetryTimer);
 
-            SignInAnon();
+            // A player signed in again meanwhile is no longer offline and keeps that user.
+            if (IsOfflineAuth()) { SignInAnon(); }
         }
 
         private void FacebookSignInComplete(string accessToken)
@@ -337,6 +338,7 @@ namespace H.Framework.Auth
             else
             {
                 LogEventOnFacebookLoginSuccess(task);
+                PlayerPrefs.DeleteKey(OFFLINE_FLAG_KEY);
                 if (!string.IsNullOrEmpty(oldUidToMerge))
                 {
                     HFramework.PlayerSave.MergeAccountsFromFB(oldUidToMerge);

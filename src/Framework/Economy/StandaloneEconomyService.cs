@@ -109,6 +109,8 @@ namespace H.Framework.Economy
         
         public void SetupPlayerWallet(PlayerGameWalletSave gameWallet)
         {
+            // The listeners are held on the wallet, so they go on to the wallet that replaces it.
+            if (this.gameWallet != null) { gameWallet.OnCurrencyUpdate = this.gameWallet.OnCurrencyUpdate; }
             this.gameWallet = gameWallet;
             this.gameWallet.RefreshWallet();
         }
