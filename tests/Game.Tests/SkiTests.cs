@@ -122,9 +122,12 @@ namespace Game.Tests
         {
             var gamestate = SkiSingleton<SkiGamestateController>.GetInstance();
             long best = gamestate.gamestate.GetBestScore();
-            EngineHost.OnMainThread(() => gamestate.TrySetBestScore(best + 10));
+            bool set = false;
+            EngineHost.OnMainThread(() => set = gamestate.TrySetBestScore(best + 10));
+            Assert.True(set, "a new best is reported");
             Assert.Equal(best + 10, gamestate.gamestate.GetBestScore());
-            EngineHost.OnMainThread(() => gamestate.TrySetBestScore(best + 5));
+            EngineHost.OnMainThread(() => set = gamestate.TrySetBestScore(best + 5));
+            Assert.False(set);
             Assert.Equal(best + 10, gamestate.gamestate.GetBestScore());
         }
 
@@ -138,6 +141,19 @@ namespace Game.Tests
             EngineHost.OnMainThread(() => { for (int i = 0; i < 9; i++) prefabs.SpawnColliderGroup(-100f - 20f * i, false); });
             Assert.Equal(Math.Max(saved, 3), gamestate.gamestate.CollidersCount);
             Assert.Equal(gamestate.gamestate.CollidersCount, HCommon.Save.GetGameSave<Ski2DSaveData>().CollidersCount);
+        }
+
+        [Fact]
+        public void EffectsCutShortByARestartStillPlayInTheNextRun()
+        {
+            PlayerBehaviour player = StartRun();
+            GameObject snow = Get<GameObject>(player.view, "snowEffectPrefab");
+            // Spawned as the skier's drifts spawn them, a dozen at once; the reload ends them before their particles do.
+            EngineHost.OnMainThread(() => { for (int i = 0; i < 12; i++) SkiSingleton<GameplayPrefabs>.GetInstance().SpawnObject(snow, null, player.transform.position); });
+            player = StartRun();
+            GameObject effect = null;
+            EngineHost.OnMainThread(() => effect = SkiSingleton<GameplayPrefabs>.GetInstance().SpawnObject(snow, null, player.transform.position));
+            Assert.True(effect.activeSelf, "the effect plays");
         }
 
         [Fact]

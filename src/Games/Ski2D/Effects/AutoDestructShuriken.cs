@@ -27,6 +27,10 @@ namespace H.Games.Ski2D.Effects
         /// This counter is static, so it counts live pooled effects of every instance together.
         /// </summary>
         static int shurikensSpawned = 0;
+        /// <summary>
+        /// Whether this effect holds one of the counted slots, given back when it is disabled.
+        /// </summary>
+        bool holdsSlot;
 
         const float STARTING_DELAY = 0.5f;
 
@@ -51,6 +55,7 @@ namespace H.Games.Ski2D.Effects
                 else
                 {
                     shurikensSpawned++;
+                    holdsSlot = true;
                     StartCoroutine(CheckIfAlive());
                 }
             }
@@ -58,6 +63,17 @@ namespace H.Games.Ski2D.Effects
             {
                 StartCoroutine(CheckIfAlive());
             }            
+        }
+
+        private void OnDisable()
+        {
+            // Going back to the pool, a scene unload or a destroy before the particles finish all
+            // free the slot.
+            if (holdsSlot)
+            {
+                holdsSlot = false;
+                shurikensSpawned--;
+            }
         }
 
         public void OnRestoreFromPool()
@@ -81,9 +97,8 @@ namespace H.Games.Ski2D.Effects
             yield return new WaitWhile(() => ps.IsAlive(true));            
             if (CanBeStoredInPool)
             {                
+                // The slot is freed by OnDisable, once the effect is back in the pool.
                 StoreInPool();
-                // The slot is freed only after the effect is back in the pool.
-                shurikensSpawned--;
             }
             else
             {

@@ -89,7 +89,7 @@ namespace H.Games.Ski2D.Gameconfig
             Save();
         }
         /// <summary>
-        /// Returns false even when a new best score is stored.
+        /// Returns true only when the score is a new best and is stored.
         /// </summary>
         public bool TrySetBestScore(long score)
         {
@@ -101,6 +101,7 @@ namespace H.Games.Ski2D.Gameconfig
                 Save();
 
                 HCommon.Leaderboards.SetScoreDefault(score);
+                return true;
             }
 
             return false;

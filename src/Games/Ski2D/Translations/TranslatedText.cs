@@ -22,6 +22,8 @@ namespace H.Games.Ski2D.Translations
             {
                 translationsController = TranslationsController.GetInstance();
             }
+
+            Translate();
         }
 
         /// <summary>

@@ -70,10 +70,10 @@ namespace H.Games.Ski2D.Gameplay.Characters
 		public void UpdateVerticalVelocity()
 		{
 			float currentSpeed = Mathf.Abs(characterRigidbody.velocity.y);
-			// The boost factor is applied when boost is off and left out when it is on. For
+			// The boost factor is applied when boost is on and left out when it is off. For
 			// example, at speed 10 with factor 0.5, delta time 0.02 and boost factor 2, the
-			// increase is 0.2 with boost off and 0.1 with it on.
-			float speedIncrease = isBoostEnabled ? currentSpeed * verticalSpeedChangeFactor * Time.deltaTime :  currentSpeed * verticalSpeedChangeFactor * Time.deltaTime * boostIncreasingSpeedFactor;
+			// increase is 0.1 with boost off and 0.2 with it on.
+			float speedIncrease = isBoostEnabled ? currentSpeed * verticalSpeedChangeFactor * Time.deltaTime * boostIncreasingSpeedFactor :  currentSpeed * verticalSpeedChangeFactor * Time.deltaTime;
 			characterRigidbody.velocity = new Vector2(characterRigidbody.velocity.x, ClampVerticalSpeed(currentSpeed + speedIncrease));
 		}
 

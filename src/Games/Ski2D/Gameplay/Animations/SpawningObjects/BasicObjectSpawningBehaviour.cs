@@ -26,13 +26,15 @@ namespace H.Games.Ski2D.Gameplay.Animations.SpawningObjects
                 transform.DOKill();
             }
 
+            // A killed or unplayed tween leaves the scale partial or 0: the target is put back
+            // before ResetScale reads it again.
+            transform.localScale = targetScale;
             ResetScale();
         }
 
         void ResetScale()
         {
-            // Called while the scale is still 0 from a killed tween, this stores a zero target and
-            // the object never grows.
+            // The scale at this point is the one the spawn animation grows back to.
             targetScale = transform.localScale;
             transform.localScale = new Vector3(0, 0, 0);
         }
