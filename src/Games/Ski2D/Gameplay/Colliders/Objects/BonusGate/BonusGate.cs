@@ -75,9 +75,9 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate {
         private void MoveGateToInnerWallsPath(Bounds bounds) {
             var wallsController = SkiSingleton<WallsCreator>.GetInstance();
             if (bounds.min.x < wallsController.outerSpawningRange.Min) {
-                transform.position = new Vector3(wallsController.outerSpawningRange.Min, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + wallsController.outerSpawningRange.Min - bounds.min.x, transform.position.y, transform.position.z);
             } else if (bounds.max.x > wallsController.outerSpawningRange.Max) {
-                transform.position = new Vector3(wallsController.outerSpawningRange.Max, transform.position.y, transform.position.z);
+                transform.position = new Vector3(transform.position.x + wallsController.outerSpawningRange.Max - bounds.max.x, transform.position.y, transform.position.z);
             }
         }
 
