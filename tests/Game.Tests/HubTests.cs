@@ -89,6 +89,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAudioModuleWithNoServiceInTheSceneAddsOneThatPlays()
+        {
+            GameObject audio = world.Find("Audio");
+            audio.SetActive(false);
+            var module = new GameObject("AudioFallback").AddComponent<H.Framework.Audio.AudioModule>();
+            EngineHost.TakeSoundsStarted();
+            module.PlaySFX(new AudioClip { name = "Fallback" });
+            audio.SetActive(true);
+            Object.Destroy(module.gameObject);
+            Assert.Contains("Fallback (no group)", EngineHost.TakeSoundsStarted());
+        }
+
+        [Fact]
         public void NicknameDropsInvalidCharactersAndIsSavedInUpperCase()
         {
             world.Do("tap SettingsButton");

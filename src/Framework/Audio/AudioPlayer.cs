@@ -19,7 +19,8 @@ namespace H.Framework.Audio
             this.sfxSourcePrefab = sfxSourcePrefab;
             this.container = container;
 
-            this.musicAudioSource = Object.Instantiate(musicSourcePrefab, container);
+            // A service added at runtime has no prefabs; plain sources on the container play then.
+            this.musicAudioSource = musicSourcePrefab != null ? Object.Instantiate(musicSourcePrefab, container) : container.gameObject.AddComponent<AudioSource>();
         }
 
         public void PlaySFX(AudioClip clip)
@@ -69,7 +70,7 @@ namespace H.Framework.Audio
 
         private AudioSource InstantiateSFXAudioSource()
         {
-            var newAudioSource = Object.Instantiate(this.sfxSourcePrefab, this.container);
+            var newAudioSource = this.sfxSourcePrefab != null ? Object.Instantiate(this.sfxSourcePrefab, this.container) : this.container.gameObject.AddComponent<AudioSource>();
             this.audioSourcePool.Add(newAudioSource);
             return newAudioSource;
         }

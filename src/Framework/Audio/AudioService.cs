@@ -129,7 +129,8 @@ namespace H.Framework.Audio
             yield return 0;
 
             // Master off always forces the silent snapshot whatever the SFX and music flags hold.
-            if (audioSwitch.audioEnabled)
+            // A service added at runtime has no snapshots, so it leaves the mixer as it is.
+            if (audioSwitch.audioEnabled && this.none != null)
             {
                 if (audioSwitch.sfxEnabled && audioSwitch.musicEnabled)
                 {
@@ -148,7 +149,7 @@ namespace H.Framework.Audio
                     this.none.TransitionTo(transitionDuration);
                 }
             }
-            else
+            else if (this.none != null)
             {
                 this.none.TransitionTo(transitionDuration);
             }
