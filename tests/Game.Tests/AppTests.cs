@@ -28,6 +28,13 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SettingUpAnUnknownGameKeepsTheCurrentConfig()
+        {
+            Assert.False(HCommon.Config.SetupGameConfig("NoSuchGame"));
+            Assert.Equal("Ski2D", HCommon.Config.GetGameConfig().GameName);
+        }
+
+        [Fact]
         public void AValueSetOnTheServerOverwritesTheInterstitialConfig()
         {
             string file = Path.Combine(Application.persistentDataPath, "remote_config.json");

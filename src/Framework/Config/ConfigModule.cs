@@ -36,9 +36,8 @@ namespace H.Framework.Config
             private set
             {
                 currentGameConfig = value;
-                // Setting null throws here because GameName is read without a null check;
-                // InitializeModule assigns the field directly after this line.
-                if (OnCurrentGameConfigChanged != null) { OnCurrentGameConfigChanged(currentGameConfig.GameName); }
+                // Clearing the config (InitializeModule does) tells no listener.
+                if (OnCurrentGameConfigChanged != null && currentGameConfig != null) { OnCurrentGameConfigChanged(currentGameConfig.GameName); }
             }
         }
 
@@ -77,6 +76,7 @@ namespace H.Framework.Config
                     // Remote configs get remote values applied once at startup; later reads
                     // refresh only when the delay has passed.
                     remoteConfigService.ApplyRemoteConfig(config);
+                    config.OnReturn -= TryRefreshRemote;
                     config.OnReturn += TryRefreshRemote;
                 }
 
@@ -177,7 +177,9 @@ namespace H.Framework.Config
         /// <param name="gameName">Name of the game.</param>
         public void SetCurrentGame(string gameName)
         {
-            CurrentGameConfig = GetGameConfig<GameConfig>(gameName);
+            // An unknown name keeps the current game; GetGameConfig logs it.
+            GameConfig config = GetGameConfig<GameConfig>(gameName);
+            if (config != null) { CurrentGameConfig = config; }
         }
 
         /// <summary>
@@ -187,6 +189,12 @@ namespace H.Framework.Config
         public void SetCurrentGameConfig(GameConfig config)
         {
             CurrentGameConfig = config;
+        }
+
+        private void OnDestroy()
+        {
+            // The config assets outlive the module, so their refresh handlers go with it.
+            foreach (var config in Configs) { config.OnReturn -= TryRefreshRemote; }
         }
 
         private void TryDispatchOnReturn(AbstractConfig config)
