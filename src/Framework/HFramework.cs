@@ -1105,9 +1105,9 @@ namespace H.Framework
             public static Window OpenError(string title, string text, UnityAction cancelAction, UnityAction okAction)
             {
                 // The Error window is expected to be a WindowInfo. The as-cast yields null for any
-                // other type or a missing window.
+                // other type or a missing window, and then no content is set.
                 var info = OpenWindow(WindowType.Error) as WindowInfo;
-                info.SetContent(title, text, cancelAction, okAction);
+                if (info != null) { info.SetContent(title, text, cancelAction, okAction); }
                 return info;
             }
 
@@ -1123,7 +1123,7 @@ namespace H.Framework
             {
                 // The Info window is expected to be a WindowInfo, just as the Error window is.
                 var info = OpenWindow(WindowType.Info) as WindowInfo;
-                info.SetContent(title, text, cancelAction, okAction);
+                if (info != null) { info.SetContent(title, text, cancelAction, okAction); }
                 return info;
             }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
     public partial class Material : Object
     {
         public Material() { }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; foreach (var v in source.vectors) vectors[v.Key] = v.Value; }
         public Texture mainTexture { get; set; }
         readonly System.Collections.Generic.Dictionary<string, Vector4> vectors = new System.Collections.Generic.Dictionary<string, Vector4>();
         public void SetVector(string name, Vector4 value) => vectors[name] = value;

@@ -13,9 +13,8 @@ namespace H.Framework.Ads
         private string iOSAdsId;
 
         /// <summary>
-        /// AdsGameId returns the Android id on every platform; iOSAdsId is serialized but never
-        /// read here.
+        /// AdsGameId returns the iOS id on iOS and the Android id elsewhere.
         /// </summary>
-        public string AdsGameId { get { return androidAdsId; } }
+        public string AdsGameId { get { return Application.platform == RuntimePlatform.IPhonePlayer ? iOSAdsId : androidAdsId; } }
     }
 }

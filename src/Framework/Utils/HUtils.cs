@@ -128,10 +128,9 @@ namespace H.Framework.Utils
                 message = warnTemplateCanceled;
             }
 
-            // For a cancelled task, Exception is null, so reading exception.Message throws
-            // NullReferenceException.
+            // A cancelled task has no exception, so the handler gets the logged line.
             Debug.LogWarningFormat(message, exception);
-            DispatchHandler(warnHandler, exception.Message);
+            DispatchHandler(warnHandler, exception != null ? exception.Message : string.Format(message, exception));
 
             return true;
         }
@@ -177,8 +176,8 @@ namespace H.Framework.Utils
                 return false;
             }
 
-            // Cancelled tasks have a null Exception, so this line throws for them.
-            if (exception.InnerException != null)
+            // Cancelled tasks have a null Exception; the handler gets the logged line.
+            if (exception != null && exception.InnerException != null)
             {
                 Debug.LogErrorFormat(message, exception.InnerException);
                 DispatchHandler(errorHandler, exception.InnerException.Message);
@@ -186,7 +185,7 @@ namespace H.Framework.Utils
             else
             {
                 Debug.LogErrorFormat(message, exception);
-                DispatchHandler(errorHandler, exception.Message);
+                DispatchHandler(errorHandler, exception != null ? exception.Message : string.Format(message, exception));
             }
 
             return true;

@@ -18,6 +18,8 @@ namespace H.Framework.Windows.Behaviours
         {
             Slider slider = GetComponent<Slider>();
             fillImage = slider.fillRect.GetComponent<Image>();
+            // A copy of its own, so sliders sharing a material do not overwrite each other's offsets.
+            fillImage.material = new Material(fillImage.material);
 
             slider.onValueChanged.AddListener(OnSliderChange);
 

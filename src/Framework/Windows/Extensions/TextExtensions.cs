@@ -34,8 +34,7 @@ namespace H.Framework.Windows.Extensions
 
             float currentTime = 0f;
 
-            // A time of zero or less skips the loop, so the text stays at the start value and
-            // never shows the target.
+            // A time of zero or less skips the loop; the line after it shows the target.
             while (currentTime < time)
             {
                 // Unscaled time keeps the animation running while the game is paused. Clamping to
@@ -46,6 +45,8 @@ namespace H.Framework.Windows.Extensions
 
                 yield return null;
             }
+
+            textField.text = targetValue.ToString();
 
             RemoveCoroutine(textField);
         }

@@ -34,7 +34,7 @@ namespace H.Framework.Windows.Shaders
                 {
                     xyMinMaxUV.x = uv.x;
                 }
-                else if (uv.x > xyMinMaxUV.z)
+                if (uv.x > xyMinMaxUV.z)
                 {
                     xyMinMaxUV.z = uv.x;
                 }
@@ -43,7 +43,7 @@ namespace H.Framework.Windows.Shaders
                 {
                     xyMinMaxUV.y = uv.y;
                 }
-                else if (uv.y > xyMinMaxUV.w)
+                if (uv.y > xyMinMaxUV.w)
                 {
                     xyMinMaxUV.w = uv.y;
                 }

@@ -15,14 +15,14 @@ namespace H.Framework.Windows.UIHelpers
         {
             if (sortOnStart == true)
             {
-                Canvas parentCanvas = GetComponentInParent<Canvas>();
+                Canvas parentCanvas = transform.parent.GetComponentInParent<Canvas>();
                 OverrideSorting(parentCanvas);
             }
         }
 
         /// <summary>
-        /// Puts this canvas sortDifference above the parent. GetComponentInParent includes this
-        /// object, so when called from Start it can return this canvas itself.
+        /// Puts this canvas sortDifference above the parent. Start looks from the parent object up,
+        /// since GetComponentInParent includes this object and its own canvas.
         /// </summary>
         public void OverrideSorting(Canvas parentCanvas)
         {
