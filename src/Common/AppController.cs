@@ -128,8 +128,8 @@ namespace H.Common
 
         private IEnumerator QuitApp()
         {
-            // This 0.5 s delay is scaled time, so when timeScale is 0 the app never quits.
-            yield return new WaitForSeconds(0.5f);
+            // The 0.5 s delay is real time, so the app quits even when timeScale is 0.
+            yield return new WaitForSecondsRealtime(0.5f);
             Application.Quit();
         }
 

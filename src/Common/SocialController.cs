@@ -78,9 +78,14 @@ namespace H.Common {
         }
 
         /// <summary>
-        /// Walks picture, then data, then url in the parsed reply.
+        /// Walks picture, then data, then url in the parsed reply; an error reply is logged and
+        /// passes no url on.
         /// </summary>
         private void OnFBGetPicture(IGraphResult result) {
+            if (!string.IsNullOrEmpty(result.Error)) {
+                Debug.LogErrorFormat("Facebook picture request failed: {0}", result.Error);
+                return;
+            }
             var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
             dict = dict["picture"] as Dictionary<string, object>;
             dict = dict["data"] as Dictionary<string, object>;
@@ -89,6 +94,10 @@ namespace H.Common {
         }
 
         private void OnFBGetName(IGraphResult result) {
+            if (!string.IsNullOrEmpty(result.Error)) {
+                Debug.LogErrorFormat("Facebook name request failed: {0}", result.Error);
+                return;
+            }
             var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
             onFBNameFetched?.Invoke(dict["name"].ToString());
         }

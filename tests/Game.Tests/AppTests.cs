@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using Firebase.RemoteConfig;
 using H.Common;
+using H.Common.Analytics;
 using H.Framework;
+using H.Framework.Config;
 using H.Framework.CrossPromo;
 using H.Internal;
 using UnityEngine;
@@ -98,6 +100,42 @@ namespace Game.Tests
             string printed = output.ToString();
             Assert.Contains("test_event", printed);
             Assert.Contains("sku=ski2d", printed);
+        }
+
+        // A scene of the hub alone, without a game's analytics controller, holding this many of the hub's.
+        void LoadHubScene(int controllers)
+        {
+            EngineHost.RegisterScene("HubOnly", () => { for (int i = 0; i < controllers; i++) new GameObject("HubAnalytics", typeof(HubAnalyticsController)); });
+            world.Do("load HubOnly");
+            world.Do("wait 1");
+        }
+
+        [Fact]
+        public void OfTwoHubAnalyticsControllersInOneSceneOneStays()
+        {
+            try
+            {
+                LoadHubScene(2);
+                Assert.Single(UnityEngine.Object.FindObjectsOfType<HubAnalyticsController>());
+            }
+            finally { world.Rest(); }
+        }
+
+        [Fact]
+        public void HubAnalyticsReportTheTileGamesListedAfterAnotherEntry()
+        {
+            var games = HInternal.Config.GetHubConfig().GamesInfo;
+            games.Insert(0, new GameHubConfig.GameInfo { gameName = "Site", isGameTile = false });
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            try
+            {
+                LoadHubScene(1);
+                Console.SetOut(output);
+                EngineHost.OnMainThread(() => HCommon.Analytics.LogCustomEvent("test_event", "menu"));
+            }
+            finally { Console.SetOut(console); games.RemoveAt(0); world.Rest(); }
+            Assert.Contains("best_score_ski2d=", output.ToString());
         }
 
         [Fact]

@@ -23,12 +23,12 @@ namespace H.Common.Analytics
 
         /// <summary>
         /// Destroys this object when more than one instance of T exists in the scene. Every
-        /// instance runs this check, so all copies may destroy themselves, not just the newer one.
+        /// instance runs this check; the first one found stays, so exactly one copy is kept.
         /// </summary>
         protected void CheckForOtherInstances<T>() where T : MonoBehaviour
         {
             T[] instances = FindObjectsOfType<T>();
-            if (instances.Length > 1)
+            if (instances.Length > 1 && instances[0] != this)
             {
                 Destroy(gameObject);
             }

@@ -45,19 +45,19 @@ namespace H.Common.Analytics
             GameHubConfig hubConfig = HInternal.Config.GetHubConfig();
             foreach (GameHubConfig.GameInfo gameInfo in hubConfig.GamesInfo)
             {
-                // The loop breaks instead of continuing, so any game listed after the first
-                // non-tile entry is never reported.
+                // Entries that are not game tiles are skipped; the games listed after them are
+                // still reported.
                 if (!gameInfo.isGameTile)
                 {
-                    break;
+                    continue;
                 }
 
                 GameSaveData gameSave = HInternal.Save.GetSave<GameSaveData>(gameInfo.gameName, gameInfo.GameConfig.CloudSave);
 
                 if (gameSave == null)
                 {
-                    // One game without a save likewise stops reporting for all later games.
-                    break;
+                    // A game without a save is skipped likewise.
+                    continue;
                 }
 
                 // The casts to int truncate values above int.MaxValue.
@@ -80,8 +80,7 @@ namespace H.Common.Analytics
             PlayerProfileSave profile = HCommon.Save.GetProfile();
             if (profile != null)
             {
-                // Both parameters are sent the display name.
-                eventParams.Add(AnalyticsConst.PARAM_AVATAR_ID, profile.displayName);
+                eventParams.Add(AnalyticsConst.PARAM_AVATAR_ID, profile.avatarUrl);
                 eventParams.Add(AnalyticsConst.PARAM_NICKNAME, profile.displayName);
             }
 

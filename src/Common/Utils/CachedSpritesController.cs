@@ -23,23 +23,26 @@ namespace H.Common.Utils {
             string filePath = useCache ? PrepareLocalPath(url) : url;
             // A cached file that fails to load falls through to a new download.
             if (useCache && File.Exists(filePath)) {
-                WWW localDownloadingProcess = new WWW("file://" + filePath);
+                using WWW localDownloadingProcess = new WWW("file://" + filePath);
                 yield return localDownloadingProcess;
-                if (string.IsNullOrEmpty(localDownloadingProcess.error) && localDownloadingProcess.texture != null) {
-                    Sprite sprite = CreateSpriteFromTexture(localDownloadingProcess.texture);
+                // Each read of texture makes a new texture, so it is read once.
+                Texture2D localTexture = string.IsNullOrEmpty(localDownloadingProcess.error) ? localDownloadingProcess.texture : null;
+                if (localTexture != null) {
+                    Sprite sprite = CreateSpriteFromTexture(localTexture);
                     onSpriteFetched(sprite);
                     yield break;
                 }
             }
             
-            WWW downloadingProcess = new WWW(url);
+            using WWW downloadingProcess = new WWW(url);
             yield return downloadingProcess;
             // The callback runs only on success; a failed download never calls it.
-            if (string.IsNullOrEmpty(downloadingProcess.error) && downloadingProcess.texture != null) {
-                Sprite sprite = CreateSpriteFromTexture(downloadingProcess.texture);
+            Texture2D texture = string.IsNullOrEmpty(downloadingProcess.error) ? downloadingProcess.texture : null;
+            if (texture != null) {
+                Sprite sprite = CreateSpriteFromTexture(texture);
                 onSpriteFetched(sprite);
                 if (useCache) {
-                    SaveTextureInLocalData(downloadingProcess.texture, filePath);
+                    SaveTextureInLocalData(texture, filePath);
                 }
             }
         }

@@ -2,11 +2,11 @@ using System;
 
 namespace H.Common.Utils {
     /// <summary>
-    /// Turns a tick count into a DateTime after moving it from the 1970 base.
+    /// Turns a count of seconds since year 1, as ScoreNode stores it, into a DateTime.
     /// </summary>
     public static class TimeConverter {
         public static DateTime GetDate(long timestamp) {
-            return new DateTime((timestamp - new DateTime(1970, 1, 1).Ticks) / 10000000L);
+            return new DateTime(timestamp * TimeSpan.TicksPerSecond);
         }
     }
 }
