@@ -44,6 +44,14 @@ namespace H.Internal.Avatars
 
 		private void PlayChangeSpriteAnimation(Sprite sprite, bool isBuildIn)
 		{
+			// Killing with completion applies any pending sprite swap before the new sequence
+			// starts; its finish re-enables the Animator, so that is disabled only afterwards.
+			transform.DOKill();
+			if (animationSequence != null)
+			{
+				animationSequence.Kill(true);
+			}
+
 			// The Animator is disabled during the tween so it does not override the scale.
 			animator = animator == null ? GetComponent<Animator>() : animator;
 			if (animator != null)
@@ -52,14 +60,6 @@ namespace H.Internal.Avatars
 			}
 
 			var timeToScale = changeSpriteTime / 2;
-
-			// Killing with completion applies any pending sprite swap before the new sequence
-			// starts.
-			transform.DOKill();
-			if (animationSequence != null)
-			{
-				animationSequence.Kill(true);
-			}
 
 			animationSequence = DOTween.Sequence();
 			// Runs on unscaled time so it still plays while the game is paused.

@@ -96,9 +96,8 @@ namespace H.Internal.Windows
 			while(currentTime <= time)
 			{
 				// Keeps scrolling for about half a second while the layout settles. With row 2 of
-				// 4 the position is 1 - 2/4 = 0.5. A single row gives maxRows 0, so this is 0/0,
-				// which is NaN.
-				scrollRect.verticalNormalizedPosition = 1f - (float)rowId / maxRows;
+				// 4 the position is 1 - 2/4 = 0.5. A single row gives maxRows 0 and stays at the top.
+				scrollRect.verticalNormalizedPosition = maxRows > 0 ? 1f - (float)rowId / maxRows : 1f;
 				yield return null;
 				currentTime += Time.deltaTime;
 			}

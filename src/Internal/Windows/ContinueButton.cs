@@ -71,7 +71,8 @@ namespace H.Internal.Windows
 			{
 				HCommon.Analytics.LogCustomEvent(AnalyticsEventConst.VIDEO_ENDED, AnalyticsConst.VALUE_MONETIZATION, AnalyticsConst.VALUE_CONTINUE, AnalyticsConst.VALUE_UNITYADS, 
 				new Dictionary<string, object>() { { AnalyticsConst.PARAM_VALUE, 1 } });
-				WindowResult windowResult = GetComponentInParent<WindowResult>();
+				// Inactive included: the countdown may have hidden this button while the video played.
+				WindowResult windowResult = gameObject.GetComponentsInParent<WindowResult>(true)[0];
 				windowResult.Hide();
 				HCommon.Game.ContinueGame();
 			}

@@ -10,8 +10,8 @@ namespace H.Internal.Windows
         protected override GameHubConfig.GameInfo GetElement(int index, List<GameHubConfig.GameInfo> gamesList)
         {
             // Searches backwards before the current game, then wraps from the end; with A, B, C
-            // and B current, A is tried before C.
-            GameHubConfig.GameInfo nextGame = gamesList.GetRange(0, index).LastOrDefault(q => IsInstalledAndUnlocked(q));
+            // and B current, A is tried before C. Index -1 searches the whole list from the end.
+            GameHubConfig.GameInfo nextGame = gamesList.GetRange(0, Mathf.Max(index, 0)).LastOrDefault(q => IsInstalledAndUnlocked(q));
             if (nextGame != null) {
                 return nextGame;
             }

@@ -39,9 +39,9 @@ namespace H.Internal.Windows
 			else
 				firstPlaceIcon.SetActive(false);
 
-			// Suffix comes from the last digit alone, so 11 becomes "11st" and 12 becomes "12nd",
-			// while 21 becomes "21st".
-			switch (place % 10)
+			// Suffix comes from the last digit, so 21 becomes "21st", except that 11, 12 and 13
+			// (also 111 to 113) take "th".
+			switch (place % 100 >= 11 && place % 100 <= 13 ? 0 : place % 10)
 			{
 				case 1:
 					placeField.text = place.ToString("0") + "st";
