@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -56,14 +57,29 @@ namespace UnityEngine
 
         static readonly MainThreadScheduler mainThread = new MainThreadScheduler();
 
+        // Unity's main thread has a SynchronizationContext too: what is posted to it (e.g. continuations
+        // given TaskScheduler.FromCurrentSynchronizationContext()) runs on the loop.
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => new Task(() => d(state)).Start(mainThread);
+        }
+
+        static readonly MainThreadContext mainContext = new MainThreadContext();
+
         public static void OnMainThread(Action action)
         {
-            if (TaskScheduler.Current == mainThread) { action(); return; }
+            if (SynchronizationContext.Current == mainContext) { action(); return; }
             mainThread.threadId = Environment.CurrentManagedThreadId;
-            var task = new Task(action);
-            task.Start(mainThread);
-            mainThread.Pump();
-            task.GetAwaiter().GetResult();
+            SynchronizationContext outer = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(mainContext);
+            try
+            {
+                var task = new Task(action);
+                task.Start(mainThread);
+                mainThread.Pump();
+                task.GetAwaiter().GetResult();
+            }
+            finally { SynchronizationContext.SetSynchronizationContext(outer); }
         }
 
         public static void Build(Action builder) => OnMainThread(() => BuildNow(builder));

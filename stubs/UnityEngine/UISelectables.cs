@@ -221,7 +221,7 @@ namespace UnityEngine
             if (field == null) { Debug.LogWarning("No InputField on " + target.name); return false; }
             Tap(field.gameObject);
             if (!field.isFocused) return false;
-            field.TypeFromHost(text);
+            OnMainThread(() => field.TypeFromHost(text));
             Step();
             return true;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Firebase.Database;
 using Firebase.RemoteConfig;
 using H.Common;
 using H.Framework;
@@ -77,6 +78,23 @@ namespace Game.Tests
             });
             world.Do("wait 1");
             Assert.Equal((500L, 12L), (second.GetBestScore(), second.GetGamesPlayed()));
+        }
+
+        [Fact]
+        public void FetchingASaveWhileItsFetchLoopRunsFetchesItAgain()
+        {
+            string path = "tests/" + Guid.NewGuid().ToString("N");
+            GameSaveData save = null;
+            EngineHost.OnMainThread(() => save = HFramework.PlayerSave.GetSave(path, ScriptableObject.CreateInstance<GameSaveData>()));
+            world.Do("wait 1");
+            // Another device puts a best score of 700 in the cloud.
+            GameSaveData other = ScriptableObject.CreateInstance<GameSaveData>();
+            other.SetBestScore(700);
+            FirebaseDatabase.DefaultInstance.RootReference.Child(path).RunTransaction(d => { d.Value = JsonUtility.ToJson(other); return TransactionResult.Success(d); });
+
+            EngineHost.OnMainThread(() => HFramework.PlayerSave.FetchSave(path, ScriptableObject.CreateInstance<GameSaveData>()));
+            world.Do("wait 1");
+            Assert.Equal(700, save.GetBestScore());
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using H.Common;
 using H.Framework;
+using H.Framework.Leaderboards;
 using H.Framework.Windows;
 using H.Internal;
 using H.Internal.Windows;
@@ -143,6 +144,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePlayerWithNoEntryHasABestScoreOfZero()
+        {
+            long best = -1;
+            UnityEngine.Events.UnityAction<long> onBest = s => best = s;
+            HCommon.Leaderboards.OnBestScoreFetched += onBest;
+            EngineHost.OnMainThread(() => HFramework.Leaderboards.GetBestScore(HCommon.Config.GetGameConfig().GameName, "normal", "global", System.Guid.NewGuid().ToString("N")));
+            world.Do("wait 1");
+            HCommon.Leaderboards.OnBestScoreFetched -= onBest;
+            Assert.Equal(0, best);
+        }
+
+        [Fact]
+        public void AnotherBoardOfTheGameIsFetchedNotTheCachedOne()
+        {
+            string game = HCommon.Config.GetGameConfig().GameName;
+            List<ScoreNode> fetched = null;
+            UnityEngine.Events.UnityAction<List<ScoreNode>, string> onFetched = (nodes, name) => fetched = new List<ScoreNode>(nodes);
+            HCommon.Leaderboards.OnLeaderboardFetched += onFetched;
+            // A posted score fetches the game's global board again.
+            EngineHost.OnMainThread(() => HCommon.Leaderboards.SetScore(100, game));
+            world.Do("wait 1");
+            Assert.NotEmpty(fetched);
+            EngineHost.OnMainThread(() => HFramework.Leaderboards.GetLeaderboard(game, "normal", "weekly", 100));
+            world.Do("wait 1");
+            HCommon.Leaderboards.OnLeaderboardFetched -= onFetched;
+            Assert.Empty(fetched);
+        }
+
+        [Fact]
         public void CustomizationRefusesALockedItemWithoutCurrencyAndBuysItWithEnoughAndTheNextRunWearsIt()
         {
             world.Do("tap CustomizationButton");
@@ -237,6 +267,13 @@ namespace Game.Tests
             Assert.False(HCommon.Social.IsFBLoggedIn());
             Assert.NotEqual(linked, HFramework.Auth.CurrentUser.UId);
             Assert.Equal(0, HCommon.Shop.GetSoftCurrency());
+            // The offline player's next launch signs in at once, without waiting for the retry.
+            int signIns = 0;
+            UnityEngine.Events.UnityAction count = () => signIns++;
+            HCommon.Game.OnSignIn += count;
+            EngineHost.OnMainThread(HFramework.Auth.SignIn);
+            HCommon.Game.OnSignIn -= count;
+            Assert.Equal(1, signIns);
             CloseAll();
             world.Do("tap SettingsButton");
             world.Do("wait 1");

@@ -107,8 +107,9 @@ namespace H.Framework.Auth
             if (auth.CurrentUser == null)
             {
                 // A player who was offline before stays offline and retries anonymous sign-in in
-                // the background, rather than creating a new anonymous account first.
-                if (PlayerPrefs.HasKey(OFFLINE_FLAG_KEY)) { SignInOffline(); }
+                // the background, rather than creating a new anonymous account first; listeners
+                // are told at once, as SignInOffline tells them only on the first switch.
+                if (PlayerPrefs.HasKey(OFFLINE_FLAG_KEY)) { SignInOffline(); DispatchOnSignIn(); }
                 else { SignInAnon(); }
             }
             else
@@ -119,9 +120,9 @@ namespace H.Framework.Auth
 
         public void SignInAnon()
         {
-            // ContinueWith runs the handler after the task, which may be off the Unity main
-            // thread.
-            auth.SignInAnonymouslyAsync().ContinueWith(AnonAuthCompleted);
+            // The handler runs on the Unity main thread (its synchronization context), since it
+            // calls PlayerPrefs and StartCoroutine.
+            auth.SignInAnonymouslyAsync().ContinueWith(AnonAuthCompleted, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         public void SignInWithFacebook()
@@ -260,14 +261,14 @@ namespace H.Framework.Auth
             // offline uid is kept so its progress can be merged after sign-in.
             if (auth.CurrentUser != null)
             {
-                auth.CurrentUser.LinkWithCredentialAsync(credential).ContinueWith(LinkFacebookAccount);
+                auth.CurrentUser.LinkWithCredentialAsync(credential).ContinueWith(LinkFacebookAccount, TaskScheduler.FromCurrentSynchronizationContext());
             }
             else
             {
                 // CurrentUser here returns the offline profile, creating an offline uid if none
                 // exists yet.
                 oldUidToMerge = CurrentUser.UId;
-                auth.SignInWithCredentialAsync(credential).ContinueWith(LogInFacebookAccount);
+                auth.SignInWithCredentialAsync(credential).ContinueWith(LogInFacebookAccount, TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
@@ -279,7 +280,7 @@ namespace H.Framework.Auth
             {
                 Credential credential = FacebookAuthProvider.GetCredential(AccessToken.CurrentAccessToken.TokenString);
                 oldUidToMerge = auth.CurrentUser.UserId;
-                auth.SignInWithCredentialAsync(credential).ContinueWith(LogInFacebookAccount);
+                auth.SignInWithCredentialAsync(credential).ContinueWith(LogInFacebookAccount, TaskScheduler.FromCurrentSynchronizationContext());
             }
             else
             {
@@ -317,7 +318,7 @@ namespace H.Framework.Auth
 
         private bool IsUsedAccount(Task<FirebaseUser> task)
         {
-            if (task.IsFaulted || task.IsCanceled)
+            if (task.IsFaulted)
             {
                 // Detects the already-linked case by searching the exception text for a marker, so
                 // it depends on the wording of the error.

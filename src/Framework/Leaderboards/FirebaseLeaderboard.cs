@@ -13,8 +13,7 @@ namespace H.Framework.Leaderboards {
 
     /// <summary>
     /// Leaderboard service backed by the Firebase Realtime Database. Holds one cached ranked list,
-    /// keyed by game name only, so two modes or boards of the same game share that single cache
-    /// slot.
+    /// keyed by the query (board path, limit and starting score) that fetched it.
     /// </summary>
     internal class FirebaseLeaderboard : MonoBehaviour, ILeaderboardService {
 
@@ -66,9 +65,9 @@ namespace H.Framework.Leaderboards {
             InitLeaderboard();
             DatabaseReference reference = PrepareLeaderboard(gameName, mode, leaderboard, null);
             reference.Child(UId).RemoveValueAsync();
-            // The cache match is by game name only, so the entry is dropped even if the cached
-            // list came from another mode or board of that game.
-            if (cachedLeaderboard.Key == gameName) {
+            // The entry is dropped from a cached list of this board, whatever its limit or
+            // starting score.
+            if (cachedLeaderboard.Key.StartsWith(LeaderboardsPathBuilder.BuildPath(gameName, mode, leaderboard) + "/")) {
                 foreach (ScoreNode n in cachedLeaderboard.Value) {
                     if (n.UID == UId) {
                         // Removing while enumerating is allowed here only because the loop breaks
@@ -82,7 +81,7 @@ namespace H.Framework.Leaderboards {
 
         public void GetBestScore(string gameName, string mode, string leaderboard, string uid) {
             DatabaseReference reference = PrepareLeaderboard(gameName, mode, leaderboard, null);
-            reference.Child(uid).GetValueAsync().ContinueWith(HandleGetBestScore);
+            reference.Child(uid).GetValueAsync().ContinueWith(HandleGetBestScore, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void UpdateCacheNode(ScoreNode node) {
@@ -93,11 +92,11 @@ namespace H.Framework.Leaderboards {
         }
 
         /// <summary>
-        /// Serves the cached list when it belongs to this game and is non-empty. Otherwise it
+        /// Serves the cached list when it came from this query and is non-empty. Otherwise it
         /// empties the cache so that the caller goes to the database.
         /// </summary>
-        private bool TryGetOrClearCachedLeaderboard(string gameName) {
-            if (cachedLeaderboard.Key.Equals(gameName) && cachedLeaderboard.Value.Count > 0) {
+        private bool TryGetOrClearCachedLeaderboard(string gameName, string cacheKey) {
+            if (cachedLeaderboard.Key.Equals(cacheKey) && cachedLeaderboard.Value.Count > 0) {
                 HUtils.DispatchHandler(onLeaderboardGetHandler, cachedLeaderboard.Value, gameName);
                 return true;
             }
@@ -112,10 +111,10 @@ namespace H.Framework.Leaderboards {
             cachedLeaderboard.Value.Clear();
         }
 
-        private void SaveCachedLeaderboard(string gameName, List<ScoreNode> nodes) {
+        private void SaveCachedLeaderboard(string cacheKey, List<ScoreNode> nodes) {
             // The list passed in is copied into the shared cache list. Because of that, the
             // caller's list stays valid after a later clear.
-            cachedLeaderboard = new KeyValuePair<string, List<ScoreNode>>(gameName, cachedLeaderboard.Value);
+            cachedLeaderboard = new KeyValuePair<string, List<ScoreNode>>(cacheKey, cachedLeaderboard.Value);
             cachedLeaderboard.Value.Clear();
             cachedLeaderboard.Value.AddRange(nodes);
         }
@@ -126,22 +125,24 @@ namespace H.Framework.Leaderboards {
         }
 
         private void GetLeaderboard(string gameName, string targetLeaderboard, int entriesLimit, UnityAction<string> errorHandler) {
-            if (!TryGetOrClearCachedLeaderboard(gameName)) {
+            string cacheKey = targetLeaderboard + "/" + entriesLimit;
+            if (!TryGetOrClearCachedLeaderboard(gameName, cacheKey)) {
                 DatabaseReference reference = PrepareLeaderboard(targetLeaderboard, errorHandler);
                 // LimitToLast on ascending score returns the top entries lowest first.
                 // ProcessLeaderboardSnapshot reverses them.
                 Query dataQuery = reference.OrderByChild("score").LimitToLast(entriesLimit);
-                dataQuery.GetValueAsync().ContinueWith(task => HandleGetLeaderboard(task, gameName));
+                dataQuery.GetValueAsync().ContinueWith(task => HandleGetLeaderboard(task, gameName, cacheKey), TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
         public void GetLeaderboard(string gameName, string mode, string leaderboard, long fromScore, int entriesCount, UnityAction<string> errorHandler) {
-            if (!TryGetOrClearCachedLeaderboard(gameName)) {
+            string cacheKey = LeaderboardsPathBuilder.BuildPath(gameName, mode, leaderboard) + "/" + fromScore + "/" + entriesCount;
+            if (!TryGetOrClearCachedLeaderboard(gameName, cacheKey)) {
             DatabaseReference reference = PrepareLeaderboard(gameName, mode, leaderboard, errorHandler);
             // StartAt(fromScore) keeps entries scoring at least fromScore. The top entriesCount of
             // those are then taken.
             Query dataQuery = reference.OrderByChild("score").StartAt(fromScore).LimitToLast(entriesCount);
-                dataQuery.GetValueAsync().ContinueWith(task => HandleGetLeaderboard(task, gameName));
+                dataQuery.GetValueAsync().ContinueWith(task => HandleGetLeaderboard(task, gameName, cacheKey), TaskScheduler.FromCurrentSynchronizationContext());
             }
         }
 
@@ -180,7 +181,7 @@ namespace H.Framework.Leaderboards {
 
             // The transaction reads and writes the player's node atomically. The callback may run
             // more than once if the node changes concurrently, so it must stay free of side
-            // effects beyond the cache clear.
+            // effects.
             leaderboardReferences[targetLeaderboard].Child(uid).RunTransaction(data => {
                 var result = data.Value as Dictionary<string, object>;
                 if (result == null) {
@@ -191,20 +192,22 @@ namespace H.Framework.Leaderboards {
                     // having been written as an integer.
                     if (IsNewHighscore((long)result["score"], scoreNode.score)){
                         ApplyScore(scoreNode, data);
-                        ClearCachedLeaderboard();
                     }else {
                         // Aborting leaves a stored higher score untouched.
                         return TransactionResult.Abort();
                     }
                 }else{
                     ApplyScore(scoreNode, data);
-                    ClearCachedLeaderboard();
                 }
             return TransactionResult.Success(data);
-            });
-            // The refetch starts right away and does not wait for the transaction. If the cache
-            // was not cleared yet, it can return the old list.
-            GetLeaderboard(gameName, targetLeaderboard, 100, null);
+            }).ContinueWith(task => {
+                // Once the transaction has ended, on the main thread: a written score empties the
+                // cache, so the refetch returns the list with it.
+                if (task.Status == TaskStatus.RanToCompletion) {
+                    ClearCachedLeaderboard();
+                }
+                GetLeaderboard(gameName, targetLeaderboard, 100, null);
+            }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         /// <summary>
@@ -228,14 +231,14 @@ namespace H.Framework.Leaderboards {
             Debug.LogErrorFormat("Posting new highscore failure {0}", errorMessage);
         }
 
-        private void HandleGetLeaderboard(Task<DataSnapshot> task, string gameName) {
+        private void HandleGetLeaderboard(Task<DataSnapshot> task, string gameName, string cacheKey) {
             if (HUtils.HandleTaskError(task, onLeaderboardGetErrorHandler, "Firebase Leaderboard Faulted: {0}", "Firebase Leaderboard Canceled: {0}")) {
                 return;
             }
-            ProcessLeaderboardSnapshot(task.Result, gameName);
+            ProcessLeaderboardSnapshot(task.Result, gameName, cacheKey);
         }
 
-        private void ProcessLeaderboardSnapshot(DataSnapshot snapshot, string gameName) {
+        private void ProcessLeaderboardSnapshot(DataSnapshot snapshot, string gameName, string cacheKey) {
             List<ScoreNode> nodes = new List<ScoreNode>();
             // Children arrive in query order, which is ascending by score.
             foreach (DataSnapshot childSnapshot in snapshot.Children) {
@@ -247,7 +250,7 @@ namespace H.Framework.Leaderboards {
 
             // The list is reversed so the highest score comes first.
             nodes.Reverse();
-            SaveCachedLeaderboard(gameName, nodes);
+            SaveCachedLeaderboard(cacheKey, nodes);
             HUtils.DispatchHandler(onLeaderboardGetHandler, nodes, gameName);
         }
 
@@ -287,10 +290,9 @@ namespace H.Framework.Leaderboards {
         }
 
         private void ProcessBestScoreSnapshot(DataSnapshot snapshot) {
-            // If the player has no entry, snapshot.Value is null, so this cast and the lookup
-            // throw inside the continuation and no handler is called.
+            // If the player has no entry, snapshot.Value is null and the best score is 0.
             Dictionary<string, object> source = (Dictionary<string, object>)snapshot.Value;
-            long score = (long)source["score"];
+            long score = source == null ? 0 : (long)source["score"];
 
             if(onBestScoreGetHandler != null){
                 onBestScoreGetHandler(score);

@@ -116,6 +116,7 @@ namespace H.Framework.PlayerSave
 			else
 			{
 				StopCoroutine(cloudFetchCoroutines[savePath]);
+				cloudFetchCoroutines.Remove(savePath);
 				ScheduleFetchData(savePath, prototype);
 			}
 		}
@@ -153,11 +154,11 @@ namespace H.Framework.PlayerSave
 				return;
 
 			SetFetchingStatus(savePath, true);
-			// The continuation may run off Unity's main thread, since it uses ContinueWith and not
-			// a main-thread continuation.
+			// The continuation runs on Unity's main thread (its synchronization context), where
+			// the saves are read and written.
 			DatabaseReference.Child(savePath).GetValueAsync().
 				ContinueWith((task) => HandleOnFetchDataComplete(savePath, prototype, task,
-										fetchErrorHandler, fetchCompletedHandler));
+										fetchErrorHandler, fetchCompletedHandler), TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		private void ScheduleFetchData<T>(string savePath, T prototype,
@@ -252,7 +253,7 @@ namespace H.Framework.PlayerSave
 						wallet.RefreshWallet();
 					}
 					OnSaveFinish(task, saveData, errorHandler);
-				});			
+				}, TaskScheduler.FromCurrentSynchronizationContext());			
 		}
 
 		private void OnSaveFinish<T>(Task<DataSnapshot> task, 
@@ -284,9 +285,9 @@ namespace H.Framework.PlayerSave
 				return;
 			}
 
-			string jsonData = task.Result.Value.ToString();
+			string jsonData = (task.Result.Value ?? string.Empty).ToString();
 
-			// An empty stored value leaves local data alone.
+			// An empty or missing stored value leaves local data alone.
 			if (jsonData == string.Empty)
 				return;
 

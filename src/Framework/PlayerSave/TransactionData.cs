@@ -62,6 +62,8 @@ namespace H.Framework.PlayerSave
 		public override bool Equals(object obj)
 		{
 			TransactionData other = obj as TransactionData;
+			if (other == null)
+				return false;
 			if (transactions != other.transactions)
 				return false;
 			if (deviceId != other.deviceId)
