@@ -26,7 +26,6 @@ public static class GameObjectHelper
     /// </summary>
     public static T FindController<T, U, V> () where U : Component, T where V: Component, T
     {
-		T component = UnityEngine.Object.FindObjectOfType<V> ();
-		return component;
+		return UnityEngine.Object.FindObjectOfType<V> ();
     }
 }
