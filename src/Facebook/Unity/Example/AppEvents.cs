@@ -13,16 +13,14 @@ namespace Facebook.Unity.Example
             if (Button("Log FB App Event"))
             {
                 this.Status = "Logged FB.AppEvent";
-                string logEvent = AppEventName.AchievementUnlocked;
-                // A null value logs the event with no number attached to it.
-                float? val = default(float?);
                 // Extra parameters go with the event as a name-to-value map.
                 var dict = new Dictionary<string, object>();
                 dict.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
 
                 FB.LogAppEvent(
-                      logEvent,
-                      val,
+                      AppEventName.AchievementUnlocked,
+                      // A null value logs the event with no number attached to it.
+                      null,
                       dict
                 );
 
