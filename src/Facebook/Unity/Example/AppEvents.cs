@@ -14,14 +14,14 @@ namespace Facebook.Unity.Example
             {
                 this.Status = "Logged FB.AppEvent";
                 // Extra parameters go with the event as a name-to-value map.
-                var dict = new Dictionary<string, object>();
-                dict.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
+                var parameters = new Dictionary<string, object>();
+                parameters.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
 
                 FB.LogAppEvent(
                       AppEventName.AchievementUnlocked,
                       // A null value logs the event with no number attached to it.
                       null,
-                      dict
+                      parameters
                 );
 
                 // Logging gives no callback, so the status text only says that the call was made.
