@@ -56,7 +56,7 @@ namespace Facebook.Unity
 
     public static class AppEventName
     {
-        public const string AchievementUnlocked = "fb_mobile_achievement_unlocked";
+        public const string UnlockedAchievement = "fb_mobile_achievement_unlocked";
     }
 
     public static class AppEventParameterName

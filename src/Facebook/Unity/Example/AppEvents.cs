@@ -18,7 +18,7 @@ namespace Facebook.Unity.Example
                 parameters.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
 
                 FB.LogAppEvent(
-                      AppEventName.AchievementUnlocked,
+                      AppEventName.UnlockedAchievement,
                       // A null value logs the event with no number attached to it.
                       null,
                       parameters
