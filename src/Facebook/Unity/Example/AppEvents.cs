@@ -13,17 +13,15 @@ namespace Facebook.Unity.Example
             if (Button("Log FB App Event"))
             {
                 this.Status = "Logged FB.AppEvent";
-                string logEvent = AppEventName.AchievementUnlocked;
-                // A null value logs the event with no number attached to it.
-                float? val = default(float?);
                 // Extra parameters go with the event as a name-to-value map.
-                var dict = new Dictionary<string, object>();
-                dict.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
+                var parameters = new Dictionary<string, object>();
+                parameters.Add(AppEventParameterName.Description, "Clicked 'Log AppEvent' button");
 
                 FB.LogAppEvent(
-                      logEvent,
-                      val,
-                      dict
+                      AppEventName.UnlockedAchievement,
+                      // A null value logs the event with no number attached to it.
+                      null,
+                      parameters
                 );
 
                 // Logging gives no callback, so the status text only says that the call was made.
