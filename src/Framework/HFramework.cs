@@ -1394,8 +1394,8 @@ namespace H.Framework
             /// </summary>
             public static UnityAction OnNotEnaughCurrency
             {
-                get { return EconomyModule.OnNotEnaughCurrency; }
-                set { EconomyModule.OnNotEnaughCurrency = value; }
+                get { return EconomyModule.OnNotEnoughCurrency; }
+                set { EconomyModule.OnNotEnoughCurrency = value; }
             }
 
             /// <summary>

@@ -19,7 +19,7 @@ namespace H.Framework.Economy
         private IEconomyService economyService;
 
         public UnityAction<PlayerWalletSave> OnPlayerWalletUpdate;
-        public UnityAction OnNotEnaughCurrency;
+        public UnityAction OnNotEnoughCurrency;
         
         private List<SoftCurrencyShopItem> softCurrencyItems;
 		private List<HardCurrencyShopItem> hardCurrencyItems;
@@ -140,7 +140,7 @@ namespace H.Framework.Economy
         {
             if (!CanBuyItem(itemToBuy))
             {
-                OnNotEnaughCurrency?.Invoke();
+                OnNotEnoughCurrency?.Invoke();
                 return false;
             }
 
