@@ -129,7 +129,7 @@ namespace H.Framework.Economy
 
         internal List<VanityItems> GetItems()
         {
-            return playerGameWallet.VanityItemsInPossetion;
+            return playerGameWallet.VanityItemsInPossession;
         }
 
         /// <summary>

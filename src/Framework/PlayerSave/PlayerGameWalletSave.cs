@@ -21,7 +21,7 @@ namespace H.Framework.PlayerSave {
 
         [SerializeField]
         private List<VanityItems> vanityItemsInPossesion = new List<VanityItems>();
-        public List<VanityItems> VanityItemsInPossetion {
+        public List<VanityItems> VanityItemsInPossession {
             get {
                 return vanityItemsInPossesion;
             }
@@ -79,9 +79,9 @@ namespace H.Framework.PlayerSave {
             // The longer list is the base, and only the base's categories are kept. A category
             // found only in the shorter list is dropped.
             if (saveData.vanityItemsInPossesion.Count >= vanityItemsInPossesion.Count) {
-                MergeVanityItemsInPossesion(saveData.vanityItemsInPossesion, vanityItemsInPossesion);
+                MergeVanityItemsInPossession(saveData.vanityItemsInPossesion, vanityItemsInPossesion);
             } else {
-                MergeVanityItemsInPossesion(vanityItemsInPossesion, saveData.vanityItemsInPossesion);
+                MergeVanityItemsInPossession(vanityItemsInPossesion, saveData.vanityItemsInPossesion);
             }
         }
 
@@ -92,7 +92,7 @@ namespace H.Framework.PlayerSave {
             HCommon.Save.SaveWallet(this, true);
         }
 
-        private void MergeVanityItemsInPossesion(List<VanityItems> baseItems, List<VanityItems> mergeItems) {
+        private void MergeVanityItemsInPossession(List<VanityItems> baseItems, List<VanityItems> mergeItems) {
             foreach (var item in baseItems) {
                 var mergeItem = mergeItems.Find(x => x.Category == item.Category);
                 if (mergeItem != null) {
