@@ -81,7 +81,7 @@ namespace H.Framework.PlayerSave {
 
             // The score is set under the current account and then removed from the old uid, so it
             // is not listed twice.
-            SwappLeaderboards(config.GameName, mergedSave, oldUId);
+            SwapLeaderboards(config.GameName, mergedSave, oldUId);
 
             string oldGameWalletPath = SavePathBuilder.BuildWalletSavePath(oldUId, config.GameName);
             string newGameWalletPath = SavePathBuilder.BuildWalletSavePath(newUID, config.GameName);
@@ -89,7 +89,7 @@ namespace H.Framework.PlayerSave {
                                                         ScriptableObject.CreateInstance(typeof(PlayerGameWalletSave)) as PlayerGameWalletSave);
         }
 
-        private void SwappLeaderboards(string gameName, GameSaveData saveData, string oldUID) {
+        private void SwapLeaderboards(string gameName, GameSaveData saveData, string oldUID) {
             if (string.IsNullOrEmpty(gameName))
                 return;
             
