@@ -11,13 +11,13 @@ namespace H.Framework.PlayerSave {
         }
 
         /// <summary>
-        /// When overriteInstance is false, the data goes into a new object of the instance's
+        /// When overwriteInstance is false, the data goes into a new object of the instance's
         /// runtime type, and the prototype is left unchanged.
         /// </summary>
-        public static T FromJsonDecrypt<T>(string json, T instance, bool overriteInstance = false)
+        public static T FromJsonDecrypt<T>(string json, T instance, bool overwriteInstance = false)
             where T : AbstractSaveData {
             string decrypted = DecryptString(json);
-            return FromJson<T>(decrypted, instance, overriteInstance);
+            return FromJson<T>(decrypted, instance, overwriteInstance);
         }
 
         public static string ToJsonEncrypt<T>(T obj)
@@ -35,9 +35,9 @@ namespace H.Framework.PlayerSave {
         /// <summary>
         /// The runtime type is used so a subclass passed as T keeps its own fields.
         /// </summary>
-        public static T FromJson<T>(string json, T instance, bool overriteInstance = false)
+        public static T FromJson<T>(string json, T instance, bool overwriteInstance = false)
             where T : AbstractSaveData {
-            if (overriteInstance) {
+            if (overwriteInstance) {
                 JsonUtility.FromJsonOverwrite(json, instance);
                 return instance;
             }
