@@ -255,15 +255,12 @@ namespace H.Framework.Leaderboards {
         }
 
         private ScoreNode CreateScoreNode(Dictionary<string, object> source, string uid) {
-            ScoreNode node = null;
-
             long score = GetLongFromDict(source, "score", 0);
             string displayName = GetStringFromDict(source, "displayName", "no_name");
             string avatarUrl = GetStringFromDict(source, "avatarUrl", "-1");
             // A missing timestamp yields -1.
             long timestamp = GetLongFromDict(source, "timestamp");
-            node = new ScoreNode(score, displayName, avatarUrl, timestamp, uid);
-            return node;
+            return new ScoreNode(score, displayName, avatarUrl, timestamp, uid);
         }
 
         private long GetLongFromDict(Dictionary<string, object> dict, string key, long defValue = -1) {

@@ -49,8 +49,7 @@ namespace H.Framework.PlayerSave {
 
         public static string ToJson<T>(T obj)
             where T: AbstractSaveData {
-            string text = JsonUtility.ToJson(obj);
-            return text;
+            return JsonUtility.ToJson(obj);
         }
 
         /// <summary>

@@ -62,9 +62,7 @@ namespace H.Framework.PlayerSave
                 playerSaves[savePath] = newSave;
             }
 
-            T returnSave = playerSaves[savePath] as T;
-
-            return returnSave;
+            return playerSaves[savePath] as T;
         }
 
         public virtual void SaveData<T>(string savePath, T saveData, UnityAction<string> errorHandler,

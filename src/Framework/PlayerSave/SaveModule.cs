@@ -46,17 +46,13 @@ public class SaveModule : MonoBehaviour
     internal T GetSave<T>(string savePath, T prototype)
         where T : AbstractSaveData
     {
-        T savedGame = SaveService.GetData(savePath, prototype);
-
-        return savedGame;
+        return SaveService.GetData(savePath, prototype);
     }
 
     internal T GetSaveLocal<T>(string savePath, T prototype)
         where T:AbstractSaveData
     {
-        T savedGame = SaveService.GetDataLocally(savePath, prototype);
-
-        return savedGame;
+        return SaveService.GetDataLocally(savePath, prototype);
     }
 
     internal void SetSave<T> (string savePath, T save)

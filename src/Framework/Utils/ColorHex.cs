@@ -13,13 +13,11 @@ namespace H.Framework.Utils
         /// </summary>
         public static string ColorToHex(UnityEngine.Color color)
         {
-            string hex = string.Concat(
+            return string.Concat(
                 ((int)(color.r * 255)).ToString("X2"),
                 ((int)(color.g * 255)).ToString("X2"),
                 ((int)(color.b * 255)).ToString("X2"),
                 ((int)(color.a * 255)).ToString("X2"));
-
-            return hex;
         }
 
         /// <summary>
@@ -48,9 +46,7 @@ namespace H.Framework.Utils
                 alpha = byte.Parse(hex.Substring(6, 2), NumberStyles.HexNumber);
             }
 
-            UnityEngine.Color color = new Color32(r, g, b, alpha);
-
-            return color;
+            return new Color32(r, g, b, alpha);
         }
     }
 }

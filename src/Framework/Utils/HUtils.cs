@@ -243,8 +243,7 @@ namespace H.Framework.Utils
         private T FindControllerComponent<T>() where T: Component
         {
             // Returns only an active object, or null if none is found.
-            T component = (T) Object.FindObjectOfType(typeof(T));
-            return component;
+            return (T) Object.FindObjectOfType(typeof(T));
         }
 
         internal static T CreateController<T>(string gameObjectName, bool persistent = true) where T : Component

@@ -6,9 +6,7 @@ namespace H.Framework.Utils
     {
         public static string GetStoreURL(string bundleID)
         {
-            string url = "market://details?id=" + bundleID;
-
-            return url;
+            return "market://details?id=" + bundleID;
         }
     }
 }
