@@ -42,7 +42,7 @@ namespace H.Framework.PlayerSave {
                 return instance;
             }
 
-            ScriptableObject newT = ScriptableObject.CreateInstance(instance.GetType()) as ScriptableObject;
+            ScriptableObject newT = ScriptableObject.CreateInstance(instance.GetType());
             JsonUtility.FromJsonOverwrite(json, newT);
             return newT as T;
         }
