@@ -206,7 +206,7 @@ namespace H.Framework.Leaderboards {
                 if (task.Status == TaskStatus.RanToCompletion) {
                     ClearCachedLeaderboard();
                 }
-                GetLeaderboard(gameName, targetLeaderboard, 100, null);
+                GetLeaderboard(gameName, targetLeaderboard, LeaderboardConsts.DEFAULT_ENTRIES_LIMIT, null);
             }, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
