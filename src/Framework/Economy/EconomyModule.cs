@@ -19,7 +19,7 @@ namespace H.Framework.Economy
         private IEconomyService economyService;
 
         public UnityAction<PlayerWalletSave> OnPlayerWalletUpdate;
-        public UnityAction OnNotEnaughCurrency;
+        public UnityAction OnNotEnoughCurrency;
         
         private List<SoftCurrencyShopItem> softCurrencyItems;
 		private List<HardCurrencyShopItem> hardCurrencyItems;
@@ -129,7 +129,7 @@ namespace H.Framework.Economy
 
         internal List<VanityItems> GetItems()
         {
-            return playerGameWallet.VanityItemsInPossetion;
+            return playerGameWallet.VanityItemsInPossession;
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace H.Framework.Economy
         {
             if (!CanBuyItem(itemToBuy))
             {
-                OnNotEnaughCurrency?.Invoke();
+                OnNotEnoughCurrency?.Invoke();
                 return false;
             }
 
