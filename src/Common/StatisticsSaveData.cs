@@ -48,7 +48,7 @@ namespace H.Common {
         /// once.
         /// </summary>
         public void AddEventParam(string paramName, object paramValue) {
-            var paramIndex = HasEventParam(paramName);
+            var paramIndex = IndexOfEventParam(paramName);
             if (paramIndex != -1) {
                 eventParams[paramIndex] = new StatisticsEventParam(paramName, paramValue);
             }
@@ -63,7 +63,7 @@ namespace H.Common {
         /// an int.
         /// </summary>
         public void IncrementEventParam(string paramName) {
-            var paramIndex = HasEventParam(paramName);
+            var paramIndex = IndexOfEventParam(paramName);
             if (paramIndex != -1) {
                 eventParams[paramIndex] = new StatisticsEventParam(paramName, ((int) eventParams[paramIndex].paramValue) + 1);
             }
@@ -74,14 +74,14 @@ namespace H.Common {
         }
 
         public object GetParamIfExist(string paramName) {
-            var paramIndex = HasEventParam(paramName);
+            var paramIndex = IndexOfEventParam(paramName);
             return paramIndex != -1 ? eventParams[paramIndex].paramValue : null;
         }
 
         /// <summary>
         /// Returns the index of the first entry with this name, or -1.
         /// </summary>
-        private int HasEventParam(string paramName) {
+        private int IndexOfEventParam(string paramName) {
             for (int i = 0; i < eventParams.Count; i++) {
                 if (eventParams[i].paramName == paramName) {
                     return i;
