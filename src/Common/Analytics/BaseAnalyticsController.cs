@@ -169,13 +169,13 @@ namespace H.Common.Analytics
             }
         }
 
-        private void PushFocusEvent(string eventaFocused, Dictionary<string,object> dict)
+        private void PushFocusEvent(string eventName, Dictionary<string,object> dict)
         {
             dict.Add(AnalyticsConst.PARAM_FIRST, AnalyticsConst.VALUE_GAMEPLAY);
             // The score is cast to int, which drops any fraction.
             dict.Add(AnalyticsConst.PARAM_VALUE, (int) HCommon.GameplayInterface.GetScore());
             
-            LogCustomEvent(eventaFocused, dict);
+            LogCustomEvent(eventName, dict);
         }
 
         private void OnSignIn()
