@@ -139,7 +139,7 @@ namespace H.Common
             // Subscribed in Awake so the handlers exist before Start triggers sign-in and its
             // callback.
             HFramework.Auth.SignInHandler += SignInComplete;
-            HFramework.Windows.OnFirstWindowOpened += OnfirstWindowOpened;
+            HFramework.Windows.OnFirstWindowOpened += OnFirstWindowOpened;
         }
 
         private void Start()
@@ -161,7 +161,7 @@ namespace H.Common
             }
         }
 
-        private void OnfirstWindowOpened()
+        private void OnFirstWindowOpened()
         {
             // The first window opening counts as a pause, without the focus-lost flag.
             PauseGame(false);
@@ -240,7 +240,7 @@ namespace H.Common
             if (!isQuitting)
             {
                 HFramework.Auth.SignInHandler -= SignInComplete;
-                HFramework.Windows.OnFirstWindowOpened -= OnfirstWindowOpened;
+                HFramework.Windows.OnFirstWindowOpened -= OnFirstWindowOpened;
             }
         }
     }
