@@ -106,7 +106,7 @@ namespace H.Common
 		{
 			public static UnityAction OnSignInCompleted;
 
-			private static bool callbacks = false;
+			private static bool callbacksAttached = false;
 
 			private static IAppController appController;
 			/// <summary>
@@ -184,7 +184,7 @@ namespace H.Common
 
 			/// <summary>
 			/// The controller is looked up in the scene first and created only if none is found, so
-			/// one instance is shared. The sign-in hook is attached once, guarded by the callbacks
+			/// one instance is shared. The sign-in hook is attached once, guarded by the callbacksAttached
 			/// flag.
 			/// </summary>
 			private static void PrepareAppController()
@@ -192,7 +192,7 @@ namespace H.Common
 				if (appController == null) { appController = GameObjectHelper.FindController<IAppController, MockAppController, AppController>(); }
 				if (appController == null) { appController = GameObjectHelper.AddController<IAppController, MockAppController, AppController>("AppController", true); }
 
-				if(!callbacks){
+				if(!callbacksAttached){
 					AttachActionHandlers();
 				}
 			}
@@ -204,7 +204,7 @@ namespace H.Common
 			/// </summary>
 			private static void AttachActionHandlers(){
 				HCommon.Game.OnSignIn += OnSignInComplete;
-				callbacks = true;
+				callbacksAttached = true;
 			}
 
 			private static void OnSignInComplete(){
