@@ -23,8 +23,8 @@ namespace H.Common
 
         public T GetGameCloudSave<T>() where T:GameSaveData
         {
-            // Casting through object means a wrong T throws InvalidCastException.
-            return (T)(object)HFramework.Config.CurrentGameConfig.CloudSave;
+            // A wrong T throws InvalidCastException.
+            return (T)HFramework.Config.CurrentGameConfig.CloudSave;
         }
     
         public GameConfig GetGameConfig()

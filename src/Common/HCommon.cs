@@ -788,7 +788,7 @@ namespace H.Common
 			{
 				GameConfig config = HCommon.Config.GetGameConfig();
 
-				GameSaveData saveData = (config.CloudSave == null) ? (GameSaveData)config.LocalSave : (GameSaveData)config.CloudSave;
+				GameSaveData saveData = (config.CloudSave == null) ? config.LocalSave : config.CloudSave;
 				if (local)
 				{
 					return HFramework.PlayerSave.GetSaveLocal<GameSaveData>(PathToCurrentGame(), saveData) as T;
