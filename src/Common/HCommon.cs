@@ -1238,8 +1238,7 @@ namespace H.Common
 				}
 				if (!isInitialized)
 				{
-					ISocialController social = socialController;
-					social.OnFBPictureFetched += OnPictureUrlFetched;
+					socialController.OnFBPictureFetched += OnPictureUrlFetched;
 					isInitialized = true;
 				}
 			}
