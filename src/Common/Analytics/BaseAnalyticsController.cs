@@ -70,8 +70,7 @@ namespace H.Common.Analytics
             customParams.Add(AnalyticsConst.PARAM_ID, HInternal.Save.UID);
             customParams.Add(AnalyticsConst.PARAM_ONLINE, Application.internetReachability != NetworkReachability.NotReachable);
         
-            bool hubFlag = true;
-            hubFlag = false;
+            bool hubFlag = false;
             customParams.Add(AnalyticsConst.PARAM_HUB_FLAG, hubFlag);
 
             // When there is no profile save, only the base keys are sent. Profile keys that clash
