@@ -679,8 +679,8 @@ namespace H.Common
 				string mode = "normal";
 				string region = "global";
 				// Only the top 100 entries are asked for.
-				int n = 100;
-				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, n);
+				int entriesLimit = 100;
+				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, entriesLimit);
 			}
 
 			/// <summary>
