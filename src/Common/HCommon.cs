@@ -679,7 +679,7 @@ namespace H.Common
 				string mode = "normal";
 				string region = "global";
 				// Only the top 100 entries are asked for.
-				int entriesLimit = 100;
+				int entriesLimit = LeaderboardConsts.DEFAULT_ENTRIES_LIMIT;
 				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, entriesLimit);
 			}
 
