@@ -106,7 +106,7 @@ namespace H.Common
 		{
 			public static UnityAction OnSignInCompleted;
 
-			private static bool callbacks = false;
+			private static bool callbacksAttached = false;
 
 			private static IAppController appController;
 			/// <summary>
@@ -184,7 +184,7 @@ namespace H.Common
 
 			/// <summary>
 			/// The controller is looked up in the scene first and created only if none is found, so
-			/// one instance is shared. The sign-in hook is attached once, guarded by the callbacks
+			/// one instance is shared. The sign-in hook is attached once, guarded by the callbacksAttached
 			/// flag.
 			/// </summary>
 			private static void PrepareAppController()
@@ -192,7 +192,7 @@ namespace H.Common
 				if (appController == null) { appController = GameObjectHelper.FindController<IAppController, MockAppController, AppController>(); }
 				if (appController == null) { appController = GameObjectHelper.AddController<IAppController, MockAppController, AppController>("AppController", true); }
 
-				if(!callbacks){
+				if(!callbacksAttached){
 					AttachActionHandlers();
 				}
 			}
@@ -204,7 +204,7 @@ namespace H.Common
 			/// </summary>
 			private static void AttachActionHandlers(){
 				HCommon.Game.OnSignIn += OnSignInComplete;
-				callbacks = true;
+				callbacksAttached = true;
 			}
 
 			private static void OnSignInComplete(){
@@ -679,8 +679,8 @@ namespace H.Common
 				string mode = "normal";
 				string region = "global";
 				// Only the top 100 entries are asked for.
-				int n = 100;
-				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, n);
+				int entriesLimit = LeaderboardConsts.DEFAULT_ENTRIES_LIMIT;
+				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, entriesLimit);
 			}
 
 			/// <summary>
@@ -788,7 +788,7 @@ namespace H.Common
 			{
 				GameConfig config = HCommon.Config.GetGameConfig();
 
-				GameSaveData saveData = (config.CloudSave == null) ? (GameSaveData)config.LocalSave : (GameSaveData)config.CloudSave;
+				GameSaveData saveData = (config.CloudSave == null) ? config.LocalSave : config.CloudSave;
 				if (local)
 				{
 					return HFramework.PlayerSave.GetSaveLocal<GameSaveData>(PathToCurrentGame(), saveData) as T;
@@ -1238,8 +1238,7 @@ namespace H.Common
 				}
 				if (!isInitialized)
 				{
-					ISocialController social = socialController;
-					social.OnFBPictureFetched += OnPictureUrlFetched;
+					socialController.OnFBPictureFetched += OnPictureUrlFetched;
 					isInitialized = true;
 				}
 			}

@@ -70,8 +70,7 @@ namespace H.Common.Analytics
             customParams.Add(AnalyticsConst.PARAM_ID, HInternal.Save.UID);
             customParams.Add(AnalyticsConst.PARAM_ONLINE, Application.internetReachability != NetworkReachability.NotReachable);
         
-            bool hubFlag = true;
-            hubFlag = false;
+            bool hubFlag = false;
             customParams.Add(AnalyticsConst.PARAM_HUB_FLAG, hubFlag);
 
             // When there is no profile save, only the base keys are sent. Profile keys that clash
@@ -169,13 +168,13 @@ namespace H.Common.Analytics
             }
         }
 
-        private void PushFocusEvent(string eventaFocused, Dictionary<string,object> dict)
+        private void PushFocusEvent(string eventName, Dictionary<string,object> dict)
         {
             dict.Add(AnalyticsConst.PARAM_FIRST, AnalyticsConst.VALUE_GAMEPLAY);
             // The score is cast to int, which drops any fraction.
             dict.Add(AnalyticsConst.PARAM_VALUE, (int) HCommon.GameplayInterface.GetScore());
             
-            LogCustomEvent(eventaFocused, dict);
+            LogCustomEvent(eventName, dict);
         }
 
         private void OnSignIn()
