@@ -426,7 +426,7 @@ namespace H.Internal
 
 			public static Window GetWindow<T>() where T : Window
 			{
-				return (Window) HFramework.Windows.GetWindow<T>();
+				return HFramework.Windows.GetWindow<T>();
 			}
 
 		    public static int GetWindowsCount()

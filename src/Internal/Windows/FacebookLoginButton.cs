@@ -93,9 +93,8 @@ namespace H.Internal.Windows
 			WindowFromPoint windowFromPoint = GetComponentInParent<WindowFromPoint>();
 			if (windowFromPoint != null)
 			{
-				// Cast through object so the conversion is checked at runtime; windows that aren't
-				// WindowInfo are left open.
-				WindowInfo closeableWindow = (object)windowFromPoint as WindowInfo;
+				// Windows that aren't WindowInfo are left open.
+				WindowInfo closeableWindow = windowFromPoint as WindowInfo;
 				if (closeableWindow != null)
 				{
 					closeableWindow.Hide();
