@@ -59,9 +59,9 @@ namespace H.Internal
 				set => AvatarController.OnChangeCurrentAvatar = value;
 			}
 
-			public static Sprite GetSprite(string url, out bool isBuildIn, bool isCurrentPlayer)
+			public static Sprite GetSprite(string url, out bool isBuiltIn, bool isCurrentPlayer)
 			{
-				return AvatarController.GetSprite(url, out isBuildIn, isCurrentPlayer);
+				return AvatarController.GetSprite(url, out isBuiltIn, isCurrentPlayer);
 			}
 
 			public static Sprite GetLocalSprite(int id, bool isCurrentPlayer)
@@ -84,10 +84,10 @@ namespace H.Internal
 				return playerProfileSave.avatarUrl;
 			}
 
-			public static Sprite GetCurrentAvatarSprite(out bool isBuildIn)
+			public static Sprite GetCurrentAvatarSprite(out bool isBuiltIn)
 			{
 				var currentAvatarUrl = GetCurrentAvatarUrl();
-				return AvatarController.GetSprite(currentAvatarUrl, out isBuildIn, true);
+				return AvatarController.GetSprite(currentAvatarUrl, out isBuiltIn, true);
 			}
 
 			/// <summary>
@@ -106,13 +106,13 @@ namespace H.Internal
 				playerProfileSave.ChangeAvatarUrl(url);
 				HCommon.Save.SaveProfile(playerProfileSave);
 
-				var isBuildIn = false;
+				var isBuiltIn = false;
 				// May itself call SetCurrentAvatar again when the url holds an out-of-range
 				// built-in id, replacing it with a random one.
-				var newSprite = AvatarController.GetSprite(url, out isBuildIn, true);
+				var newSprite = AvatarController.GetSprite(url, out isBuiltIn, true);
 				if (OnChangeCurrentAvatar != null)
 				{
-					OnChangeCurrentAvatar(newSprite, isBuildIn);
+					OnChangeCurrentAvatar(newSprite, isBuiltIn);
 				}
 			}
 

@@ -17,9 +17,9 @@ namespace H.Internal.Avatars
 		/// Built-in avatars use the default UI material; social-network pictures use the shared
 		/// controller material.
 		/// </summary>
-		public virtual void SetSprite(Sprite sprite, bool isBuildIn)
+		public virtual void SetSprite(Sprite sprite, bool isBuiltIn)
 		{
-			if (isBuildIn)
+			if (isBuiltIn)
 			{
 				avatarImage.material = null;
 			}

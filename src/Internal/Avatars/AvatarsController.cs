@@ -100,11 +100,11 @@ namespace H.Internal.Avatars
 			return playerProfileSave.localFacebookAvatarURL;
 		}
 
-		public Sprite GetSprite(string url, out bool isBuildIn, bool isCurrentPlayer)
+		public Sprite GetSprite(string url, out bool isBuiltIn, bool isCurrentPlayer)
 		{
 			if (string.IsNullOrEmpty(url))
 			{
-				isBuildIn = false;
+				isBuiltIn = false;
 				return GetDefaultSprite();
 			}
 
@@ -112,13 +112,13 @@ namespace H.Internal.Avatars
 			// strings overflow int.Parse.
 			if (url.All(char.IsDigit)) //build in avatar
 			{
-				isBuildIn = true;
+				isBuiltIn = true;
 				var id = int.Parse(url);
 				return GetLocalSprite(id, isCurrentPlayer);
 			}
 			else // facebook
 			{
-				isBuildIn = false;
+				isBuiltIn = false;
 				return GetFacebookSprite();
 			}
 		}

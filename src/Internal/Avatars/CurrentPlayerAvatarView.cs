@@ -22,27 +22,27 @@ namespace H.Internal.Avatars
 
 		public void Refresh()
 		{
-			var isBuildIn = false;
-			var sprite = HInternal.Avatars.GetCurrentAvatarSprite(out isBuildIn);
-			SetSprite(sprite, isBuildIn);
+			var isBuiltIn = false;
+			var sprite = HInternal.Avatars.GetCurrentAvatarSprite(out isBuiltIn);
+			SetSprite(sprite, isBuiltIn);
 		}
 
 		/// <summary>
 		/// The first sprite, or a zero duration, is applied at once without animation.
 		/// </summary>
-		public override void SetSprite(Sprite sprite, bool isBuildIn)
+		public override void SetSprite(Sprite sprite, bool isBuiltIn)
 		{
 			if (avatarImage.sprite == null || Mathf.Approximately(changeSpriteTime, 0))
 			{
-				base.SetSprite(sprite, isBuildIn);
+				base.SetSprite(sprite, isBuiltIn);
 			}
 			else
 			{
-				PlayChangeSpriteAnimation(sprite, isBuildIn);
+				PlayChangeSpriteAnimation(sprite, isBuiltIn);
 			}
 		}
 
-		private void PlayChangeSpriteAnimation(Sprite sprite, bool isBuildIn)
+		private void PlayChangeSpriteAnimation(Sprite sprite, bool isBuiltIn)
 		{
 			// Killing with completion applies any pending sprite swap before the new sequence
 			// starts; its finish re-enables the Animator, so that is disabled only afterwards.
@@ -70,7 +70,7 @@ namespace H.Internal.Avatars
 					.OnComplete(() =>
 					{
 						// The sprite swaps at scale zero, between shrinking and growing back.
-						base.SetSprite(sprite, isBuildIn);
+						base.SetSprite(sprite, isBuiltIn);
 					})
 			);
 			animationSequence.Append(transform.DOScale(Vector3.one, timeToScale)

@@ -10,14 +10,14 @@ namespace H.Internal.Avatars
 		/// The building trigger fires only the first time a non-null sprite replaces an empty
 		/// image.
 		/// </summary>
-		public override void SetSprite(Sprite sprite, bool isBuildIn)
+		public override void SetSprite(Sprite sprite, bool isBuiltIn)
 		{
 			if (IsFirstAvatarSetting(sprite))
 			{
 				TryPlayBuildingAnimation();
 			}
 
-			base.SetSprite(sprite, isBuildIn);
+			base.SetSprite(sprite, isBuiltIn);
 		}
 
 		private bool IsFirstAvatarSetting(Sprite sprite)

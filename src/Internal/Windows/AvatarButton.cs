@@ -20,15 +20,15 @@ namespace H.Internal.Windows
 
         public void Prepare(string url, Sprite currentAvatarSprite) {
             this.url = url;
-            bool isBuildIn = false;
-            Sprite avatarSprite = HInternal.Avatars.GetSprite(url, out isBuildIn, false);
+            bool isBuiltIn = false;
+            Sprite avatarSprite = HInternal.Avatars.GetSprite(url, out isBuiltIn, false);
             AvatarView avatarView = GetComponent<AvatarView>();
-            avatarView.SetSprite(avatarSprite, isBuildIn);
+            avatarView.SetSprite(avatarSprite, isBuiltIn);
             // Sets the frame now, since the event only fires on later changes.
-            RefreshSelect(currentAvatarSprite, isBuildIn);
+            RefreshSelect(currentAvatarSprite, isBuiltIn);
         }
 
-        public void RefreshSelect(Sprite currentAvatarSprite, bool isBuildIn) {
+        public void RefreshSelect(Sprite currentAvatarSprite, bool isBuiltIn) {
             AvatarView avatarView = GetComponent<AvatarView>();
             // Selected means the very same Sprite instance as the current avatar.
             buttonFrame.SetActive(avatarView.GetSprite() == currentAvatarSprite);
