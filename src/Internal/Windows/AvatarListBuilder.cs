@@ -33,8 +33,8 @@ namespace H.Internal.Windows
 		{
 			string currentAvatarURL = HInternal.Avatars.GetCurrentAvatarUrl();
 
-			bool isUnlocked = false;
-			Sprite unlockedSprite = HInternal.Avatars.GetSprite(currentAvatarURL, out isUnlocked, true);
+			bool isBuiltIn = false;
+			Sprite currentAvatarSprite = HInternal.Avatars.GetSprite(currentAvatarURL, out isBuiltIn, true);
 
 			GridLayoutGroup gridLayoutGroup = GetComponent<GridLayoutGroup>();
 			int constraintCount = gridLayoutGroup.constraintCount;
@@ -61,7 +61,7 @@ namespace H.Internal.Windows
 				AvatarButton button = buttonObject.GetComponent<AvatarButton>();
 
 				string avatarId = i == -1 ? HInternal.Avatars.GetCurrentFacebookAvatarUrl() : i.ToString("0");
-				button.Prepare(avatarId, unlockedSprite);
+				button.Prepare(avatarId, currentAvatarSprite);
 				cells[currentRow].Add(buttonObject);
 				// Avatar IDs are index strings such as "0" or "1", or the Facebook URL, and are
 				// matched against the current avatar URL.
