@@ -11,9 +11,9 @@ namespace H.Internal.Windows
         {
             // Searches backwards before the current game, then wraps from the end; with A, B, C
             // and B current, A is tried before C. Index -1 searches the whole list from the end.
-            GameHubConfig.GameInfo nextGame = gamesList.GetRange(0, Mathf.Max(index, 0)).LastOrDefault(q => IsInstalledAndUnlocked(q));
-            if (nextGame != null) {
-                return nextGame;
+            GameHubConfig.GameInfo previousGame = gamesList.GetRange(0, Mathf.Max(index, 0)).LastOrDefault(q => IsInstalledAndUnlocked(q));
+            if (previousGame != null) {
+                return previousGame;
             }
             return gamesList.LastOrDefault(q => IsInstalledAndUnlocked(q));
         }
