@@ -142,7 +142,7 @@ namespace H.Internal.Windows
                         { AnalyticsConst.PARAM_PRESET_ID, item.ID }
                     };
 					HCommon.Analytics.LogCustomEvent(AnalyticsEventConst.PRESET_LOCKED, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_CUSTOM, analyticsParams);
-					OpenNotEnoughtCurrencyWindow();
+					OpenNotEnoughCurrencyWindow();
 					HCommon.Audio.PlaySFX(SFXType.Locked);
 					return;
 				}
@@ -157,7 +157,7 @@ namespace H.Internal.Windows
 			}
 		}
 
-		private void OpenNotEnoughtCurrencyWindow()
+		private void OpenNotEnoughCurrencyWindow()
 		{
 		}
 
