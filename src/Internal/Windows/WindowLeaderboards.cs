@@ -275,13 +275,13 @@ namespace H.Internal.Windows
 		protected override void OnHide()
 		{
 			base.OnHide();
-			TryUpinFetchingAction();
+			TryUnpinFetchingAction();
 		}
 
 		private void OnDestroy()
 		{
 			BreakOfflineModeCoroutine();
-			TryUpinFetchingAction();
+			TryUnpinFetchingAction();
 		}
 
 		private void BreakOfflineModeCoroutine()
@@ -296,7 +296,7 @@ namespace H.Internal.Windows
 		/// <summary>
 		/// Detaches any handler still pending so a hidden or destroyed window gets no callbacks.
 		/// </summary>
-		private void TryUpinFetchingAction()
+		private void TryUnpinFetchingAction()
 		{
 			if (isFetchingBestScore)
 			{
