@@ -33,7 +33,7 @@ namespace H.Internal.Save
             }
         }
 
-        public DateTime FacebookLoginRemiderTime {
+        public DateTime FacebookLoginReminderTime {
             get {
                 return DateTimeParser.StringToDate(facebookLoginRemiderTime);
             }
