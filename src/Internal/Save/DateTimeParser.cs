@@ -15,10 +15,10 @@ namespace H.Internal.Save
             return dateTime.ToString(TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
         }
 
-        public static DateTime StringToDate(string parsetDateTime) {
+        public static DateTime StringToDate(string dateTimeString) {
             // Null, empty or malformed text falls back to the current local time.
             try {
-                DateTime date = DateTime.ParseExact(parsetDateTime, TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
+                DateTime date = DateTime.ParseExact(dateTimeString, TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
                 return date;
             } catch (Exception) {
                 return DateTime.Now;
