@@ -18,8 +18,7 @@ namespace H.Internal.Save
         public static DateTime StringToDate(string dateTimeString) {
             // Null, empty or malformed text falls back to the current local time.
             try {
-                DateTime date = DateTime.ParseExact(dateTimeString, TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
-                return date;
+                return DateTime.ParseExact(dateTimeString, TIME_FORMAT_PATTERN, CultureInfo.InvariantCulture);
             } catch (Exception) {
                 return DateTime.Now;
             }
