@@ -19,26 +19,26 @@ namespace H.Games.Ski2D.Gameplay.Colliders {
         /// </summary>
         private static Collider2D[] collidersArray = new Collider2D[10];
 
-        public static void OverlapedCollidersDetecting(GameObject colliderObject, bool canBeDestroyedOnSpawning) {
-            var overlapedObjects = GetOverlapedColliders(colliderObject);
-            OverlapedCollidersDetecting(colliderObject, canBeDestroyedOnSpawning, overlapedObjects);
+        public static void OverlappedCollidersDetecting(GameObject colliderObject, bool canBeDestroyedOnSpawning) {
+            var overlappedObjects = GetOverlappedColliders(colliderObject);
+            OverlappedCollidersDetecting(colliderObject, canBeDestroyedOnSpawning, overlappedObjects);
         }
 
         /// <summary>
         /// With any overlap, a destroyable object removes itself; otherwise it clears the
         /// overlapping objects instead, so two non-destroyable objects can both stay.
         /// </summary>
-        public static void OverlapedCollidersDetecting(GameObject colliderObject, bool canBeDestroyedOnSpawning, IEnumerable<GameObject> overlapedObjects) {
-            if (overlapedObjects.Count() > 0) {
+        public static void OverlappedCollidersDetecting(GameObject colliderObject, bool canBeDestroyedOnSpawning, IEnumerable<GameObject> overlappedObjects) {
+            if (overlappedObjects.Count() > 0) {
                 if (canBeDestroyedOnSpawning) {
                     DestroyOrStoreInPool(colliderObject);
                 } else {
-                    DestroyOverlapedColliders(overlapedObjects);
+                    DestroyOverlappedColliders(overlappedObjects);
                 }
             }
         }
 
-        public static IEnumerable<GameObject> GetOverlapedColliders(GameObject colliderObject, params string[] extraTags) {
+        public static IEnumerable<GameObject> GetOverlappedColliders(GameObject colliderObject, params string[] extraTags) {
             var collider = colliderObject.GetComponent<Collider2D>();
             var center = collider.bounds.center;
 
@@ -50,7 +50,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders {
             // 2.
             Physics2D.OverlapCircleNonAlloc(center, (collider.bounds.size.x + collider.bounds.size.y) / 2.5f, collidersArray, layerMask);
 
-            var overlapedColliders = new List<GameObject>();
+            var overlappedColliders = new List<GameObject>();
             foreach (var o in collidersArray) {
                 if (o == null) {
                     continue;
@@ -59,15 +59,15 @@ namespace H.Games.Ski2D.Gameplay.Colliders {
                 // The object itself is usually inside its own circle, so it is filtered out here.
                 if (collidedObject.CompareTag(TagManager.tags[TagType.Collider]) || extraTags.Length > 0 && extraTags.Contains(collidedObject.tag)) {
                     if (collidedObject.gameObject != colliderObject) {
-                        overlapedColliders.Add(collidedObject.gameObject);
+                        overlappedColliders.Add(collidedObject.gameObject);
                     }
                 }
             }
-            return overlapedColliders;
+            return overlappedColliders;
         }
 
-        private static void DestroyOverlapedColliders(IEnumerable<GameObject> overlapedObjects) {
-            foreach (var collidedObject in overlapedObjects) {
+        private static void DestroyOverlappedColliders(IEnumerable<GameObject> overlappedObjects) {
+            foreach (var collidedObject in overlappedObjects) {
                 var basicAndrollerCollider = collidedObject.GetComponent<BasicCollider>();
                 // Objects without BasicCollider are always removed; those with it only when
                 // flagged destroyable.

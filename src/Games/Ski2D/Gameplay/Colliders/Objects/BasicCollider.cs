@@ -50,7 +50,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects {
             if (!getOverlapedCollidersOnStart) {
                 return;
             }
-            CollidersUtility.OverlapedCollidersDetecting(gameObject, canBeDestroyedOnSpawning);
+            CollidersUtility.OverlappedCollidersDetecting(gameObject, canBeDestroyedOnSpawning);
         }
 
         /// <summary>

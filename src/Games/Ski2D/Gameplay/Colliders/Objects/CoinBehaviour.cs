@@ -68,7 +68,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
     /// </summary>
     bool ShouldDestroyCoin()
     {
-      IEnumerable<GameObject> gameobjects = CollidersUtility.GetOverlapedColliders(gameObject);
+      IEnumerable<GameObject> gameobjects = CollidersUtility.GetOverlappedColliders(gameObject);
       foreach (var gameobject in gameobjects)
         if (gameobject.GetComponent<NotDestroyableOnRespawnPlow>() == null)
           return true;

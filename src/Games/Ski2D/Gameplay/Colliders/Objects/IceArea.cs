@@ -21,12 +21,12 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
       if (IsGroupAlreadySpawnedIceArea())
         DestroyThisObject();
 
-      var gameobjects = CollidersUtility.GetOverlapedColliders(gameObject);
+      var gameobjects = CollidersUtility.GetOverlappedColliders(gameObject);
       foreach (var gameobject in gameobjects)
         if (gameobject != this.gameObject && gameobject.GetComponent<IceArea>() != null)
           DestroyThisObject();
 
-      CollidersUtility.OverlapedCollidersDetecting(gameObject, canBeDestroyedOnSpawning, gameobjects);
+      CollidersUtility.OverlappedCollidersDetecting(gameObject, canBeDestroyedOnSpawning, gameobjects);
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ namespace H.Games.Ski2D.Gameplay.Characters.Player.Respawn
         {
             // Overlapped enemies are removed every physics step, except walls and anything marked
             // NotDestroyableOnRespawnPlow.
-            var collidedObjects = CollidersUtility.GetOverlapedColliders(colliderParent, TagManager.tags[TagType.Enemy]);
+            var collidedObjects = CollidersUtility.GetOverlappedColliders(colliderParent, TagManager.tags[TagType.Enemy]);
             foreach (var collided in collidedObjects)
             {
                 if (false == collided.name.Contains("Wall"))

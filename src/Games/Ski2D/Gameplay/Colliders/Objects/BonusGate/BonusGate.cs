@@ -42,8 +42,8 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate {
             if (getOverlapedCollidersOnStart) {
                 // First clears obstacles it overlaps; the second call removes the gate itself if
                 // any overlap remains, as with a destroyable object.
-                CollidersUtility.OverlapedCollidersDetecting(gameObject, false);
-                CollidersUtility.OverlapedCollidersDetecting(gameObject, true);
+                CollidersUtility.OverlappedCollidersDetecting(gameObject, false);
+                CollidersUtility.OverlappedCollidersDetecting(gameObject, true);
             }
 
             var bounds = GetComponent<Collider2D>().bounds;
