@@ -217,10 +217,10 @@ namespace H.Games.Ski2D.Prefabs
                     gamestateController.SetCollidersCount(collidersPrefabsCount);
                 }
             }
-            ClearUnnecesaryColliders();
+            ClearUnnecessaryColliders();
         }
 
-        private void ClearUnnecesaryColliders()
+        private void ClearUnnecessaryColliders()
         {
             // The oldest groups are removed first. StoreInPool runs before Destroy, and objects
             // that go through StoreObject are unparented, so they are not destroyed along with the
