@@ -97,8 +97,8 @@ namespace H.Games.Ski2D.Prefabs
 
         public void SpawnWall(Vector3 position, DirectionType direction)
         {
-            Vector3 correctPostioion = GetCorrectSpawningPosition(position, direction);
-            GameObject wallObject = CreateWallObject(correctPostioion);
+            Vector3 correctPosition = GetCorrectSpawningPosition(position, direction);
+            GameObject wallObject = CreateWallObject(correctPosition);
             WallSpawner wallSpawner = wallObject.GetComponentInChildren<WallSpawner>();
             wallSpawner.direction = direction;
             Bounds wallBounds = wallObject.GetComponent<Collider2D>().bounds;

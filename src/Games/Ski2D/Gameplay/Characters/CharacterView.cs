@@ -144,8 +144,8 @@ namespace H.Games.Ski2D.Gameplay.Characters
 			Rigidbody2D rigidbody = characterGameObject.GetComponent<Rigidbody2D>();
 			// The effect is pushed ahead along transform.forward by 0.2 times the speed, e.g. 1
 			// unit at speed 5.
-			GameObject particleEffecrObject = prefabsController.SpawnObject(particlePrefab, null, view.transform.position + characterGameObject.transform.forward * rigidbody.velocity.magnitude * 0.2f);
-			particleEffecrObject.transform.rotation = Quaternion.LookRotation(rigidbody.velocity);
+			GameObject particleEffectObject = prefabsController.SpawnObject(particlePrefab, null, view.transform.position + characterGameObject.transform.forward * rigidbody.velocity.magnitude * 0.2f);
+			particleEffectObject.transform.rotation = Quaternion.LookRotation(rigidbody.velocity);
 		}
 
 		private void UpdateParticleEffectTimer()

@@ -46,8 +46,8 @@ namespace H.Games.Ski2D.Gameplay.Extras
       // The best score is shown rounded to a whole number.
       string recordTitle = string.Format(recordText, record.GetBestScore().ToString("0"));
 
-      TextMesh[] textMeshs = GetComponentsInChildren<TextMesh>();
-      foreach (var textMesh in textMeshs)
+      TextMesh[] textMeshes = GetComponentsInChildren<TextMesh>();
+      foreach (var textMesh in textMeshes)
         textMesh.text = recordTitle;
     }
   }

@@ -88,16 +88,16 @@ namespace H.Games.Ski2D.Gameplay.Map
 
       // Screen corners are mapped to the z = 0 plane; offsets are stored relative to the player so
       // they remain valid as the player moves.
-      Vector3 botomOfScreenPoint = camera.ScreenToWorldPoint(new Vector3(0, 0, -cameraObject.transform.position.z));
+      Vector3 bottomOfScreenPoint = camera.ScreenToWorldPoint(new Vector3(0, 0, -cameraObject.transform.position.z));
       Vector3 topOfScreenPoint = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, -cameraObject.transform.position.z));
       Vector3 playerPosition = playerBehaviour.transform.position;
 
-      verticalCameraOffset = new MinMaxRange(botomOfScreenPoint.y - playerPosition.y, topOfScreenPoint.y - playerPosition.y);
+      verticalCameraOffset = new MinMaxRange(bottomOfScreenPoint.y - playerPosition.y, topOfScreenPoint.y - playerPosition.y);
 
       // Widens both sides by half the extra width: a 10-unit screen with factor 1.2 adds 1 unit on
       // each side, giving a 12-unit map; a factor of 1 keeps the screen width.
-      float sizeAdd = (topOfScreenPoint.x - botomOfScreenPoint.x) * (mapSizeFactor - 1) * 0.5f;
-      LeftMapBorder = botomOfScreenPoint.x - sizeAdd;
+      float sizeAdd = (topOfScreenPoint.x - bottomOfScreenPoint.x) * (mapSizeFactor - 1) * 0.5f;
+      LeftMapBorder = bottomOfScreenPoint.x - sizeAdd;
       RightMapBorder = topOfScreenPoint.x + sizeAdd;
       SizeCalculated = true;
     }

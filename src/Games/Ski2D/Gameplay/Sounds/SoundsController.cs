@@ -57,15 +57,15 @@ namespace H.Games.Ski2D.Gameplay.Sounds
       TweenAudioSources(musicSource, menuMusicSource, menuMusicVolume);
     }
 
-    private void TweenAudioSources(AudioSource startingSoruce, AudioSource targetSource, float targetVolume)
+    private void TweenAudioSources(AudioSource startingSource, AudioSource targetSource, float targetVolume)
     {
       // Running fades are killed first, so a quick pause and resume does not leave two fades
       // fighting over one volume.
-      startingSoruce.DOKill();
+      startingSource.DOKill();
       targetSource.DOKill();
       targetSource.Play();
       // The outgoing source is paused rather than stopped, so it keeps its play position.
-      startingSoruce.DOFade(0, tweenDuration).OnComplete(() => startingSoruce.Pause());
+      startingSource.DOFade(0, tweenDuration).OnComplete(() => startingSource.Pause());
       targetSource.DOFade(targetVolume, tweenDuration);
     }
 
