@@ -51,11 +51,11 @@ namespace H.Games.Ski2D.Gameplay.Colliders {
             Physics2D.OverlapCircleNonAlloc(center, (collider.bounds.size.x + collider.bounds.size.y) / 2.5f, collidersArray, layerMask);
 
             var overlappedColliders = new List<GameObject>();
-            foreach (var o in collidersArray) {
-                if (o == null) {
+            foreach (var hitCollider in collidersArray) {
+                if (hitCollider == null) {
                     continue;
                 }
-                var collidedObject = o.gameObject;
+                var collidedObject = hitCollider.gameObject;
                 // The object itself is usually inside its own circle, so it is filtered out here.
                 if (collidedObject.CompareTag(TagManager.tags[TagType.Collider]) || extraTags.Length > 0 && extraTags.Contains(collidedObject.tag)) {
                     if (collidedObject.gameObject != colliderObject) {
@@ -68,10 +68,10 @@ namespace H.Games.Ski2D.Gameplay.Colliders {
 
         private static void DestroyOverlappedColliders(IEnumerable<GameObject> overlappedObjects) {
             foreach (var collidedObject in overlappedObjects) {
-                var basicAndrollerCollider = collidedObject.GetComponent<BasicCollider>();
+                var basicCollider = collidedObject.GetComponent<BasicCollider>();
                 // Objects without BasicCollider are always removed; those with it only when
                 // flagged destroyable.
-                if (basicAndrollerCollider == null || basicAndrollerCollider.canBeDestroyedOnSpawning) {
+                if (basicCollider == null || basicCollider.canBeDestroyedOnSpawning) {
                     DestroyOrStoreInPool(collidedObject);
                 }
             }

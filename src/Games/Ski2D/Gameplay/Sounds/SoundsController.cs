@@ -81,8 +81,8 @@ namespace H.Games.Ski2D.Gameplay.Sounds
       if (!sounds.ContainsKey(typeKey))
         return;
 
-      var hit = sounds[typeKey];
-      HCommon.Audio.PlaySFX(hit.clip, hit.volume);
+      var soundInfo = sounds[typeKey];
+      HCommon.Audio.PlaySFX(soundInfo.clip, soundInfo.volume);
     }
   }
 

@@ -68,9 +68,9 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
     /// </summary>
     bool ShouldDestroyCoin()
     {
-      IEnumerable<GameObject> gameobjects = CollidersUtility.GetOverlappedColliders(gameObject);
-      foreach (var gameobject in gameobjects)
-        if (gameobject.GetComponent<NotDestroyableOnRespawnPlow>() == null)
+      IEnumerable<GameObject> overlappedObjects = CollidersUtility.GetOverlappedColliders(gameObject);
+      foreach (var overlappedObject in overlappedObjects)
+        if (overlappedObject.GetComponent<NotDestroyableOnRespawnPlow>() == null)
           return true;
       return false;
     }

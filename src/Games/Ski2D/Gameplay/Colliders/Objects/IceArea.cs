@@ -21,12 +21,12 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
       if (IsGroupAlreadySpawnedIceArea())
         DestroyThisObject();
 
-      var gameobjects = CollidersUtility.GetOverlappedColliders(gameObject);
-      foreach (var gameobject in gameobjects)
-        if (gameobject != this.gameObject && gameobject.GetComponent<IceArea>() != null)
+      var overlappedObjects = CollidersUtility.GetOverlappedColliders(gameObject);
+      foreach (var overlappedObject in overlappedObjects)
+        if (overlappedObject != this.gameObject && overlappedObject.GetComponent<IceArea>() != null)
           DestroyThisObject();
 
-      CollidersUtility.OverlappedCollidersDetecting(gameObject, canBeDestroyedOnSpawning, gameobjects);
+      CollidersUtility.OverlappedCollidersDetecting(gameObject, canBeDestroyedOnSpawning, overlappedObjects);
     }
 
     /// <summary>

@@ -70,15 +70,15 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate {
             var ownBounds = GetComponent<Collider2D>().bounds;
             // x is drawn inside the previous flag's span, then clamped so the flag stays fully
             // inside the gate.
-            var minPossiblePosition = Random.Range(previousPointBounds.min.x, previousPointBounds.max.x);
+            var xPosition = Random.Range(previousPointBounds.min.x, previousPointBounds.max.x);
 
             var gatePositionRange = new MinMaxRange(
                 gateBounds.min.x + ownBounds.size.x * 0.5f,
                 gateBounds.max.x - ownBounds.size.x * 0.5f);
 
-            minPossiblePosition = Mathf.Clamp(minPossiblePosition, gatePositionRange.Min, gatePositionRange.Max);
+            xPosition = Mathf.Clamp(xPosition, gatePositionRange.Min, gatePositionRange.Max);
 
-            transform.position = new Vector3(minPossiblePosition, transform.position.y, transform.position.z);
+            transform.position = new Vector3(xPosition, transform.position.y, transform.position.z);
         }
 
         public void SetAsFirstPole() {

@@ -9,26 +9,26 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate
   [RequireComponent(typeof(Collider2D))]
   public class BonusGatePole : MonoBehaviour
   {
-    Animator parentAnimator;
+    Animator animator;
 
     void Awake()
     {
-      parentAnimator = gameObject.GetComponent<Animator>();
+      animator = gameObject.GetComponent<Animator>();
     }
 
     public void SetAsFirstPole()
     {
-      parentAnimator.SetBool("isFirstPole", true);
+      animator.SetBool("isFirstPole", true);
     }
 
     public void Activate()
     {
-      parentAnimator.SetTrigger("activate");
+      animator.SetTrigger("activate");
     }
 
     public void Fail()
     {
-      parentAnimator.SetBool("isFailed", true);
+      animator.SetBool("isFailed", true);
     }
 
     /// <summary>
@@ -38,13 +38,13 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate
     void OnTriggerEnter2D(Collider2D other)
     {
       if (CollidersUtility.IsCollidingPlayer(other))
-        parentAnimator.SetBool("isColliding", true);
+        animator.SetBool("isColliding", true);
     }
 
     void OnTriggerExit2D(Collider2D other)
     {
       if (CollidersUtility.IsCollidingPlayer(other))
-        parentAnimator.SetBool("isColliding", false);
+        animator.SetBool("isColliding", false);
     }
   }
 }
