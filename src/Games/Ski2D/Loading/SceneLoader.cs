@@ -8,8 +8,7 @@ namespace H.Games.Ski2D.Loading
   {
     public void ReloadScene()
     {
-      var currentSceneName = SceneManager.GetActiveScene().name;
-      LoadScene(currentSceneName);
+      LoadScene(SceneManager.GetActiveScene().name);
     }
 
     public void LoadScene(string sceneName)

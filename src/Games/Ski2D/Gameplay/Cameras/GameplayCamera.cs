@@ -118,9 +118,7 @@ namespace H.Games.Ski2D.Gameplay.Cameras
 
         void MoveCameraToPlayerPosition(Vector3 playerPosition)
         {
-            var cameraPosition = CalculateCameraPosition(playerPosition);
-
-            transform.position = cameraPosition;
+            transform.position = CalculateCameraPosition(playerPosition);
         }
 
         public void MoveCameraSmoothlyToPlayerPosition(Vector3 playerPosition, float time, bool movePlayerCamera = true)
@@ -150,9 +148,7 @@ namespace H.Games.Ski2D.Gameplay.Cameras
 
             // The y offset scales with camera z; z = -10 and yDistance = 0.5 put the camera 5
             // units below the player.
-            var cameraPosition = new Vector3(xPosition, playerPosition.y + oldPosition.z * yDistance, oldPosition.z);
-
-            return cameraPosition;
+            return new Vector3(xPosition, playerPosition.y + oldPosition.z * yDistance, oldPosition.z);
         }
 
         void RotateCameraToDriftPosition()

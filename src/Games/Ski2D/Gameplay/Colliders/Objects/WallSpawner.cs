@@ -28,8 +28,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects
     void Update()
     {
       // Spawning comes first; despawning is tried only after this wall has spawned its successor.
-      bool canDespawn = !spawnedNextWall;
-      if (canDespawn)
+      if (!spawnedNextWall)
         TrySpawnNextWall();
 
       else if (shouldTryingDespawn)

@@ -82,8 +82,7 @@ namespace H.Games.Ski2D.Gameplay.Colliders.Objects.BonusGate {
         }
 
         public bool CanScorePoint(int id) {
-            bool prevPointIsScored = id == 0 || points[id - 1].IsScored;
-            return prevPointIsScored;
+            return id == 0 || points[id - 1].IsScored;
         }
 
         public void CollectGatePoint(int pointId) {
