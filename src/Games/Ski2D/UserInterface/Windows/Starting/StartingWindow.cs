@@ -135,7 +135,7 @@ namespace H.Games.Ski2D.UserInterface.Windows.Starting
         {
             // Replays use zero time; the tweens then finish at once, but OnComplete still runs the
             // start-up steps.
-            float animationTime = 0.5f;
+            float animationTime = BASE_ANIMATION_TIME;
             
             if (PlayerPrefs.HasKey(GameplayUIController.REPLAY_GAME_KEY) == true)
             {
