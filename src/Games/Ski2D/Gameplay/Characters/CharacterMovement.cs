@@ -95,9 +95,9 @@ namespace H.Games.Ski2D.Gameplay.Characters
 
 		private Vector2 CalculateHorizontalVelocity(Vector2 velocity, float velocityFactor)
 		{
-			// The default MovementType counts as no steering: horizontal speed decays towards zero
-			// and is left alone once it is about zero.
-			if (movementType == default(MovementType))
+			// MoveForward counts as no steering: horizontal speed decays towards zero and is left
+			// alone once it is about zero.
+			if (movementType == MovementType.MoveForward)
 			{
 				return Mathf.Approximately(velocity.x, 0) ? velocity : CalculateForwardMovementVelocity(velocity, velocityFactor);
 			}
