@@ -31,7 +31,7 @@ namespace H.Framework.Analytics
                 {
                     new DorraniaAnalyticsService(),
                     new UnityAnalyticsService(),
-                    new FirebaseAnayticsService(),
+                    new FirebaseAnalyticsService(),
                     new AppsFlyierAnalyticsService()
                 };
             }

@@ -5,9 +5,9 @@ using H.Framework.Config;
 
 namespace H.Framework.Analytics
 {
-    public class FirebaseAnayticsService : IAnalyticsService
+    public class FirebaseAnalyticsService : IAnalyticsService
     {
-        public FirebaseAnayticsService()
+        public FirebaseAnalyticsService()
         {
         }
 
