@@ -32,7 +32,7 @@ namespace H.Framework.Analytics
                     new DorraniaAnalyticsService(),
                     new UnityAnalyticsService(),
                     new FirebaseAnalyticsService(),
-                    new AppsFlyierAnalyticsService()
+                    new AppsFlyerAnalyticsService()
                 };
             }
         }

@@ -5,9 +5,9 @@ using UnityEngine;
 
 namespace H.Framework.Analytics
 {
-    public class AppsFlyierAnalyticsService : IAnalyticsService
+    public class AppsFlyerAnalyticsService : IAnalyticsService
     {
-        public AppsFlyierAnalyticsService()
+        public AppsFlyerAnalyticsService()
         {
         }
 
