@@ -20,7 +20,7 @@ namespace H.Framework.Analytics
             AppsFlyerAnalyticsConfig appsCfg = config.AppsFlyerConfig;
             AppsFlyer.setIsDebug(appsCfg.IsDebugMode);
             AppsFlyer.setAppID(Application.identifier);
-            AppsFlyer.init(appsCfg.GetDevKey);
+            AppsFlyer.init(appsCfg.DevKey);
             AppsFlyer.setCustomerUserID(SystemInfo.deviceUniqueIdentifier);
         }
 

@@ -47,7 +47,7 @@ namespace H.Framework.Config
     }
 
     /// <summary>
-    /// GetDevKey is a property despite its name; empty by default.
+    /// The dev key is empty by default.
     /// </summary>
     [Serializable]
     public class AppsFlyerAnalyticsConfig
@@ -59,6 +59,6 @@ namespace H.Framework.Config
 
         public bool IsDebugMode => isDebugMode;
 
-        public string GetDevKey => devKey;
+        public string DevKey => devKey;
     }
 }
