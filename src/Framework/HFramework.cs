@@ -1472,12 +1472,12 @@ namespace H.Framework
 
                 // Soft-currency items come from the current game's economy config, and their
                 // prices are localized first.
-                foreach (var item in gameConfig.SoftCurrencyShopIntems)
+                foreach (var item in gameConfig.SoftCurrencyShopItems)
                 {
                     EconomyModule.SetIAPLocalizedPrice(item);
                 }
 
-                return gameConfig.SoftCurrencyShopIntems;
+                return gameConfig.SoftCurrencyShopItems;
             }
 
             /// <summary>

@@ -218,7 +218,7 @@ namespace Game.Tests
             world.Do("wait 1");
             Assert.IsType<WindowSoftCurrencyShop>(HFramework.Windows.GetTopWindow());
             string[] names = HFramework.Windows.GetTopWindow().GetComponentsInChildren<Text>().Where(t => t.name == "PackName").Select(t => t.text).ToArray();
-            Assert.Equal(HCommon.Config.GetGameConfig().EconomyConfig.SoftCurrencyShopIntems.Select(p => p.Name), names);
+            Assert.Equal(HCommon.Config.GetGameConfig().EconomyConfig.SoftCurrencyShopItems.Select(p => p.Name), names);
 
             // No store answers here, so a pack is never paid for.
             world.Do("tap CurrencyPack(Clone)");

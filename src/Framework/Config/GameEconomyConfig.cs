@@ -30,9 +30,9 @@ namespace H.Framework.Config
         /// </summary>
         public PlayerGameWalletSave GameWalletSave { get { return gameWalletSave; } }
         /// <summary>
-        /// Soft currency offers; the property name is used as spelled.
+        /// Soft currency offers.
         /// </summary>
-        public List<SoftCurrencyShopItem> SoftCurrencyShopIntems { get { return softCurrencyShopItems; } }
+        public List<SoftCurrencyShopItem> SoftCurrencyShopItems { get { return softCurrencyShopItems; } }
 
         public Sprite SoftCurrencyIcon { get { return softCurrencyIcon; } }
 
