@@ -351,7 +351,7 @@ namespace H.Framework
             /// Type that method is subscribed, should get the oldUID 
             /// which is currently playing in Offline mode.
             ///</summary>
-            public static UnityAction<string> SignInFromOffline { get { return AuthModule.onoSignInFromOffline; } set { AuthModule.onoSignInFromOffline = value; } }
+            public static UnityAction<string> SignInFromOffline { get { return AuthModule.onSignInFromOffline; } set { AuthModule.onSignInFromOffline = value; } }
 
             /// <summary>
             /// Sign in.

@@ -17,7 +17,7 @@ namespace H.Framework.Auth
         public UnityAction<string> onFBMerge;
         public UnityAction onSignOut;
         public UnityAction<string> onSignInError;
-        public UnityAction<string> onoSignInFromOffline;
+        public UnityAction<string> onSignInFromOffline;
 
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace H.Framework.Auth
                 authService.OnSignInFBError += onSignInError;
                 // Facebook and anonymous sign-in failures both go to onSignInError.
                 authService.OnSignInAnonError += onSignInError;
-                authService.OnSignInFromOffline += onoSignInFromOffline;
+                authService.OnSignInFromOffline += onSignInFromOffline;
             }
         }
 
