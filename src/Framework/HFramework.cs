@@ -1392,7 +1392,7 @@ namespace H.Framework
             /// Call this event when 
             /// there is not enough currency to buy something
             /// </summary>
-            public static UnityAction OnNotEnaughCurrency
+            public static UnityAction OnNotEnoughCurrency
             {
                 get { return EconomyModule.OnNotEnaughCurrency; }
                 set { EconomyModule.OnNotEnaughCurrency = value; }
