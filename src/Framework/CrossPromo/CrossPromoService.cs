@@ -43,7 +43,7 @@ namespace H.Framework.CrossPromo
         {
             // isShowing blocks a second request while an image is still loading or waiting for
             // gameplay to end.
-            bool shouldBlockShowing = ShouldBlockInterstitals();
+            bool shouldBlockShowing = ShouldBlockInterstitials();
             if (shouldBlockShowing || isShowing)
             {
                 return;
@@ -61,13 +61,13 @@ namespace H.Framework.CrossPromo
             ShowInterstitials(config, true);
         }
 
-        private bool ShouldBlockInterstitals()
+        private bool ShouldBlockInterstitials()
         {
             // True when neither a pause nor a result window is open.
-            bool isAnyGameWindow = HFramework.Windows.GetWindow<WindowPause>() == null && HFramework.Windows.GetWindow<WindowResult>() == null;
+            bool isNoGameWindowOpen = HFramework.Windows.GetWindow<WindowPause>() == null && HFramework.Windows.GetWindow<WindowResult>() == null;
             bool isInterstitialWindow = HFramework.Windows.GetWindow<WindowInterstitial>() != null;
 
-            return isAnyGameWindow || isInterstitialWindow;
+            return isNoGameWindowOpen || isInterstitialWindow;
         }
 
         internal void ResetInterstitials()
