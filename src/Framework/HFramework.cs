@@ -1354,8 +1354,8 @@ namespace H.Framework
                 var UID = Auth.CurrentUser.UId;
                 // The player wallet is stored under the user's base save path, so it is shared
                 // across games.
-                var norPath = SavePathBuilder.BuildWalletSavePath(UID);
-                PlayerSave.SetSave(norPath, playerWallet);
+                var savePath = SavePathBuilder.BuildWalletSavePath(UID);
+                PlayerSave.SetSave(savePath, playerWallet);
             }
 
             private static void GameWalletUpdate(PlayerGameWalletSave gameWallet)
@@ -1620,12 +1620,12 @@ namespace H.Framework
             {
                 if (economyModule != null) { return; }
 
-                var obj = new GameObject("EconomyModule");
+                var created = new GameObject("EconomyModule");
                 // The field is assigned before PrepareEconomyModule runs, and that order matters.
                 // GetSoftCurrencyShopItems reaches EconomyModule, which calls Init again, and the
                 // null guard above then returns at once instead of creating a second module.
-                economyModule = obj.AddComponent<EconomyModule>();
-                obj.AddComponent<DontDestroyOnLoad>();
+                economyModule = created.AddComponent<EconomyModule>();
+                created.AddComponent<DontDestroyOnLoad>();
                 // Setup runs only once, on the first access that creates the module. Wallet
                 // handlers and IAP items are wired here and not again later.
                 PrepareEconomyModule(economyModule);

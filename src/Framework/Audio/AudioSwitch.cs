@@ -35,8 +35,8 @@ namespace H.Framework.Audio
         /// </summary>
         private void SetMusic(bool value)
         {
-            var evnt = value ? AnalyticsEventConst.MUSIC_ON : AnalyticsEventConst.MUSIC_OFF;
-            H.Common.HCommon.Analytics.LogCustomEvent(evnt, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
+            var eventName = value ? AnalyticsEventConst.MUSIC_ON : AnalyticsEventConst.MUSIC_OFF;
+            H.Common.HCommon.Analytics.LogCustomEvent(eventName, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
             // Clearing SFX first leaves master following music alone once musicEnabled is
             // assigned.
             sfxEnabled &= !value || audioEnabled;
@@ -48,8 +48,8 @@ namespace H.Framework.Audio
         /// </summary>
         private void SetSFX(bool value)
         {
-            var evnt = value ? AnalyticsEventConst.SOUND_ON : AnalyticsEventConst.SOUND_OFF;
-            H.Common.HCommon.Analytics.LogCustomEvent(evnt, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
+            var eventName = value ? AnalyticsEventConst.SOUND_ON : AnalyticsEventConst.SOUND_OFF;
+            H.Common.HCommon.Analytics.LogCustomEvent(eventName, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
             musicEnabled &= !value || audioEnabled;
             sfxEnabled = value;
         }
@@ -59,10 +59,10 @@ namespace H.Framework.Audio
         /// </summary>
         private void SetAudio(bool value)
         {
-            var evnt0 = value ? AnalyticsEventConst.MUSIC_ON : AnalyticsEventConst.MUSIC_OFF;
-            var evnt1 = value ? AnalyticsEventConst.SOUND_ON : AnalyticsEventConst.SOUND_OFF;
-            H.Common.HCommon.Analytics.LogCustomEvent(evnt0, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
-            H.Common.HCommon.Analytics.LogCustomEvent(evnt1, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
+            var musicEvent = value ? AnalyticsEventConst.MUSIC_ON : AnalyticsEventConst.MUSIC_OFF;
+            var soundEvent = value ? AnalyticsEventConst.SOUND_ON : AnalyticsEventConst.SOUND_OFF;
+            H.Common.HCommon.Analytics.LogCustomEvent(musicEvent, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
+            H.Common.HCommon.Analytics.LogCustomEvent(soundEvent, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS);
             audioEnabled = value;
         }
 

@@ -305,15 +305,15 @@ namespace H.Framework.Auth
             // Only the first two space-separated parts are logged, so "Ann Marie Lee" logs "Ann"
             // and "Marie"; a single word sends no name parameters.
             string[] nameParts = infoFromFB.DisplayName.Split(' ');
-            Dictionary<string, object> parametrs = new Dictionary<string, object>();
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
             if (nameParts.Count() >= 2)
             {
-                parametrs = new Dictionary<string, object> {
+                parameters = new Dictionary<string, object> {
                             { AnalyticsConst.PARAM_FIRST_NAME, nameParts[0] },
                             { AnalyticsConst.PARAM_LAST_NAME, nameParts[1] }
                         };
             }
-            HCommon.Analytics.LogCustomEvent(AnalyticsEventConst.FB_CONNECT_SUCCESS, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS, AnalyticsConst.VALUE_FACEBOOK, parametrs);
+            HCommon.Analytics.LogCustomEvent(AnalyticsEventConst.FB_CONNECT_SUCCESS, AnalyticsConst.VALUE_MENU, AnalyticsConst.VALUE_OPTIONS, AnalyticsConst.VALUE_FACEBOOK, parameters);
         }
 
         private bool IsUsedAccount(Task<FirebaseUser> task)
