@@ -32,7 +32,7 @@ namespace H.Framework.Ads {
             }
 
             // Debug builds ask for test ads.
-            bool testMode = Debug.isDebugBuild ? true : false;
+            bool testMode = Debug.isDebugBuild;
             Advertisement.Initialize(gameId, testMode);
             isInitialized = true;
         }

@@ -44,7 +44,7 @@ namespace H.Framework.Analytics
         /// </summary>
         private Dictionary<string, string> GetAsStringDict(Dictionary<string, object> eventData)
         {
-            return eventData.Select(x => x).ToDictionary(a => a.Key, a => a.Value == null ? null : a.Value.ToString());
+            return eventData.ToDictionary(a => a.Key, a => a.Value == null ? null : a.Value.ToString());
         }
     }
 }

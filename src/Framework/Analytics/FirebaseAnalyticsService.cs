@@ -24,14 +24,13 @@ namespace H.Framework.Analytics
         }
 
         /// <summary>
-        /// Copies the caller's data before adding "price"; the null check in the value selector
-        /// changes nothing.
+        /// Copies the caller's data before adding "price".
         /// </summary>
         public void LogMonetizeEvent(Dictionary<string, object> eventData,
                                      long cents)
         {
             var data = eventData.ToDictionary(d => d.Key,
-                                                    d => d.Value == null ? null : d.Value);
+                                                    d => d.Value);
             data.Add("price", cents);
             Parameter[] parameters = GetAsParametersArray(data);
             FirebaseAnalytics.LogEvent("monetization", parameters);
