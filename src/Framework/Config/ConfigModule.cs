@@ -86,8 +86,7 @@ namespace H.Framework.Config
             }
 
             // First throws when no config is exactly of type GameConfig; subclasses do not match.
-            GameConfig gameConfig = (GameConfig)configs.First(x => x.GetType() == typeof(GameConfig));
-            currentGameConfig = gameConfig;
+            currentGameConfig = (GameConfig)configs.First(x => x.GetType() == typeof(GameConfig));
         }
 
         /// <summary>

@@ -43,8 +43,7 @@ namespace H.Framework.CrossPromo
         {
             // isShowing blocks a second request while an image is still loading or waiting for
             // gameplay to end.
-            bool shouldBlockShowing = ShouldBlockInterstitials();
-            if (shouldBlockShowing || isShowing)
+            if (ShouldBlockInterstitials() || isShowing)
             {
                 return;
             }

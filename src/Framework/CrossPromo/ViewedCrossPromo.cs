@@ -21,8 +21,7 @@ namespace H.Framework.CrossPromo
         {
             if(json != string.Empty)
             {
-                ViewedCrossPromo jsonData = JsonUtility.FromJson<ViewedCrossPromo>(json);
-                this = jsonData;
+                this = JsonUtility.FromJson<ViewedCrossPromo>(json);
             }
             else
             {
@@ -44,8 +43,7 @@ namespace H.Framework.CrossPromo
                     return new ViewedCrossPromo();
                 }
 
-                ViewedCrossPromo info = new ViewedCrossPromo(localData);
-                return info;
+                return new ViewedCrossPromo(localData);
             }
 
             return new ViewedCrossPromo();
@@ -77,8 +75,7 @@ namespace H.Framework.CrossPromo
         /// <returns></returns>
         public string GetJson()
         {
-            string jsonData = JsonUtility.ToJson(this);
-            return jsonData;
+            return JsonUtility.ToJson(this);
         }
 
         /// <summary>
@@ -86,8 +83,7 @@ namespace H.Framework.CrossPromo
         /// </summary>
         public void SaveViewedPromos()
         {
-            string jsonData = GetJson();
-            PlayerPrefs.SetString(VIEWED_CROSS_PROMOS, jsonData);
+            PlayerPrefs.SetString(VIEWED_CROSS_PROMOS, GetJson());
             // Writes to disk right away so the viewed state outlives a crash.
             PlayerPrefs.Save();
         }
