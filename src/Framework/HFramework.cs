@@ -611,7 +611,7 @@ namespace H.Framework
                 // This overload uses the current game's name with mode "normal" and leaderboard
                 // "global". It needs CurrentGameConfig to be set.
                 var gameName = Config.CurrentGameConfig.GameName;
-                SetScore(gameName, score, "normal", "global");
+                SetScore(gameName, score, LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
             }
 
             /// <summary>
@@ -677,7 +677,7 @@ namespace H.Framework
                 {
                     // The defaults are mode "normal", leaderboard "global", and a limit of 100
                     // entries for the current game.
-                    GetLeaderboard("normal", "global", 100);
+                    GetLeaderboard(LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD, LeaderboardConsts.DEFAULT_ENTRIES_LIMIT);
                 }
             }
 

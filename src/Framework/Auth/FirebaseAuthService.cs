@@ -301,7 +301,7 @@ namespace H.Framework.Auth
 
         private void LogEventOnFacebookLoginSuccess(Task<FirebaseUser> task)
         {
-            var infoFromFB = task.Result.ProviderData.FirstOrDefault(x => x.ProviderId == "facebook.com");
+            var infoFromFB = task.Result.ProviderData.FirstOrDefault(x => x.ProviderId == FirebaseAuthConst.FB_PROVIDER_ID);
             // Only the first two space-separated parts are logged, so "Ann Marie Lee" logs "Ann"
             // and "Marie"; a single word sends no name parameters.
             string[] nameParts = infoFromFB.DisplayName.Split(' ');
