@@ -351,7 +351,7 @@ namespace H.Framework
             /// Type that method is subscribed, should get the oldUID 
             /// which is currently playing in Offline mode.
             ///</summary>
-            public static UnityAction<string> SignInFromOffline { get { return AuthModule.onoSignInFromOffline; } set { AuthModule.onoSignInFromOffline = value; } }
+            public static UnityAction<string> SignInFromOffline { get { return AuthModule.onSignInFromOffline; } set { AuthModule.onSignInFromOffline = value; } }
 
             /// <summary>
             /// Sign in.
@@ -611,7 +611,7 @@ namespace H.Framework
                 // This overload uses the current game's name with mode "normal" and leaderboard
                 // "global". It needs CurrentGameConfig to be set.
                 var gameName = Config.CurrentGameConfig.GameName;
-                SetScore(gameName, score, "normal", "global");
+                SetScore(gameName, score, LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
             }
 
             /// <summary>
@@ -677,7 +677,7 @@ namespace H.Framework
                 {
                     // The defaults are mode "normal", leaderboard "global", and a limit of 100
                     // entries for the current game.
-                    GetLeaderboard("normal", "global", 100);
+                    GetLeaderboard(LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD, LeaderboardConsts.DEFAULT_ENTRIES_LIMIT);
                 }
             }
 
@@ -1354,8 +1354,8 @@ namespace H.Framework
                 var UID = Auth.CurrentUser.UId;
                 // The player wallet is stored under the user's base save path, so it is shared
                 // across games.
-                var norPath = SavePathBuilder.BuildWalletSavePath(UID);
-                PlayerSave.SetSave(norPath, playerWallet);
+                var savePath = SavePathBuilder.BuildWalletSavePath(UID);
+                PlayerSave.SetSave(savePath, playerWallet);
             }
 
             private static void GameWalletUpdate(PlayerGameWalletSave gameWallet)
@@ -1392,7 +1392,7 @@ namespace H.Framework
             /// Call this event when 
             /// there is not enough currency to buy something
             /// </summary>
-            public static UnityAction OnNotEnaughCurrency
+            public static UnityAction OnNotEnoughCurrency
             {
                 get { return EconomyModule.OnNotEnoughCurrency; }
                 set { EconomyModule.OnNotEnoughCurrency = value; }
@@ -1472,12 +1472,12 @@ namespace H.Framework
 
                 // Soft-currency items come from the current game's economy config, and their
                 // prices are localized first.
-                foreach (var item in gameConfig.SoftCurrencyShopIntems)
+                foreach (var item in gameConfig.SoftCurrencyShopItems)
                 {
                     EconomyModule.SetIAPLocalizedPrice(item);
                 }
 
-                return gameConfig.SoftCurrencyShopIntems;
+                return gameConfig.SoftCurrencyShopItems;
             }
 
             /// <summary>
@@ -1620,12 +1620,12 @@ namespace H.Framework
             {
                 if (economyModule != null) { return; }
 
-                var obj = new GameObject("EconomyModule");
+                var created = new GameObject("EconomyModule");
                 // The field is assigned before PrepareEconomyModule runs, and that order matters.
                 // GetSoftCurrencyShopItems reaches EconomyModule, which calls Init again, and the
                 // null guard above then returns at once instead of creating a second module.
-                economyModule = obj.AddComponent<EconomyModule>();
-                obj.AddComponent<DontDestroyOnLoad>();
+                economyModule = created.AddComponent<EconomyModule>();
+                created.AddComponent<DontDestroyOnLoad>();
                 // Setup runs only once, on the first access that creates the module. Wallet
                 // handlers and IAP items are wired here and not again later.
                 PrepareEconomyModule(economyModule);

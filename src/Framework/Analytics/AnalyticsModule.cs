@@ -31,8 +31,8 @@ namespace H.Framework.Analytics
                 {
                     new DorraniaAnalyticsService(),
                     new UnityAnalyticsService(),
-                    new FirebaseAnayticsService(),
-                    new AppsFlyierAnalyticsService()
+                    new FirebaseAnalyticsService(),
+                    new AppsFlyerAnalyticsService()
                 };
             }
         }

@@ -5,9 +5,9 @@ using UnityEngine;
 
 namespace H.Framework.Analytics
 {
-    public class AppsFlyierAnalyticsService : IAnalyticsService
+    public class AppsFlyerAnalyticsService : IAnalyticsService
     {
-        public AppsFlyierAnalyticsService()
+        public AppsFlyerAnalyticsService()
         {
         }
 
@@ -20,7 +20,7 @@ namespace H.Framework.Analytics
             AppsFlyerAnalyticsConfig appsCfg = config.AppsFlyerConfig;
             AppsFlyer.setIsDebug(appsCfg.IsDebugMode);
             AppsFlyer.setAppID(Application.identifier);
-            AppsFlyer.init(appsCfg.GetDevKey);
+            AppsFlyer.init(appsCfg.DevKey);
             AppsFlyer.setCustomerUserID(SystemInfo.deviceUniqueIdentifier);
         }
 
@@ -44,7 +44,7 @@ namespace H.Framework.Analytics
         /// </summary>
         private Dictionary<string, string> GetAsStringDict(Dictionary<string, object> eventData)
         {
-            return eventData.Select(x => x).ToDictionary(a => a.Key, a => a.Value == null ? null : a.Value.ToString());
+            return eventData.ToDictionary(a => a.Key, a => a.Value == null ? null : a.Value.ToString());
         }
     }
 }
