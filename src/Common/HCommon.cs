@@ -643,7 +643,7 @@ namespace H.Common
 			public static void SetScoreDefault(long score)
 			{
 				string gameName = HCommon.Config.GetGameConfig().GameName;
-				HFramework.Leaderboards.SetScore(gameName, score, "normal", "global");
+				HFramework.Leaderboards.SetScore(gameName, score, LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
 			}
 
 			/// <summary>
@@ -651,7 +651,7 @@ namespace H.Common
 			/// </summary>
 			public static void SetScore(long score, string gameName)
 			{
-				HFramework.Leaderboards.SetScore(gameName, score, "normal", "global");
+				HFramework.Leaderboards.SetScore(gameName, score, LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
 			}
 
 			/// <summary>
@@ -661,8 +661,8 @@ namespace H.Common
 			public static void FetchBestScore()
 			{
 				string gameName = HCommon.Config.GetGameConfig().GameName;
-				string mode = "normal";
-				string region = "global";
+				string mode = LeaderboardConsts.DEFAULT_MODE;
+				string region = LeaderboardConsts.DEFAULT_LEADERBOARD;
 				// This reads CurrentUser directly, so there must be a signed-in user before the
 				// call.
 				string userId = HFramework.Auth.CurrentUser.UId;
@@ -676,8 +676,8 @@ namespace H.Common
 			public static void FetchLeaderboards()
 			{
 				string gameName = HCommon.Config.GetGameConfig().GameName;
-				string mode = "normal";
-				string region = "global";
+				string mode = LeaderboardConsts.DEFAULT_MODE;
+				string region = LeaderboardConsts.DEFAULT_LEADERBOARD;
 				// Only the top 100 entries are asked for.
 				int entriesLimit = LeaderboardConsts.DEFAULT_ENTRIES_LIMIT;
 				HFramework.Leaderboards.GetLeaderboard(gameName, mode, region, entriesLimit);

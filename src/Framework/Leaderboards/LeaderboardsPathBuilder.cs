@@ -14,11 +14,11 @@ namespace H.Framework.Leaderboards {
         /// </summary>
         public static string BuildPath(string gameName, string gameMode, string leaderboard) {
             if(gameMode == string.Empty){
-                gameMode = "normal";
+                gameMode = LeaderboardConsts.DEFAULT_MODE;
             }
 
             if(leaderboard == string.Empty){
-                leaderboard = "global";
+                leaderboard = LeaderboardConsts.DEFAULT_LEADERBOARD;
             }
             return String.Format(LB_ROOT_PATH_FORMAT, CommonPath, gameName, gameMode, leaderboard);
         }

@@ -1,5 +1,6 @@
 using H.Common;
 using H.Framework.Config;
+using H.Framework.Leaderboards;
 using H.Internal;
 using H.Internal.Save;
 using UnityEngine;
@@ -93,9 +94,9 @@ namespace H.Framework.PlayerSave {
             if (string.IsNullOrEmpty(gameName))
                 return;
             
-            HFramework.Leaderboards.SetScore(gameName, saveData.GetBestScore(), "normal", "global");
+            HFramework.Leaderboards.SetScore(gameName, saveData.GetBestScore(), LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
             if (!string.IsNullOrEmpty(oldUID))
-                HFramework.Leaderboards.RemoveScore(gameName, oldUID, "normal", "global");
+                HFramework.Leaderboards.RemoveScore(gameName, oldUID, LeaderboardConsts.DEFAULT_MODE, LeaderboardConsts.DEFAULT_LEADERBOARD);
         }
     }
 }
